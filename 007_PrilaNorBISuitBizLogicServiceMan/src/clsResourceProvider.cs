@@ -1,0 +1,233 @@
+#region using
+
+using System;
+
+using PrilaNor.BISuit.DataAccess;
+using PrilaNor.BISuit.Framework;
+using PrilaNor.BISuit.BizLogic.BizData;
+
+#endregion
+
+namespace PrilaNor.BISuit.BizLogic.ServiceManagement
+{
+    /// <summary>
+    /// 资源管理的入口类,负责处理分配资源的请求，或返回资源的配置文件，FreeResource请求
+    /// </summary>
+    public class clsResourceProvider
+    {
+        #region Define private data provider
+
+        /// <summary>
+        /// 处理资源的DataProvider, 基于IOMD DB
+        /// </summary>
+        private clsMSSqlAccessOpr _curDataProvider = null;
+
+        #endregion
+
+        #region Constructor and Clear Up for special settings
+
+        /// <summary>
+        /// 外部调用用新的Sql Connection的构造函数
+        /// </summary>
+        /// <param name="supportDBConnectionString">worker专用支撑数据库连接串</param>
+        public clsResourceProvider(string supportDBConnectionString) : this(new clsMSSqlAccessOpr(supportDBConnectionString)) { }
+
+        /// <summary>
+        /// 内部使用构造函数
+        /// </summary>
+        /// <param name="curSupportDataProvider">Worker的支撑数据库DP</param>
+        public clsResourceProvider(clsMSSqlAccessOpr curSupportDataProvider)
+        {
+            // Every lookup in this class runs through this one data provider against the support
+            // database, so it must be non-null before any public call.
+            this._curDataProvider = curSupportDataProvider;
+        }
+        #endregion
+
+        #region Public API functions
+
+        /// <summary>
+        /// 为独占式连接类型的SQL Worker分配独立的服务资源，并返回Credential
+        /// </summary>
+        /// <param name="execCaseID">请求执行Case ID</param>
+        /// <returns></returns>
+        public clsConnectionCredential ApplyNewWorkingDB(string execCaseID)
+        {
+            //Return the instance.
+            clsConnectionCredential curWorkingConnCred = new clsConnectionCredential();
+
+            //请求以Result的模式分配服务资源. 应该会返回ResourceID, Action返回最字符格式
+            procPLTResourceDispatcher curResRequest = new procPLTResourceDispatcher(this._curDataProvider)
+            {
+                mResType = enuResourceCategory.SQLFarmWorker.ToString(),
+                mExecCaseID = execCaseID
+            };
+            // Only the resource type and execution case are sent, so the dispatcher alone decides
+            // which worker database this case gets.
+            curResRequest.ProcExecute();
+
+            //提取ResourceID
+            string rfgResourceID = curResRequest.mResID;
+
+            //根据得到的ResourceID提取数据库访问信息
+            if (string.IsNullOrEmpty(rfgResourceID) == false)
+            {
+                // The worker's own resource ID is passed where GetConnectionCredForDataSource
+                // expects a data source ID, always at Admin category and Super level; any failure
+                // there surfaces from that method rather than as the ApplyWorkerRes error below.
+                curWorkingConnCred = this.GetConnectionCredForDataSource(rfgResourceID, enuAccountCategory.Admin, enuDataAccessLevel.Super);
+            }
+            else
+            {
+                // An empty or null resource ID means no worker database was assigned to this case;
+                // the case ID is not included in the error.
+                throw new clsException("ApplyWorkerRes", "", "Doesn't set the worker for SQL Farm.");
+            }
+
+            //Return
+            return curWorkingConnCred;
+        }
+
+        /// <summary>
+        /// 请求Data Source相关的数据库访问Credential
+        /// </summary>
+        /// <param name="dataSourceID"></param>
+        /// <param name="accCategory"></param>
+        /// <param name="accLevel"></param>
+        /// <returns></returns>
+        public clsConnectionCredential GetConnectionCredForDataSource(string dataSourceID, enuAccountCategory accCategory, enuDataAccessLevel accLevel)
+        {
+            //Return the instance.
+            clsConnectionCredential rfgCred = new clsConnectionCredential();
+
+            //local variant
+            string rfgResourceID = string.Empty;
+
+            //请求以Result的模式分配服务资源. 应该会返回ResourceID, Action返回最字符格式
+            procPLTResourceDispatcher curResRequest = new procPLTResourceDispatcher(this._curDataProvider);
+            // The dispatcher matches on the string names of the enums, so renaming an enum member
+            // changes what is requested.
+            curResRequest.mResType = enuResourceCategory.DataSourceAccount.ToString();
+            curResRequest.mDataSourceID = dataSourceID;
+            curResRequest.mAccountCategory = accCategory.ToString();
+            curResRequest.mDataAccessLevel = accLevel.ToString();
+            // ProcExecute must run after every request field is set; mResID is read only
+            // afterwards, and an empty or null mResID means no matching resource.
+            curResRequest.ProcExecute();
+
+            //获取请求的ID.
+            rfgResourceID = curResRequest.mResID;
+
+            //根据得到的ResourceID提取数据库访问信息
+            if (string.IsNullOrEmpty(rfgResourceID) == false)
+            {
+                //提取数据库相关信息, 代码较复杂. 
+                dtCOMMDatabaseAccountVw curResult = new dtBaseOpr(new dtCOMMDatabaseAccountVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(rfgResourceID) as dtCOMMDatabaseAccountVw;
+                // The dispatcher only yields an ID, so the full account row is loaded from the
+                // account view; Enum.Parse throws when the stored category text matches no
+                // enuDataSourceCategory name.
+                rfgCred.DataSourceCategory = (enuDataSourceCategory)Enum.Parse(typeof(enuDataSourceCategory), curResult.mvDataSourceCategory);
+                rfgCred.DataSourceID = curResult.mvDataSourceID;
+                rfgCred.DataSourceName = curResult.mvDSName;
+                rfgCred.OLEDBProvider = curResult.mvOLEDBProvider;
+                rfgCred.DBProviderName = curResult.mvDBProviderName;
+                rfgCred.ServicePort = curResult.mvServicePort;
+                rfgCred.IdleTimeout = curResult.mvDSIdleTimeOut;
+                rfgCred.PeakConnectionLimit = curResult.mvDSPeakConnectionLimit;
+                rfgCred.PoolSize = curResult.mvDSPoolSize;
+                // The stored account category is parsed back rather than reusing accCategory, so
+                // the credential reports what the matched row holds; unmatched text throws here.
+                rfgCred.AccountCategory = (enuAccountCategory)Enum.Parse(typeof(enuAccountCategory), curResult.mAccountCategory);
+                rfgCred.AccountDomain = curResult.mAccountDomain;
+                rfgCred.AccountName = curResult.mAccount;
+                rfgCred.AccountPwd = curResult.mPassword;
+            }
+            else
+            {
+                // The dispatcher's mResContent becomes the error text, so the reason it found no
+                // account reaches the caller along with dataSourceID.
+                throw new clsException("GetDataSourceConnCred", dataSourceID, curResRequest.mResContent);
+            }
+
+            //Return
+            return rfgCred;
+        }
+
+
+        /// <summary>
+        /// 请求Database相关的DS数据库访问Credential
+        /// </summary>
+        /// <param name="databaseID">databaseID</param>
+        /// <param name="accCategory">accCategory</param>
+        /// <param name="accLevel">accLevel</param>
+        /// <returns>Returns the credential</returns>
+        public clsConnectionCredential GetConnectionCredForDatabase(string databaseID, enuAccountCategory accCategory, enuDataAccessLevel accLevel)
+        {
+            //Return the instance.
+            clsConnectionCredential rfgCred = new clsConnectionCredential();
+
+            //请求以Result的模式分配服务资源. 应该会返回ResourceID, Action返回最字符格式
+            procPLTResourceDispatcher curResRequest = new procPLTResourceDispatcher(this._curDataProvider)
+            {
+                mDatabaseID = databaseID,
+                mResType = enuResourceCategory.DatabaseAccount.ToString(),
+                mAccountCategory = accCategory.ToString(),
+                mDataAccessLevel = accLevel.ToString()
+            };
+
+
+            // Besides the database, the request carries the account category and access level so
+            // the dispatcher can pick a matching account.
+            curResRequest.ProcExecute();
+
+            //获取请求的ID.
+            string rfgResourceID = curResRequest.mResID;
+
+            //根据得到的ResourceID提取数据库访问信息
+            if (string.IsNullOrEmpty(rfgResourceID) == false)
+            {
+                //提取数据库相关信息, 代码较复杂. 
+                dtCOMMDatabaseAccountVw curResult = new dtBaseOpr(new dtCOMMDatabaseAccountVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(rfgResourceID) as dtCOMMDatabaseAccountVw;
+                rfgCred.DataSourceCategory = (enuDataSourceCategory)Enum.Parse(typeof(enuDataSourceCategory), curResult.mvDataSourceCategory);
+                rfgCred.DataSourceID = curResult.mvDataSourceID;
+                rfgCred.DataSourceName = curResult.mvDSName;
+                rfgCred.OLEDBProvider = curResult.mvOLEDBProvider;
+                rfgCred.DBProviderName = curResult.mvDBProviderName;
+                rfgCred.ServicePort = curResult.mvServicePort;
+                rfgCred.IdleTimeout = curResult.mvDSIdleTimeOut;
+                rfgCred.PeakConnectionLimit = curResult.mvDSPeakConnectionLimit;
+                rfgCred.PoolSize = curResult.mvDSPoolSize;
+                rfgCred.AccountCategory = (enuAccountCategory)Enum.Parse(typeof(enuAccountCategory), curResult.mAccountCategory);
+                rfgCred.AccountDomain = curResult.mAccountDomain;
+                rfgCred.AccountName = curResult.mAccount;
+                rfgCred.AccountPwd = curResult.mPassword;
+
+                //提取database information.
+                dtCOMMDatabaseVw curdbResult = new dtBaseOpr(new dtCOMMDatabaseVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(databaseID) as dtCOMMDatabaseVw;
+
+                // These values come from the database view row, not from the caller's arguments.
+                rfgCred.DatabaseID = curdbResult.mDatabaseID;
+                rfgCred.DatabaseName = curdbResult.mDatabaseName;
+
+                // The SAP_ fields are copied whatever the data source category is; for other
+                // categories they carry whatever the database row holds.
+                rfgCred.SAP_AppServerHost = curdbResult.mAppServerHost;
+                rfgCred.SAP_ClientLanguage = curdbResult.mClientLanguage;
+                rfgCred.SAP_ClientNumber = curdbResult.mClientNumber;
+                rfgCred.SAP_GroupServer = curdbResult.mGrpServer;
+                rfgCred.SAP_SystemNumber = curdbResult.mSystemNumber;
+            }
+            else
+            {
+                // This path throws a plain Exception, not clsException, so callers catching
+                // clsException for the other two lookups will not catch a missing database
+                // account.
+                throw new Exception(string.Format("Can't found the {0} and {1} level account for {2} database", accCategory.ToString(), accLevel.ToString(), databaseID));
+            }
+
+            //Return
+            return rfgCred;
+        }
+        #endregion
+    }
+}
