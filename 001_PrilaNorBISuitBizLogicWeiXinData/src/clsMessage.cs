@@ -149,6 +149,26 @@ namespace PrilaNor.BISuit.BizLogic.WeiXinData
             }
         }
     }
+    public class clsContentTaskCard
+    {
+        public string title { get; set; }
+        public string description { get; set; }
+        public string url { get; set; }
+        public string task_id { get; set; }
+        public System.Collections.Generic.List<clsContentTaskCardButton> btn { get; set; }
+
+        public clsContentTaskCard()
+        {
+            btn = new System.Collections.Generic.List<clsContentTaskCardButton>();
+        }
+    }
+    public class clsContentTaskCardButton
+    {
+        public string key { get; set; }
+        public string name { get; set; }
+        public string replace_name { get; set; }
+        public string color { get; set; }
+    }
     public class clsMessageText : clsMessage
     {
         public clsContentText text { get; set; }
@@ -202,6 +222,13 @@ namespace PrilaNor.BISuit.BizLogic.WeiXinData
             textcard.btntxt = MarkHelper.clsMarkHelper.ParseStringContentByDataFiled(textcard.btntxt, dr, true);
 
         }
+    }
+    public class clsContentTextCard
+    {
+        public string title { get; set; }
+        public string description { get; set; }
+        public string url { get; set; }
+        public string btntxt { get; set; }
     }
     public class clsMessageVideo : clsMessage
     {

@@ -131,7 +131,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         }
                         else 
                         {
-                            FieldDBType = enuFieldDataType.UNKNOWN.ToString();
+                            FieldDBType = enuFieldDataType.UN_SUPPORTED.ToString();
                         }
                     }
                 }
@@ -280,10 +280,10 @@ namespace PrilaNor.BISuit.Utilities.Database
             enuFieldDataType dstType = enuFieldDataType.VARCHAR;
             switch (dstSourceCategory) 
             {
-                case enuDataSourceCategory.ORACLE: return GenerateOracleScript(dstType);
-                case enuDataSourceCategory.MYSQL: return GenerateMySQLScript(dstType);
-                case enuDataSourceCategory.POSTGRESQL: return GeneratePostgreSQLScript(dstType);
-                case enuDataSourceCategory.MSSQL:
+                case enuDataSourceCategory.Oracle: return GenerateOracleScript(dstType);
+                case enuDataSourceCategory.MySQL: return GenerateMySQLScript(dstType);
+                case enuDataSourceCategory.PostgreSQL: return GeneratePostgreSQLScript(dstType);
+                case enuDataSourceCategory.MSSqlServer:
                     {
                         dstType = _dataType;
                         switch (_dataType)

@@ -11,7 +11,7 @@ namespace PrilaNor.BISuit.Utilities.Database
         /// <summary>
         /// A blank schema name becomes dbo.
         /// </summary>
-        public clsDataTableMsSQL(string schemaName, string tableName) : base(string.IsNullOrWhiteSpace(schemaName) ? "dbo" : schemaName, tableName, enuDataSourceCategory.MSSQL) { }
+        public clsDataTableMsSQL(string schemaName, string tableName) : base(string.IsNullOrWhiteSpace(schemaName) ? "dbo" : schemaName, tableName, enuDataSourceCategory.MSSqlServer) { }
         public override string GenerateCreationScript()
         {
             StringBuilder sbScript = new System.Text.StringBuilder();

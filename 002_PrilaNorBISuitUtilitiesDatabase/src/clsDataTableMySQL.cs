@@ -7,6 +7,6 @@ namespace PrilaNor.BISuit.Utilities.Database
     /// </summary>
     public class clsDataTableMySQL:clsDataTableBasic
     {
-        public clsDataTableMySQL(string schemaName, string tableName) : base(schemaName, tableName, enuDataSourceCategory.MYSQL) { }
+        public clsDataTableMySQL(string schemaName, string tableName) : base(schemaName, tableName, enuDataSourceCategory.MySQL) { }
     }
 }

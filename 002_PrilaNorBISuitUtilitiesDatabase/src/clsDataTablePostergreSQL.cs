@@ -7,6 +7,6 @@ namespace PrilaNor.BISuit.Utilities.Database
         /// <summary>
         /// A blank schema name becomes public; the base GenerateCreationScript still throws.
         /// </summary>
-        public clsDataTablePostergreSQL(string schemaName, string tableName):base(string.IsNullOrWhiteSpace(schemaName)? "public": schemaName, tableName, enuDataSourceCategory.POSTGRESQL) { }
+        public clsDataTablePostergreSQL(string schemaName, string tableName):base(string.IsNullOrWhiteSpace(schemaName)? "public": schemaName, tableName, enuDataSourceCategory.PostgreSQL) { }
     }
 }

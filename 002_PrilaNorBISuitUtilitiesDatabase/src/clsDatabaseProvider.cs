@@ -93,13 +93,13 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                         // The table is created with the reader-level worker credential of the
                         // destination database.
-                        clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strDstDatabaseID, enuAccountCategory.Worker, enuDataAccessLevel.reader);
+                        clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strDstDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
                         clsDataAccessOpr theDataAccess = null;
                         // Each supported server type uses its own access class and its own script
                         // generator. Any other type throws before anything is executed.
                         switch (newConnCred.DataSourceCategory)
                         {
-                            case enuDataSourceCategory.MSSQL:
+                            case enuDataSourceCategory.MSSqlServer:
                                 theDataAccess = new clsMSSqlAccessOpr(newConnCred.GetConnectionString());
                                 clsDataTableBasic TableMsSQL = new clsDataTableMsSQL(strDataTableSchema, strDataTableName);
                                 TableMsSQL.AddFieldList(objFieldsList, false);
@@ -145,7 +145,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateTableStructure.ToString(), execCaseID, execTaskID,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateTable.ToString(), execCaseID, execTaskID,
                                 strDataTableID, strDataTableName, ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -153,7 +153,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateTableStructure.ToString(), execCaseID, execTaskID,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateTable.ToString(), execCaseID, execTaskID,
                                 strDataTableID, strDataTableName, "CreateTable", strDataTableName, -1, false, strReturnNote);
             }
             finally
@@ -165,7 +165,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateTableStructure.ToString(), execCaseID, execTaskID, strDataTableID, strDataTableName,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateTable.ToString(), execCaseID, execTaskID, strDataTableID, strDataTableName,
                         "CreateTable", strDataTableName, -1, true, "Created Table:" + strDataTableName);
                 }
             }
@@ -191,7 +191,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             {
                 // This start entry is written with version 0 before any lookup, so the attempt is
                 // recorded even if the case is invalid.
-                this.Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDatabase.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
+                this.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateWorkingDB.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
                     strActionName, strActionData, 0, true, "Creating new working db...");
 
                 dtBaseOpr dobPackageNo = new dtBaseOpr(new dtEXECExecutionVw(new typLoginUserInfo()), _CurDataProvider);
@@ -235,7 +235,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDatabase.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateWorkingDB.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -243,7 +243,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDatabase.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateWorkingDB.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
                                 strActionName, strActionData, -1, false, strReturnNote);
             }
             finally
@@ -252,7 +252,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDatabase.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateWorkingDB.ToString(), execCaseID, execTaskID, string.Empty, string.Empty,
                         strActionName, strActionData, -1, true, "Working DB Created");
                 }
             }
@@ -284,7 +284,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 if (!string.IsNullOrEmpty(strWorkingDBID) && !string.IsNullOrEmpty(strLinkedServerID))
                 {
                     //  Check db connection
-                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.Worker, enuDataAccessLevel.readwrite);
+                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                     if (!newConnCred.IsEmpty)
                     {
                         dtBaseOpr objLinkedService = new dtBaseOpr(new dtPKGLinkedServerVw(new typLoginUserInfo()), _CurDataProvider);
@@ -337,7 +337,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDBLinkedService.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -345,7 +345,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDBLinkedService.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
                         "CreateLinkedServer", strLinkedServerName, -1, false, strReturnNote);
             }
             finally
@@ -354,7 +354,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDBLinkedService.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
                         "CreateLinkedServer", strLinkedServerName, -1, true, "Created LinkServer:" + strLinkedServerName);
                 }
             }
@@ -385,7 +385,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 if (!string.IsNullOrEmpty(strWorkingDBID) && !string.IsNullOrEmpty(strScriptID))
                 {
                     //  Check db connection
-                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.Worker, enuDataAccessLevel.readwrite);
+                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                     if (!newConnCred.IsEmpty)
                     {
                         dtBaseOpr objScript = new dtBaseOpr(new dtPKGDBScript(new typLoginUserInfo()), _CurDataProvider);
@@ -419,7 +419,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                 clsDataAccessOpr theDataAccess = null;
                                 switch (newConnCred.DataSourceCategory)
                                 {
-                                    case enuDataSourceCategory.MSSQL:
+                                    case enuDataSourceCategory.MSSqlServer:
                                         theDataAccess = new clsMSSqlAccessOpr(newConnCred.GetConnectionString());
                                         break;
 
@@ -493,7 +493,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDBScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -501,7 +501,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDBScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
                                 "CreateSQLScript", strComputedScript, -1, false, strReturnNote);
             }
             finally
@@ -510,7 +510,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreateDBScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
                         "CreateSQLScript", string.Empty, -1, true, "SQL Script Created");
                 }
             }
@@ -542,7 +542,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strScriptID, out strTaskCategory);
                 if (!string.IsNullOrEmpty(strWorkingDBID) && !string.IsNullOrEmpty(strScriptID))
                 {
-                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.Worker, enuDataAccessLevel.readwrite);
+                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                     if (!newConnCred.IsEmpty)
                     {
                         dtBaseOpr dobPLTPreScript = new dtBaseOpr(new dtPLTPlatformConfigurePreScript(new typLoginUserInfo()), _CurDataProvider);
@@ -584,7 +584,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                 clsDataAccessOpr theDataAccess = null;
                                 switch (newConnCred.DataSourceCategory)
                                 {
-                                    case enuDataSourceCategory.MSSQL:
+                                    case enuDataSourceCategory.MSSqlServer:
                                         theDataAccess = new clsMSSqlAccessOpr(newConnCred.GetConnectionString());
                                         break;
 
@@ -654,7 +654,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreatePreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -662,7 +662,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreatePreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
                                 "CreateSQLScript", strComputedScript, -1, false, strReturnNote);
             }
             finally
@@ -671,7 +671,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.CreatePreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
                         "CreateSQLScript", string.Empty, -1, true, "Pre SQL Script Created");
                 }
             }
@@ -703,7 +703,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     // it. Duplicate accounts are skipped, not re-added.
                     Dictionary<string, int> dicUsersGotAccess = new Dictionary<string, int>();
 
-                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.Worker, enuDataAccessLevel.readwrite);
+                    clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
 
                     dtBaseOpr dobExecution = new dtBaseOpr(new dtEXECExecution(new typLoginUserInfo()), _CurDataProvider);
                     clsQuery theQuery = dobExecution.mCurDataInfo.GetQuerySet();
@@ -783,7 +783,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.GrantAccessForDatabase.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -791,7 +791,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.GrantAccessForDatabase.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
                         "GrantAccess", string.Empty, -1, false, strReturnNote);
             }
             finally
@@ -800,7 +800,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), enuTaskCategory_DataFlow.GrantAccessForDatabase.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
                         "GrantAccess", string.Empty, -1, true, "Access Granted");
                 }
             }
@@ -853,7 +853,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 }
 
                 //  Check db connection
-                newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.Worker, enuDataAccessLevel.reader);
+                newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
                 if (newConnCred.IsEmpty)
                 {
                     throw new clsException(strActionName, string.Empty, "Invalid connection credential-" + strDatabaseName);
@@ -880,7 +880,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 clsDataAccessOpr theDataAO = null;
                 switch (newConnCred.DataSourceCategory)
                 {
-                    case enuDataSourceCategory.MSSQL:
+                    case enuDataSourceCategory.MSSqlServer:
                         theDataAO = new clsMSSqlAccessOpr(newConnCred.GetConnectionString());
                         break;
 
@@ -935,7 +935,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                         // An intermediate log is written inside the impersonation scope. The
                         // finally writes the completion log with the summary note.
-                        Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                        Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                             strExecTaskID, strTaskName, strActionName, strScript, intExecTaskVersion, true, "Params Revised", revisedParams);
                     }
                     else
@@ -949,7 +949,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                                 strExecTaskID, strTaskName, ex.mActionName, ex.mActionData, intExecTaskVersion, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -957,7 +957,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                                 strExecTaskID, strTaskName, strActionName, string.Empty, intExecTaskVersion, false, strReturnNote);
             }
             finally
@@ -974,7 +974,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                         strExecTaskID, strTaskName, strActionName, strReturnNote, intExecTaskVersion, true, "Resive completed", revisedParams);
                 }
             }
@@ -1049,7 +1049,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 }
 
                 //  Check db connection
-                newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strDstDatabaseID, enuAccountCategory.Worker, enuDataAccessLevel.reader);
+                newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strDstDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
                 if (newConnCred.IsEmpty)
                 {
                     throw new clsException(strActionName, string.Empty, "Invalid connection credential-" + strDstDatabaseName);
@@ -1062,7 +1062,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 clsDataAccessOpr theDataAO = null;
                 switch (newConnCred.DataSourceCategory)
                 {
-                    case enuDataSourceCategory.MSSQL:
+                    case enuDataSourceCategory.MSSqlServer:
                         theDataAO = new clsMSSqlAccessOpr(newConnCred.GetConnectionString());
                         break;
 
@@ -1095,7 +1095,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                                 strExecTaskID, strTaskName, ex.mActionName, ex.mActionData, intExecTaskVersion, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -1103,7 +1103,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                                 strExecTaskID, strTaskName, strActionName, string.Empty, intExecTaskVersion, false, strReturnNote);
             }
             finally
@@ -1112,7 +1112,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.Exe.ToString(), taskCategory, execCaseID, execTaskID,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
                         strExecTaskID, strTaskName, strActionName, strScript, intExecTaskVersion, true, "Exec Completed");
                 }
             }
@@ -1135,7 +1135,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 theQuery.mWhereSet.AddItem(dtEXECTaskList.CONST_ExecTaskID, execTaskID);
 
                 // Updates only TaskReturnData of the one task row matching execTaskID.
-                objOpr.Update(theQuery.ToString(enuQueryOperate.Update));
+                objOpr.Update(theQuery.ToString(enuQueryOperate.enuUpdate));
             }
             else
             {
@@ -1163,7 +1163,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             theQuery.mWhereSet.AddItem(dtEXECTaskList.CONST_ExecCaseID, execCaseID);
             // Only rows of linked-server tasks are read, so TaskReturnData here always means a
             // linked server name, not another task's output.
-            theQuery.mWhereSet.AddItem(dtEXECTaskList.CONST_TaskCategory, enuTaskCategory_DataFlow.CreateDBLinkedService.ToString());
+            theQuery.mWhereSet.AddItem(dtEXECTaskList.CONST_TaskCategory, enuTaskCategory_DataFlow.CreateDBLinkServer.ToString());
 
             ArrayList objList = objOpr.SearchIntoArrayList(theQuery);
             // Keys are task names and values are the linked server names that CreateDBLinkedServer

@@ -94,8 +94,8 @@ namespace PrilaNor.BISuit.Utilities.Database
                 // The source credential asks for ReadWrite access while the destination asks for
                 // Execute access; both must be non-empty or the task fails before any data is
                 // touched.
-                objSrcDBCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDBInfor_DBID, enuAccountCategory.ServiceAccount, enuDataAccessLevel.ReadWriteAccess);
-                objDstDBCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDBInfor_DBID, enuAccountCategory.ServiceAccount, enuDataAccessLevel.ExcuteAccess);
+                objSrcDBCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDBInfor_DBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
+                objDstDBCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDBInfor_DBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                 
                 if (objSrcDBCred.IsEmpty || objDstDBCred.IsEmpty)
                     throw new clsException("CreateConnCred", "", "Invalid data source connection credential infor");
@@ -138,7 +138,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         throw new clsException("TaskPreScript", sPreScriptOnDst, ex);
                     }
                     
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "TaskPreScript", sPreScriptOnDst, iOriginalDataVersion, bExecResult, "Task Pre Script executed.");
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "TaskPreScript", sPreScriptOnDst, iOriginalDataVersion, bExecResult, "Task Pre Script executed.");
                 }
 
                 //--------------------------------------------------------------------------------------------------
@@ -147,7 +147,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 objSrcDBOpr = base.GetSpeicalDataSourceAccessOpr(objSrcDBCred);
                 //Cleanup the old data from working DB before synchronize data;
                 if (_ObjExecProvider.CleanExistingDataBeforeSynchronize(objDstDBCred, execTaskID))
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "CleanTargetTable", string.Empty, iOriginalDataVersion, true, "Target working table has been cleaned.");
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "CleanTargetTable", string.Empty, iOriginalDataVersion, true, "Target working table has been cleaned.");
 
                 //Main Step: Fetch dat;
                 DataTable dtTemp = new DataTable();
@@ -200,7 +200,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             // only for leftover rows.
                             blCloseRest =false;
 
-                            base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "SubQueryExecution", sCurScript, iOriginalDataVersion, true, "Sub Query is executing");
+                            base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "SubQueryExecution", sCurScript, iOriginalDataVersion, true, "Sub Query is executing");
                             this.GetExternalDataAndWriteIntoWorkingDB(objSrcDBCred, objDstDBCred, execCaseID, execTaskID, sTaskID, sTaskName, taskCategory, sDstTargetTable, sCurScript,dictDBPreWriteMapping,objSrcDBOpr, iOriginalDataVersion, ref ipreWriteDataCount);
                         }
                     }
@@ -211,7 +211,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     if(iScriptReplaceCount > 0 | blCloseRest)
                     {
                         string sCurScript = sScriptOnSrc.Replace(sSubScriptFlag,sSubValues);  
-                        base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "SubQueryExecution", sCurScript, iOriginalDataVersion, true, "Sub Query is executing");
+                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "SubQueryExecution", sCurScript, iOriginalDataVersion, true, "Sub Query is executing");
 
                         this.GetExternalDataAndWriteIntoWorkingDB(objSrcDBCred, objDstDBCred, execCaseID, execTaskID, sTaskID, sTaskName, taskCategory, sDstTargetTable, sCurScript,dictDBPreWriteMapping,objSrcDBOpr,iOriginalDataVersion, ref ipreWriteDataCount); 
                     }
@@ -246,7 +246,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         bExecResult = false;
                         throw new clsException("FinalScript", sFinScriptOnDst, ex.Message);
                     }
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "TaskFinalScript", sFinScriptOnDst, iOriginalDataVersion,  bExecResult, "Task Final Script executed.");
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "TaskFinalScript", sFinScriptOnDst, iOriginalDataVersion,  bExecResult, "Task Final Script executed.");
                 }
             }
             catch (clsException cEx)
@@ -255,21 +255,21 @@ namespace PrilaNor.BISuit.Utilities.Database
                 // is logged under the generic "FetchData" action.
                 bExecResult = false;
                 sErrorInfor = cEx.Message;
-                base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, cEx.mActionName, cEx.mActionData, iOriginalDataVersion, enuTaskStatusCategory.Fail.ToString(), cEx.Message);
+                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, cEx.mActionName, cEx.mActionData, iOriginalDataVersion, enuTaskStatusCategory.Failed.ToString(), cEx.Message);
             }
             catch (Exception ex)
             {
                 bExecResult = false;
                 sErrorInfor = ex.Message;
-                base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, false, sErrorInfor);
+                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, false, sErrorInfor);
             }
             finally
             {
                 // Runs on every path; ipreWriteDataCount holds the rows written so far, so a
                 // failed run still reports a partial count.
-                this.Update_ExecTask_Status(execTaskID, bExecResult ? enuTaskStatusCategory.ExecuteToComplete : enuTaskStatusCategory.Fail, sErrorInfor, ipreWriteDataCount);                
+                this.Update_ExecTask_Status(execTaskID, bExecResult ? enuTaskStatusCategory.Completed : enuTaskStatusCategory.Failed, sErrorInfor, ipreWriteDataCount);                
                 if (bExecResult)
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, true, "Data sync completed");
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, true, "Data sync completed");
             }
         }
 
@@ -277,17 +277,17 @@ namespace PrilaNor.BISuit.Utilities.Database
         {
             // Impersonates the source account unless it is a default account, in which case the
             // destination credential is used instead.
-            using (clsSecurityManagerExt secMgrSrcDBReadAccess = new clsSecurityManagerExt(_srcConnCred.AccountCategory != enuAccountCategory.DefaultAccount ? _srcConnCred : _dstConnCred))
+            using (clsSecurityManagerExt secMgrSrcDBReadAccess = new clsSecurityManagerExt(_srcConnCred.AccountCategory != enuAccountCategory.DatabaseAccount ? _srcConnCred : _dstConnCred))
             {
                 secMgrSrcDBReadAccess.BeginImpersonate();
-                base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", scriptSQL, originalDataVersion, true, "Start to sync data...");
+                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", scriptSQL, originalDataVersion, true, "Start to sync data...");
                 bool bIsCrossSync = false;
                 bool bIsOracleCharacterSetValid = false;
 
                 // SQL Server sources with a collation different from the destination and Oracle
                 // sources whose charset is not UTF-8 go through the row-by-row copy path;
                 // everything else streams the reader straight into SqlBulkCopy.
-                if (_srcConnCred.DataSourceCategory == enuDataSourceCategory.MSSQLServer && !clsDatabaseHelper.CheckSameCollation(_dstConnCred, _srcConnCred))
+                if (_srcConnCred.DataSourceCategory == enuDataSourceCategory.MSSqlServer && !clsDatabaseHelper.CheckSameCollation(_dstConnCred, _srcConnCred))
                 {
                     bIsCrossSync = true;
                 }
@@ -363,7 +363,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                 // final count below comes from the table row counts instead.
                                 iIncreRowSize = iIncreRowSize + e.RowsCopied;
 
-                                base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("{0} records has been syncronized to working table {1}", iIncreRowSize.ToString(), _dstConnCred.GetSafeTableName()), (int)iIncreRowSize);
+                                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("{0} records has been syncronized to working table {1}", iIncreRowSize.ToString(), _dstConnCred.GetSafeTableName()), (int)iIncreRowSize);
                             
                                 try
                                 {
@@ -435,7 +435,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         // Adds to the caller's count by ref, so successive sub query batches
                         // accumulate into one task total.
                         extracRawCount += (dataWorkingCountAfterSync - dataWorkingCountBeforeSync);
-                        base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), _dstConnCred.GetSafeTableName()), extracRawCount);
+                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), _dstConnCred.GetSafeTableName()), extracRawCount);
                     }
                 }
                 else
@@ -446,7 +446,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     this.WriteDataIntoWorkingDB(_dstConnCred.GetConnectionString(), targetTableName, dicDBMapping, objSrcDBReader, null, execCaseID, execTaskID, taskID, taskName, taskCategory, originalDataVersion, ref extracRawCount);
                     objSrcDBReader.Close();
 
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), _dstConnCred.GetSafeTableName()), extracRawCount);
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), _dstConnCred.GetSafeTableName()), extracRawCount);
                 }           
             }
         }
@@ -485,7 +485,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                           
                             // Reports the cumulative rows copied by this single WriteToServer
                             // call, in steps of 200000.
-                            base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("{0} records has been syncronized to working table {1}", e.RowsCopied.ToString(), tableName),(int)e.RowsCopied);
+                            base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("{0} records has been syncronized to working table {1}", e.RowsCopied.ToString(), tableName),(int)e.RowsCopied);
                             
                             try
                             {
@@ -604,11 +604,11 @@ namespace PrilaNor.BISuit.Utilities.Database
                     throw new clsException(sFetchFileServiceName, "", "Invalid ExecTaskID");
 
                 //Back to fetch file process
-                dstDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDatabaseID, enuAccountCategory.ServiceAccount, enuDataAccessLevel.ExcuteAccess);
+                dstDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                 if (dstDBConnCred.IsEmpty)
                     throw new clsException(sFetchFileServiceName, "", "Invalid src database connection credential infor.");
 
-                srcDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDatabaseID, enuAccountCategory.ServiceAccount, enuDataAccessLevel.ExcuteAccess);   
+                srcDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);   
                 if (srcDBConnCred.IsEmpty)
                     throw new clsException(sFetchFileServiceName, "", "Invalid dest database connection credential infor.");
 
@@ -679,7 +679,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 //Cleanup the old data from working DB before synchronize data;
                 if (_ObjExecProvider.CleanExistingDataBeforeSynchronize(srcDBConnCred, execTaskID))
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "CleanTargetTable", string.Empty, iOriginalDataVersion, true, "Target working table has been cleaned.");
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "CleanTargetTable", string.Empty, iOriginalDataVersion, true, "Target working table has been cleaned.");
 
                 foreach (System.IO.FileInfo curFile in listFileInfo)
                 {
@@ -699,7 +699,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         {
                             this.WriteDataIntoWorkingDB(srcDBConnCred.GetConnectionString(), sWriteToTableName, dictDBPreWriteMapping, null, data, execCaseID, execTaskID, sTaskID, sTaskName, taskCategory, iOriginalDataVersion, ref ipreWriteDataCount);
                         }
-                        base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchFileContent", curFile.Name, iOriginalDataVersion, enuTaskStatusCategory.ExecuteToComplete.ToString(), "File content fetch completed",data.Rows.Count);
+                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchFileContent", curFile.Name, iOriginalDataVersion, enuTaskStatusCategory.Completed.ToString(), "File content fetch completed",data.Rows.Count);
                     }
                     catch (Exception FetchFileError)
                     {
@@ -729,26 +729,26 @@ namespace PrilaNor.BISuit.Utilities.Database
                         bExecResult = false;
                         throw new clsException("FinalScript", sFinScriptOnDst, ex.Message);
                     }
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "TaskFinalScript", sFinScriptOnDst, iOriginalDataVersion, bExecResult, "Task Final Script executed.");
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "TaskFinalScript", sFinScriptOnDst, iOriginalDataVersion, bExecResult, "Task Final Script executed.");
                 }
             }
             catch (clsException cEx)
             {
                 bExecResult = false;
                 sErrorInfor = cEx.Message;
-                base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, cEx.mActionName, cEx.mActionData, iOriginalDataVersion, enuTaskStatusCategory.Fail.ToString(), cEx.Message);
+                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, cEx.mActionName, cEx.mActionData, iOriginalDataVersion, enuTaskStatusCategory.Failed.ToString(), cEx.Message);
             }
             catch (Exception ex)
             {
                 bExecResult = false;
                 sErrorInfor = ex.Message;
-                base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, false, sErrorInfor);
+                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, false, sErrorInfor);
             }
             finally
             {
-                this.Update_ExecTask_Status(execTaskID, bExecResult ? enuTaskStatusCategory.ExecuteToComplete : enuTaskStatusCategory.Fail, sErrorInfor, ipreWriteDataCount);
+                this.Update_ExecTask_Status(execTaskID, bExecResult ? enuTaskStatusCategory.Completed : enuTaskStatusCategory.Failed, sErrorInfor, ipreWriteDataCount);
                 if (bExecResult)
-                    base.Record_SvcOpsLog(enuServiceCategory.ETLManager.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, true, "Data sync completed", ipreWriteDataCount);
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchData", "", iOriginalDataVersion, true, "Data sync completed", ipreWriteDataCount);
             }
         }
 

@@ -51,7 +51,7 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
 
             switch (newWkr.DataSourceCategory)
             {
-                case enuDataSourceCategory.MSSQL:
+                case enuDataSourceCategory.MSSqlServer:
 
                     // SIMPLE recovery keeps the log from growing, since this working database is
                     // rebuilt from its sources.
@@ -64,7 +64,7 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
                     // database, which does not exist yet.
                     dataDBProvider = new clsMSSqlAccessOpr(newWkr.GetConnectionString(false));
                     break;
-                case enuDataSourceCategory.MYSQL:
+                case enuDataSourceCategory.MySQL:
                     // This is the same bracketed T-SQL as the MSSQL case, so it is only run
                     // through the MySQL provider as written.
                     strBuilder.AppendLine(string.Format("CREATE DATABASE [{0}];", QuoteIdentifier(newDatabaseName)));
@@ -135,7 +135,7 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
 
             StringBuilder strBuilder = new StringBuilder();
 
-            if (wkr.DataSourceCategory == enuDataSourceCategory.MSSQL)
+            if (wkr.DataSourceCategory == enuDataSourceCategory.MSSqlServer)
             {
                 // drop linked service.
                 strBuilder.AppendLine(string.Format(@" if exists (select * from master.dbo.sysservers where srvname=N'{0}') " + Environment.NewLine +
@@ -197,7 +197,7 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
                     string databaseName = wkrConnCred.DatabaseName;
                     switch (wkrConnCred.DataSourceCategory)
                     {
-                        case enuDataSourceCategory.MSSQL:
+                        case enuDataSourceCategory.MSSqlServer:
                             dataDBProvider = new clsMSSqlAccessOpr(wkrConnCred.GetConnectionString());
                             int flag;
                             string strScript;
@@ -230,7 +230,7 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
                             }
                             break;
                         // MYSQL falls through to default on purpose and throws the same error.
-                        case enuDataSourceCategory.MYSQL:
+                        case enuDataSourceCategory.MySQL:
                         default:
                             throw new clsException("GrantAccess", wkrConnCred.DataSourceCategory.ToString(), "Not supported working DB category.");
                     }

@@ -24,7 +24,7 @@ namespace PrilaNor.BISuit.DataAccess
                 case enuDataSourceCategory.MSSqlServer:
                     switch (connConfig.AccountCategory)
                     {
-                        case enuAccountCategory.DBMS_SQLServer:
+                        case enuAccountCategory.DatabaseAccount:
                             // The catalog is added only when IsIncludDB is set and the name is
                             // neither empty nor the "*" placeholder from myDBConst; otherwise the
                             // login's default database applies.
@@ -71,8 +71,8 @@ namespace PrilaNor.BISuit.DataAccess
                             break;
                         // Integrated and Other share one branch, so Other also connects with
                         // Windows credentials and never uses AccountName or AccountPwd.
-                        case enuAccountCategory.Integrated:
-                        case enuAccountCategory.Other:
+                        case enuAccountCategory.NTServiceAccount:
+                        case enuAccountCategory.LocalServiceAccount:
                             if (connConfig.IsIncludDB && !string.IsNullOrEmpty(connConfig.DatabaseName) && !string.Equals(connConfig.DatabaseName, myDBConst.con_Default_DatabaseName))
                             {
                                 //trusted and include database field

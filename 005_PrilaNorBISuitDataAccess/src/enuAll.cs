@@ -77,6 +77,8 @@ namespace PrilaNor.BISuit.DataAccess
         TEXT=8,
         NTEXT=9,
         CHARACTER=10
+        ,LONGVARCHAR=45,
+        XML=46
         ,BOOLEAN=11,
         DATE=12,
         TIME=13,
@@ -85,6 +87,7 @@ namespace PrilaNor.BISuit.DataAccess
         TIMESTAMP=16
         ,SMALLDATETIME=17,
         DATETIMEOFFSET=18
+        ,INTERVALYEARTOMONTH=47
         //数字数据 开始
         ,DECIMAL=19,
         NUMBER=20,
@@ -100,6 +103,7 @@ namespace PrilaNor.BISuit.DataAccess
         BIT=30,
         BIGINT=31,
         SMALLINT = 32,
+        TINYINT = 44,
         //BINARY 开始
         ARRAY=33,
         IMAGE=34,
@@ -111,6 +115,8 @@ namespace PrilaNor.BISuit.DataAccess
         VARBINARY_MAX=40,
         UNIQUEIDENTIFIER=41,
         ROWID=42,
+        LONGVARBINARY=48,
+        UUID=49,
         UN_SUPPORTED = 43
     }
 
@@ -160,6 +166,7 @@ namespace PrilaNor.BISuit.DataAccess
         SharePoint = 6,
         ShareFolder = 7,
         EnerpriseWeChat = 8
+        ,SQLONLINESERVER = 9
     }
 
     public enum enuDBObject

@@ -336,9 +336,9 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             if (Enum.IsDefined(typeof(enuTaskStatusCategory), curTaskStatus))
             {
                 enuTaskStatusCategory curStatus = (enuTaskStatusCategory)Enum.Parse(typeof(enuTaskStatusCategory), curTaskStatus);
-                // Ready, InProduction and Completed all count as ready, so a completed task can be
+                // Ready, Processing and Completed all count as ready, so a completed task can be
                 // produced again.
-                if (curStatus == enuTaskStatusCategory.Ready || curStatus == enuTaskStatusCategory.InProduction || curStatus == enuTaskStatusCategory.Completed)
+                if (curStatus == enuTaskStatusCategory.Ready || curStatus == enuTaskStatusCategory.Processing || curStatus == enuTaskStatusCategory.Completed)
                 {
                     res = true;
                 }
@@ -373,7 +373,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             selMapping.mWhereSet.AddItem("TaskID", taskID);
             selMapping.mWhereSet.AddItem("DataTableID", dstTableID);
             // Rows without a source field name are left out of the mapping list.
-            selMapping.mWhereSet.AddItem("SrcFieldName", enuSQLCompare.VAL_NOT_NULL, string.Empty);
+            selMapping.mWhereSet.AddItem("SrcFieldName", enuSQLCompare.enuIsNotNull, string.Empty);
 
             return dtAdp.SearchIntoArrayList(selMapping);
         }
@@ -506,7 +506,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                 clsQuery selMapping = dtOp.mCurDataInfo.GetQuerySet();
                 selMapping.mWhereSet.AddItem("ExecTaskID", execTaskID);
                 selMapping.mWhereSet.AddItem("TaskDataVersion", Math.Abs(originalDataVersion));
-                selMapping.mWhereSet.AddItem("TaskStatus", enuSQLCompare.EQUAL, enuTaskStatusCategory.Processing.ToString());
+                selMapping.mWhereSet.AddItem("TaskStatus", enuSQLCompare.enuEqual, enuTaskStatusCategory.Processing.ToString());
                 if (dtOp.mDataAccessProvider.ExecuteCount(selMapping) == 0)
                 {
                     throw new clsException("VersionTracking", string.Format("Oringal version:{0}", originalDataVersion.ToString()),

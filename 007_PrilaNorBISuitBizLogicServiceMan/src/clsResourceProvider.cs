@@ -75,7 +75,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                 // The worker's own resource ID is passed where GetConnectionCredForDataSource
                 // expects a data source ID, always at Admin category and Super level; any failure
                 // there surfaces from that method rather than as the ApplyWorkerRes error below.
-                curWorkingConnCred = this.GetConnectionCredForDataSource(rfgResourceID, enuAccountCategory.Admin, enuDataAccessLevel.Super);
+                curWorkingConnCred = this.GetConnectionCredForDataSource(rfgResourceID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.D_SuperAccount);
             }
             else
             {

@@ -195,7 +195,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                     {
                         // Local-account impersonation is used when the generator folder is on the
                         // same server; otherwise the domain account is used.
-                        if (platformConfigure.isChangedOnFolderForGeneratorIsLocalSameServer)
+                        if (platformConfigure.mFolderForGeneratorIsLocalSameServer == 1)
                         {
                             bfManager.ImpersonateRemoteServerLocalAccount();
                         }
@@ -240,7 +240,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             // Each call returns a new provider; the caller owns it and must dispose it.
             switch (srcCategory)
             {
-                case enuDataSourceCategory.MsSQL:
+                case enuDataSourceCategory.MSSqlServer:
                     return new clsMSSqlAccessOpr(connString);
                 case enuDataSourceCategory.MySQL:
 
@@ -443,7 +443,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         /// </summary>
         /// <param name="execTaskID"></param>
         /// <param name="taskStatus"></param>
-        public void Update_ExecTask_Status(string execTaskID, enuTaskStatusCategory taskStatus, string resultDesc, int qtyOfRecord)
+        public void Update_ExecTask_Status(string execTaskID, enuTaskStatusCategory taskStatus, string resultDesc, int qtyOfRecord = 0)
         {
             // Short form: not past audit, with empty rerunner, task data and return data.
             this.Update_ExecTask_Status(execTaskID, taskStatus, false, string.Empty, resultDesc, string.Empty, string.Empty, qtyOfRecord);
@@ -538,7 +538,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                 mDtQuery.mUpdateSet.AddItem("ErrMsg", errMsg);
                 mDtQuery.mUpdateSet.AddItem("LastDispatchDateTime", clsDateTimeOpr.GetFullDateTime());
                 mDtQuery.mWhereSet.AddItem("ServiceID", serviceID);
-                dtCheck.Update(mDtQuery.ToString(enuQueryOperate.FullUpdate));
+                dtCheck.Update(mDtQuery.ToString(enuQueryOperate.enuUpdate));
 
             }
             return rtnServiceStatus;
@@ -611,14 +611,14 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         /// <param name="actionData"></param>
         /// <param name="resultMsg"></param>
         /// <param name="impactQty"></param>
-        public void Record_SvcOpsLog(string serviceCategory, string taskCategory, string execCaseId, string execTaskID, string taskID, string taskName, string action,string actionData, int dataVersion, bool isSuccessed, string resultMsg, int impactQty)
+        public void Record_SvcOpsLog(string serviceCategory, string taskCategory, string execCaseId, string execTaskID, string taskID, string taskName, string action,string actionData, int dataVersion, bool isSuccessed, string resultMsg, int impactQty = 0)
         {
             // A bool result is mapped to Completed or Failed status text.
             this.Record_SvcOpsLog(serviceCategory, taskCategory, execCaseId,  execTaskID, taskID, taskName, action,  actionData, dataVersion, isSuccessed ? enuTaskStatusCategory.Completed.ToString() : enuTaskStatusCategory.Failed.ToString(), resultMsg, impactQty);
         
         }
 
-        public void Record_SvcOpsLog(string serviceCategory, string taskCategory, string execCaseId, string execTaskID, string taskID, string taskName, string action,string actionData, int dataVersion, string taskStatus, string resultMsg, int impactQty)
+        public void Record_SvcOpsLog(string serviceCategory, string taskCategory, string execCaseId, string execTaskID, string taskID, string taskName, string action,string actionData, int dataVersion, string taskStatus, string resultMsg, int impactQty = 0)
         {
             //1. 初始化操作日志
             dtLOGServiceOperation dtItem = new dtLOGServiceOperation(new typLoginUserInfo())

@@ -137,15 +137,15 @@ namespace PrilaNor.BISuit.Portal.Data
         {
             // The category name is compared with culture-aware case-insensitive matching. An
             // unknown or null category yields an empty string rather than an empty list.
-            if (string.Equals(svcCategory, enuServiceCategory.DataFlow.ToString(), StringComparison.CurrentCultureIgnoreCase))
+            if (string.Equals(svcCategory, enuServiceCategory.DataFlowService.ToString(), StringComparison.CurrentCultureIgnoreCase))
             {
                 return clsEnumOpr.GetEnumValueList<enuTaskCategory_DataFlow>();
             }
-            else if (string.Equals(svcCategory, enuServiceCategory.DataProcess.ToString(), StringComparison.CurrentCultureIgnoreCase))
+            else if (string.Equals(svcCategory, enuServiceCategory.ScheduleService.ToString(), StringComparison.CurrentCultureIgnoreCase))
             {
                 return clsEnumOpr.GetEnumValueList<enuTaskCategory_Schedule>();
             }
-            else if (string.Equals(svcCategory, enuServiceCategory.WeixinPush.ToString(), StringComparison.CurrentCultureIgnoreCase))
+            else if (string.Equals(svcCategory, enuServiceCategory.WeiXinService.ToString(), StringComparison.CurrentCultureIgnoreCase))
             {
                 return clsEnumOpr.GetEnumValueList<enuTaskCategory_WX>();
             }
@@ -173,15 +173,15 @@ namespace PrilaNor.BISuit.Portal.Data
 
         /// <summary>
         /// The list offers only these two task statuses, each with the same id and text, for
-        /// example [{id:"TskSkippedFail", text:"TskSkippedFail"},{id:"TskFailure",
-        /// text:"TskFailure"}].
+        /// example [{id:"Ignore", text:"Ignore"},{id:"Failed",
+        /// text:"Failed"}].
         /// </summary>
         public string Get_PreConditionFailureDirectionList()
         {
             StringBuilder sbFailActionList = new StringBuilder();
-            sbFailActionList.Append(string.Format("{{id:\"{0}\", text:\"{0}\"}}", enuTaskStatusCategory.TskSkippedFail.ToString()));
+            sbFailActionList.Append(string.Format("{{id:\"{0}\", text:\"{0}\"}}", enuTaskStatusCategory.Ignore.ToString()));
             sbFailActionList.Append(",");
-            sbFailActionList.Append(string.Format("{{id:\"{0}\", text:\"{0}\"}}", enuTaskStatusCategory.TskFailure.ToString()));
+            sbFailActionList.Append(string.Format("{{id:\"{0}\", text:\"{0}\"}}", enuTaskStatusCategory.Failed.ToString()));
 
             return string.Format("[{0}]", sbFailActionList.ToString());
         }
@@ -220,11 +220,11 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrInstanceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrSourceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrAlias, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.cstrDataSourceOwnerName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrDBProviderName, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrInstanceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrSourceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrAlias, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.cstrDataSourceOwnerName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrDBProviderName, enuSQLCompare.enuLikeAll, strKey);
                 cq.mWhereSet.AddItem(wsK);
             }
 
@@ -355,12 +355,12 @@ namespace PrilaNor.BISuit.Portal.Data
                     if (!string.IsNullOrEmpty(clsString.GetSafeString(strK)))
                     {
                         clsWhereSet ws = new clsWhereSet(false);
-                        ws.AddItem(dtCOMMDatabaseVw.mstrDatabaseName, enuSQLCompare.Like, strK);
-                        ws.AddItem(dtCOMMDatabaseVw.mstrDSName, enuSQLCompare.Like, strK);
-                        ws.AddItem(dtCOMMDatabaseVw.mstrDSInstanceName, enuSQLCompare.Like, strK);
-                        ws.AddItem(dtCOMMDatabaseVw.mstrDSAliasName, enuSQLCompare.Like, strK);
-                        ws.AddItem(dtCOMMDatabaseVw.mstrAppServerHost, enuSQLCompare.Like, strK);
-                        ws.AddItem(dtCOMMDatabaseVw.cstrDatabaseOwnerName, enuSQLCompare.Like, strK);
+                        ws.AddItem(dtCOMMDatabaseVw.mstrDatabaseName, enuSQLCompare.enuLikeAll, strK);
+                        ws.AddItem(dtCOMMDatabaseVw.mstrDSName, enuSQLCompare.enuLikeAll, strK);
+                        ws.AddItem(dtCOMMDatabaseVw.mstrDSInstanceName, enuSQLCompare.enuLikeAll, strK);
+                        ws.AddItem(dtCOMMDatabaseVw.mstrDSAliasName, enuSQLCompare.enuLikeAll, strK);
+                        ws.AddItem(dtCOMMDatabaseVw.mstrAppServerHost, enuSQLCompare.enuLikeAll, strK);
+                        ws.AddItem(dtCOMMDatabaseVw.cstrDatabaseOwnerName, enuSQLCompare.enuLikeAll, strK);
 
                         wsK.AddItem(ws);
                     }
@@ -383,7 +383,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                     if (htFilter[key] is string)
                     {
-                        wsO.AddItem(key, enuSQLCompare.Like, htFilter[key] as string);
+                        wsO.AddItem(key, enuSQLCompare.enuLikeAll, htFilter[key] as string);
                     }
                     else if (htFilter[key] is ArrayList)
                     {
@@ -559,17 +559,17 @@ namespace PrilaNor.BISuit.Portal.Data
 
             if (!string.IsNullOrEmpty(strDbName))
             {
-                cq.mWhereSet.AddItem(dtCOMMDataTableVw.mstrDatabaseName, enuSQLCompare.Like, strDbName);
+                cq.mWhereSet.AddItem(dtCOMMDataTableVw.mstrDatabaseName, enuSQLCompare.enuLikeAll, strDbName);
             }
 
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtCOMMDataTableVw.mstrDatabaseName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataTableVw.mstrDataTableName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataTableVw.mstrSourceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataTableVw.mstrDSAliasName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataTableVw.cstrTableOwnerName, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMDataTableVw.mstrDatabaseName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataTableVw.mstrDataTableName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataTableVw.mstrSourceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataTableVw.mstrDSAliasName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataTableVw.cstrTableOwnerName, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -763,7 +763,7 @@ namespace PrilaNor.BISuit.Portal.Data
             List<typTableSchemaItem> lstTableSchema = new List<typTableSchemaItem>();
             clsDBHelper dbHelper = new clsDBHelper(_CurDataConnectionString);
 
-            clsConnectionCredential conntCredential = _objResMgr.GetDatabaseConnectCredential(databaseID, enuAccountCategory.Schema, enuDataAccessLevel.Select, out errMsg);
+            clsConnectionCredential conntCredential = _objResMgr.GetDatabaseConnectCredential(databaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly, out errMsg);
 
             // A missing credential and an error from the lookup are both treated as failures. The
             // generic message is written only when the lookup gave none.
@@ -783,11 +783,11 @@ namespace PrilaNor.BISuit.Portal.Data
                     // credential's source.
                     if (!string.IsNullOrEmpty(tableName))
                     {
-                        lstTableSchema = dbHelper.GetSchemaListByTable(conntCredential, schemaName, tableName, enuDataSourceCategory.MSSql);
+                        lstTableSchema = dbHelper.GetSchemaListByTable(conntCredential, schemaName, tableName, enuDataSourceCategory.MSSqlServer);
                     }
                     else
                     {
-                        lstTableSchema = dbHelper.GetSchemaListByQuery(conntCredential, queryString, enuDataSourceCategory.MSSql);
+                        lstTableSchema = dbHelper.GetSchemaListByQuery(conntCredential, queryString, enuDataSourceCategory.MSSqlServer);
                     }
                 }
                 catch (Exception ex)
@@ -854,19 +854,19 @@ namespace PrilaNor.BISuit.Portal.Data
 
             if (!string.IsNullOrEmpty(strDbName))
             {
-                cq.mWhereSet.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseName, enuSQLCompare.Like, strDbName);
+                cq.mWhereSet.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseName, enuSQLCompare.enuLikeAll, strDbName);
             }
 
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSInstanceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccount, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountDomain, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountOwnerName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountOwnerEmail, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSInstanceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccount, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountDomain, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountOwnerName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountOwnerEmail, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -977,13 +977,13 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 clsWhereSet wsK = new clsWhereSet(false);
 
-                wsK.AddItem(dtCOMMUserVw.mstrName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrNTAccount, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrSupplementalAccount, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrEmail, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrDepartmentMgrName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrDepartmentMgrEmail, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrEmployeeNo, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrNTAccount, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrSupplementalAccount, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrEmail, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrDepartmentMgrName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrDepartmentMgrEmail, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrEmployeeNo, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -1001,7 +1001,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                     if (htFilter[filterKey] is string)
                     {
-                        wsO.AddItem(filterKey, enuSQLCompare.Like, htFilter[filterKey] as string);
+                        wsO.AddItem(filterKey, enuSQLCompare.enuLikeAll, htFilter[filterKey] as string);
                     }
                     else if (htFilter[filterKey] is ArrayList)
                     {
@@ -1304,7 +1304,7 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtMETAKeyValues.mstrItemValue, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtMETAKeyValues.mstrItemValue, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -1461,8 +1461,8 @@ namespace PrilaNor.BISuit.Portal.Data
                 // The key is also compared exactly with the group key, so a pasted group ID finds
                 // its group.
                 wsK.AddItem(dtCOMMApproverGroup.mstrApproverGroupKey, strKey);
-                wsK.AddItem(dtCOMMApproverGroup.mstrApproverGroupName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMApproverGroup.mstrGroupType, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMApproverGroup.mstrApproverGroupName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMApproverGroup.mstrGroupType, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -1502,11 +1502,11 @@ namespace PrilaNor.BISuit.Portal.Data
                 // The key is also compared exactly with the user key, so a known user ID finds its
                 // user.
                 wsK.AddItem(dtCOMMUserVw.mstrUserKey, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrEmployeeNo, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrNTAccount, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrEmail, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMUserVw.mstrDepartmentName, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrEmployeeNo, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrNTAccount, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrEmail, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMUserVw.mstrDepartmentName, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -1542,14 +1542,14 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrInstanceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrSourceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.mstrAlias, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.cstrDataSourceOwnerName, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrInstanceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrSourceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrAlias, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.cstrDataSourceOwnerName, enuSQLCompare.enuLikeAll, strKey);
                 // The data source key and owner email are matched exactly, while the names use
                 // Like.
-                wsK.AddItem(dtCOMMDataSourceVw.mstrDataSourceKey, enuSQLCompare.Equal, strKey);
-                wsK.AddItem(dtCOMMDataSourceVw.cstrDataSourceOwnerEmail, enuSQLCompare.Equal, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.mstrDataSourceKey, enuSQLCompare.enuEqual, strKey);
+                wsK.AddItem(dtCOMMDataSourceVw.cstrDataSourceOwnerEmail, enuSQLCompare.enuEqual, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -1694,9 +1694,9 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtRPTReportVw.mstrName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtRPTReportVw.mstrAlias, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtRPTReportVw.mstrReportNo, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtRPTReportVw.mstrName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtRPTReportVw.mstrAlias, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtRPTReportVw.mstrReportNo, enuSQLCompare.enuLikeAll, strKey);
                 // The report key is compared exactly, and the other fields use Like.
                 wsK.AddItem(dtRPTReportVw.mstrReportKey, strKey);
 
@@ -1738,7 +1738,7 @@ namespace PrilaNor.BISuit.Portal.Data
             // enabled flag is.
             if (!string.IsNullOrEmpty(key))
             {
-                cq.mWhereSet.AddItem(dtPLTCustomizedDateParameterSet.mstrParamName, enuSQLCompare.Like, key);
+                cq.mWhereSet.AddItem(dtPLTCustomizedDateParameterSet.mstrParamName, enuSQLCompare.enuLikeAll, key);
             }
 
             cq.mOrderBySet.AddOrderBy(dtPLTCustomizedDateParameterSet.mstrParamCategory);
@@ -1830,11 +1830,11 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsConnectionCredential conncredential = _objResMgr.GetDatabaseConnectCredential(dbID, out errMsg);
                 switch (conncredential.DataSourceCategory)
                 {
-                    case enuDataSourceCategory.MSSql:
+                    case enuDataSourceCategory.MSSqlServer:
                         obi = new clsMSSqlAccessOpr(conncredential.GetConnectionString());
                         break;
 
-                    case enuDataSourceCategory.OracleODP:
+                    case enuDataSourceCategory.Oracle:
                         obi = new clsOracleODPAccessOpr(conncredential.GetConnectionString());
                         break;
 
@@ -1883,11 +1883,11 @@ namespace PrilaNor.BISuit.Portal.Data
                         obi = new clsMySQLAccessOpr(conncredential.GetConnectionString());
                         break;
 
-                    case enuDataSourceCategory.MSSql:
+                    case enuDataSourceCategory.MSSqlServer:
                         obi = new clsMSSqlAccessOpr(conncredential.GetConnectionString());
                         break;
 
-                    case enuDataSourceCategory.OracleODP:
+                    case enuDataSourceCategory.Oracle:
                         obi = new clsOracleODPAccessOpr(conncredential.GetConnectionString());
                         break;
 
@@ -1937,15 +1937,15 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseName, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseName, enuSQLCompare.enuLikeAll, strKey);
                 // The database key is matched exactly, and the other fields use Like.
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseKey, enuSQLCompare.Equal, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSInstanceName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseOwnerName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountOwnerEmail, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountDomain, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccount, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseKey, enuSQLCompare.enuEqual, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDSInstanceName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrDatabaseOwnerName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountOwnerEmail, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccountDomain, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMDatabaseAccountVw.mstrAccount, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }
@@ -2117,8 +2117,8 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(strKey))
             {
                 clsWhereSet wsK = new clsWhereSet(false);
-                wsK.AddItem(dtCOMMApproverGroup.mstrApproverGroupName, enuSQLCompare.Like, strKey);
-                wsK.AddItem(dtCOMMApproverGroup.mstrGroupType, enuSQLCompare.Like, strKey);
+                wsK.AddItem(dtCOMMApproverGroup.mstrApproverGroupName, enuSQLCompare.enuLikeAll, strKey);
+                wsK.AddItem(dtCOMMApproverGroup.mstrGroupType, enuSQLCompare.enuLikeAll, strKey);
 
                 cq.mWhereSet.AddItem(wsK);
             }

@@ -234,7 +234,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 // nested group.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupIDs", string.Empty);
-                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             query.mOrderBySet.AddOrderBy("CreateSequence");
@@ -313,7 +313,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 // group.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupIDs", string.Empty);
-                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             query.mOrderBySet.AddOrderBy("DataTableName");
@@ -391,7 +391,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 // Same rule: linked servers with an empty TaskGroupIDs match any group filter.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupIDs", string.Empty);
-                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             // A linked server is listed only while its database and its data source are both
@@ -513,7 +513,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 // Same rule for parameters.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupIDs", string.Empty);
-                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             query.mWhereSet.AddItem("IsDeletedDatabase", 0);
@@ -613,7 +613,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 // For schedules the column is the single TaskGroupID, matched as empty or LIKE.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupID", string.Empty);
-                whereCondition.AddItem("TaskGroupID", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupID", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             // Schedules are listed only while their package is enabled and not deleted.
@@ -711,12 +711,12 @@ namespace PrilaNor.BISuit.Portal.Data
                 // example when choosing other tasks from within one task.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupIDs", string.Empty);
-                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             if (!string.IsNullOrWhiteSpace(exceptedTaskID))
             {
-                query.mWhereSet.AddItem("TaskID", enuSQLCompare.NOT_EQUAL, exceptedTaskID);
+                query.mWhereSet.AddItem("TaskID", enuSQLCompare.enuNotEqual, exceptedTaskID);
             }
             query.mWhereSet.AddItem("IsDeleted", 0);
             query.mOrderBySet.AddOrderBy("SequenceValue");
@@ -765,7 +765,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 optrTask = new dtBaseOpr(new dtPKGTaskDBMapping(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrTask.mCurDataInfo.GetQuerySet();
                 query.mWhereSet.AddItem("TaskID", taskID);
-                optrTask.Delete(query.ToString(enuQueryOperate.DELETE));
+                optrTask.Delete(query.ToString(enuQueryOperate.enuDelete));
                 // Mapping results go to a separate list, so the returned SQL list holds only the
                 // task and the other child saves.
                 ArrayList arrTmp = new ArrayList();
@@ -887,7 +887,7 @@ namespace PrilaNor.BISuit.Portal.Data
             query = mappingOpt.mCurDataInfo.GetQuerySet();
             query.mWhereSet.AddItem("TaskID", taskID);
             // Mappings with an empty source field name are ignored.
-            query.mWhereSet.AddItem("SrcFieldName", enuSQLCompare.NOT_EQUAL, string.Empty);
+            query.mWhereSet.AddItem("SrcFieldName", enuSQLCompare.enuNotEqual, string.Empty);
             ArrayList arrMapping = mappingOpt.SearchIntoArrayList(query);
             foreach (Hashtable htItem in arrMapping)
             {
@@ -1010,7 +1010,7 @@ namespace PrilaNor.BISuit.Portal.Data
             query.mWhereSet.AddItem("PackageID", packageID);
             // Keeps tasks whose category starts with "Generate", assuming LEFT_LIKE matches on the
             // prefix.
-            query.mWhereSet.AddItem("TaskCategory", enuSQLCompare.LEFT_LIKE, "Generate");
+            query.mWhereSet.AddItem("TaskCategory", enuSQLCompare.enuLikeLeft, "Generate");
             query.mWhereSet.AddItem("IsDeleted", 0);
             query.mOrderBySet.AddOrderBy("SequenceValue");
             query.mOrderBySet.AddOrderBy("TaskNo");
@@ -1401,7 +1401,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 query = dto.mCurDataInfo.GetQuerySet();
                 query.mUpdateSet.AddItem("hasPreCondition", (arrResult != null && arrResult.Count > 0) ? 1d : 0d);
                 query.mWhereSet.AddItem("TaskID", taskID);
-                dto.Update(query.ToString(enuQueryOperate.UPDATE));
+                dto.Update(query.ToString(enuQueryOperate.enuUpdate));
             }
         }
 
@@ -1614,7 +1614,7 @@ namespace PrilaNor.BISuit.Portal.Data
             clsQuery query = taskOperate.mCurDataInfo.GetQuerySet();
             query.mWhereSet.AddItem("TaskID", taskID);
             query.mWhereSet.AddItem("ConditionSetID", switchID);
-            query.mWhereSet.AddItem("ConditionCategory", enuTaskCategory_DataFlow.Condition.ToString());
+            query.mWhereSet.AddItem("ConditionCategory", enuTaskCategory_DataFlow.LogicCondition.ToString());
             query.mWhereSet.AddItem("IsDeleted", 0);
             query.mOrderBySet.AddOrderBy("SortIndex");
             return taskOperate.SearchIntoArrayList(query);
@@ -1742,7 +1742,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 // Same rule for package users.
                 clsWhereSet whereCondition = new clsWhereSet(false);
                 whereCondition.AddItem("TaskGroupIDs", string.Empty);
-                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.LIKE, taskGroupID);
+                whereCondition.AddItem("TaskGroupIDs", enuSQLCompare.enuLikeAll, taskGroupID);
                 query.mWhereSet.AddItem(whereCondition);
             }
             query.mWhereSet.AddItem("IsDeleted", 0);
@@ -1935,7 +1935,7 @@ namespace PrilaNor.BISuit.Portal.Data
                             //Delete Database
                             if (!string.IsNullOrEmpty(dtExecCase.mvWkrDataSourceID))
                             {
-                                clsConnectionCredential wkrAccountCredential = _objResMgr.GetDataSourceCredential(dtExecCase.mvWkrDataSourceID, enuAccountCategory.WorkingServerAccess, enuDataAccessLevel.NT_Write, ref errMsg);
+                                clsConnectionCredential wkrAccountCredential = _objResMgr.GetDataSourceCredential(dtExecCase.mvWkrDataSourceID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite, ref errMsg);
                                 if (!wkrAccountCredential.IsEmpty)
                                 {
                                     wkrAccountCredential.DatabaseID = dtExecCase.mExecOnDatabaseID;

@@ -266,9 +266,9 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(keyword))
             {
                 clsWhereSet set = new clsWhereSet(false);
-                set.AddItem(AllField.TaskCategory, enuSQLCompare.LIKE, keyword);
-                set.AddItem(AllField.HostName, enuSQLCompare.LIKE, keyword);
-                set.AddItem(AllField.HostName, enuSQLCompare.LIKE, keyword);
+                set.AddItem(AllField.TaskCategory, enuSQLCompare.enuLikeAll, keyword);
+                set.AddItem(AllField.HostName, enuSQLCompare.enuLikeAll, keyword);
+                set.AddItem(AllField.HostName, enuSQLCompare.enuLikeAll, keyword);
                 query.mWhereSet.AddItem(set);
             }
 

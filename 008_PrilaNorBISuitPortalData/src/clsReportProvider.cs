@@ -48,9 +48,9 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!string.IsNullOrEmpty(safeKey))
             {
                 clsWhereSet set = new clsWhereSet(false);
-                set.AddItem(AllField.ReportNo, enuSQLCompare.LIKE, safeKey);
-                set.AddItem(AllField.Name, enuSQLCompare.LIKE, safeKey);
-                set.AddItem(AllField.ReportType, enuSQLCompare.LIKE, safeKey);
+                set.AddItem(AllField.ReportNo, enuSQLCompare.enuLikeAll, safeKey);
+                set.AddItem(AllField.Name, enuSQLCompare.enuLikeAll, safeKey);
+                set.AddItem(AllField.ReportType, enuSQLCompare.enuLikeAll, safeKey);
                 query.mWhereSet.AddItem(set);
             }
 

@@ -39,7 +39,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     string masterEndPointURL = string.Empty;
                     // Nothing is done, and no error is given, unless a system host for the
                     // simple-interval task category with a master endpoint is found.
-                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.System.ToString(), enuTaskCategory_Schedule.SimpleInterval.ToString(), string.Empty, ref masterEndPointURL)))
+                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.ScheduleService.ToString(), enuTaskCategory_Schedule.SimpleInterval.ToString(), string.Empty, ref masterEndPointURL)))
                     {
                         if (!string.IsNullOrWhiteSpace(masterEndPointURL))
                         {
@@ -87,12 +87,12 @@ namespace PrilaNor.BISuit.Portal.Data
                                     // frequency, and leaves the activation flag unchanged.
                                     if (runIt)
                                     {
-                                        masterSchedulerClient.RegisterInTimeSchedule(enuServiceCategory.Workflow.ToString(), scheduleID);
+                                        masterSchedulerClient.RegisterInTimeSchedule(enuServiceCategory.ScheduleService.ToString(), scheduleID);
 
                                     }
                                     else if (string.Equals(scheduleCategory, enuScheduleCategory.InTime.ToString(), StringComparison.CurrentCultureIgnoreCase))
                                     {
-                                        masterSchedulerClient.RegisterInTimeSchedule(enuServiceCategory.Workflow.ToString(), scheduleID);
+                                        masterSchedulerClient.RegisterInTimeSchedule(enuServiceCategory.ScheduleService.ToString(), scheduleID);
                                     }
                                     else
                                     {
@@ -103,7 +103,7 @@ namespace PrilaNor.BISuit.Portal.Data
                                             // with the earlier schedules already registered.
                                             if (AuthenticationValidation())
                                             {
-                                                masterSchedulerClient.RegisterRecurringSchedule(enuServiceCategory.Workflow.ToString(), scheduleID, cronOrIntervalVal);
+                                                masterSchedulerClient.RegisterRecurringSchedule(enuServiceCategory.ScheduleService.ToString(), scheduleID, cronOrIntervalVal);
                                             }
                                             else {
                                                 throw new clsException("ActivateScheduler","", "The recurrent task setting exceeds the upper limit(10), please upgrade to enterprise edition");
@@ -120,7 +120,7 @@ namespace PrilaNor.BISuit.Portal.Data
                                         query = opr.mCurDataInfo.GetQuerySet();
                                         query.mUpdateSet.AddItem(AllField.IsActivated, isActive ? 1 : 0);
                                         query.mWhereSet.AddItem(AllField.ScheduleID, scheduleID);
-                                        opr.Update(query.ToString(enuQueryOperate.Update));
+                                        opr.Update(query.ToString(enuQueryOperate.enuUpdate));
                                     }
                                 }
 
@@ -172,7 +172,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                     clsServiceBasicDataOpr basic = new clsServiceBasicDataOpr();
                     
-                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.System.ToString(), enuTaskCategory_Schedule.Control.ToString(), string.Empty, ref masterEndPointURL)))
+                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.ScheduleService.ToString(), enuTaskCategory_Schedule.Control.ToString(), string.Empty, ref masterEndPointURL)))
                     {
                         if (!string.IsNullOrWhiteSpace(masterEndPointURL))
                         {
@@ -264,7 +264,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 query.mWhereSet.AddItem(AllField.IsActivated, 1);
                 // Only recurring schedules count toward the cap: active, enabled, not deleted and
                 // not in-time.
-                query.mWhereSet.AddItem(AllField.CronFrequency, enuSQLCompare.IsNot, enuFrequency.InTime.ToString());
+                query.mWhereSet.AddItem(AllField.CronFrequency, enuSQLCompare.enuNotEqual, enuFrequency.InTime.ToString());
 
                 int iCount = _CurDataProvider.ExecuteCount(query);
                 // The count is taken before the new schedule is activated, so with a limit of 10 a

@@ -48,9 +48,9 @@ namespace PrilaNor.BISuit.Portal.Data
 			if ((string.IsNullOrEmpty(key) == false))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
-				condSet.AddItem(dtSECAccount.FLD_NAME_AccountName, enuSQLCompare.LIKE, key);
-				condSet.AddItem(dtSECAccount.FLD_NAME_EmployeeName, enuSQLCompare.LIKE, key);
-				condSet.AddItem("DepartmentMgrName", enuSQLCompare.LIKE, key);
+				condSet.AddItem(dtSECAccount.FLD_NAME_AccountName, enuSQLCompare.enuLikeAll, key);
+				condSet.AddItem(dtSECAccount.FLD_NAME_EmployeeName, enuSQLCompare.enuLikeAll, key);
+				condSet.AddItem("DepartmentMgrName", enuSQLCompare.enuLikeAll, key);
 				spInfo.mWhereSet.AddItem(condSet);
 			}
 			spInfo.mWhereSet.AddItem(dtSECAccount.FLD_NAME_IsDeleted, 0);
@@ -212,7 +212,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			if ((string.IsNullOrEmpty(key) == false))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
-				condSet.AddItem(dtSECRole.FLD_NAME_RoleTitle, enuSQLCompare.LIKE, key);
+				condSet.AddItem(dtSECRole.FLD_NAME_RoleTitle, enuSQLCompare.enuLikeAll, key);
 				spInfo.mWhereSet.AddItem(condSet);
 			}
 
@@ -379,7 +379,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			if ((string.IsNullOrEmpty(key) == false))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
-				condSet.AddItem(dtSECDataRole.FLD_NAME_RoleTitle, enuSQLCompare.LIKE, key);
+				condSet.AddItem(dtSECDataRole.FLD_NAME_RoleTitle, enuSQLCompare.enuLikeAll, key);
 				spInfo.mWhereSet.AddItem(condSet);
 			}
 			spInfo.mWhereSet.AddItem(dtSECDataRole.FLD_NAME_IsDeleted, 0);
@@ -569,8 +569,8 @@ namespace PrilaNor.BISuit.Portal.Data
 			if ((string.IsNullOrEmpty(key) == false))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
-				condSet.AddItem(dtSECSysOperation.FLD_NAME_OprTitle, enuSQLCompare.LIKE, key);
-				condSet.AddItem(dtSECSysOperation.FLD_NAME_OprKey, enuSQLCompare.LIKE, key);
+				condSet.AddItem(dtSECSysOperation.FLD_NAME_OprTitle, enuSQLCompare.enuLikeAll, key);
+				condSet.AddItem(dtSECSysOperation.FLD_NAME_OprKey, enuSQLCompare.enuLikeAll, key);
 				spInfo.mWhereSet.AddItem(condSet);
 			}
 			spInfo.mWhereSet.AddItem(dtSECSysOperation.FLD_NAME_IsDeleted, 0);
@@ -676,7 +676,7 @@ namespace PrilaNor.BISuit.Portal.Data
 				// the database CHARINDEX function, so an ID that is contained inside a longer ID
 				// in the list also matches. Single quotes are doubled because the list is placed
 				// inside a string literal in the SQL text.
-				spInfo.mWhereSet.AddItem(string.Format("CHARINDEX({0},'{1}')", dtSECSysOperation.FLD_NAME_OprID, oprIDs.Replace("'", "''")), enuSQLCompare.GT, 0);
+				spInfo.mWhereSet.AddItem(string.Format("CHARINDEX({0},'{1}')", dtSECSysOperation.FLD_NAME_OprID, oprIDs.Replace("'", "''")), enuSQLCompare.enuBig, 0);
 				spInfo.mOrderBySet.AddOrderBy(dtSECSysOperation.FLD_NAME_OprSortBy);
 				return dataOpr.SearchIntoArrayList(spInfo);
 			}

@@ -207,8 +207,8 @@ namespace PrilaNor.BISuit.BizLogic.BizData
             clsQuery query = null;
             switch (operate)
             {
-                case enuQueryOperate.Insert:
-                case enuQueryOperate.Update:
+                case enuQueryOperate.enuInsert:
+                case enuQueryOperate.enuUpdate:
                     query = new clsQuery(operate);
                     query.mTableSet.AddTblItem(new clsTblItem(base.mSchemaName, base.mTableName));
                     // The key is added only when its flag is set. New and InitiateByHashtable set
@@ -325,8 +325,8 @@ namespace PrilaNor.BISuit.BizLogic.BizData
                     }
                     break;
 
-                case enuQueryOperate.Select:
-                case enuQueryOperate.Delete:
+                case enuQueryOperate.enuSelect:
+                case enuQueryOperate.enuDelete:
                     query = base.GetQuerySet(operate);
                     break;
             }
@@ -390,7 +390,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
                 throw new Exception("Invalid data raw.");
             }
             // For Delete only the key matters, so every other column keeps its current value.
-            if (opr != enuQueryOperate.Delete)
+            if (opr != enuQueryOperate.enuDelete)
             {
                 if (htRow.ContainsKey("DataVersion"))
                 {

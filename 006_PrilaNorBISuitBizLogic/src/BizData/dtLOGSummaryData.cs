@@ -200,7 +200,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
             }
 
 			// A key query loads only OperationDay. The counts keep their current values.
-			if (opr != enuQueryOperate.QueryKey)
+			if (opr != enuQueryOperate.enuDelete)
 			{
 				if (htRow.ContainsKey(colExecCaseQty))
 				{
@@ -263,12 +263,12 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 			clsQuery objQuery = null;
 			switch (operate)
 			{
-				case enuQueryOperate.QueryKey:
-				case enuQueryOperate.QueryAll:
+				case enuQueryOperate.enuDelete:
+				case enuQueryOperate.enuSelect:
 					objQuery = base.GetQuerySet(operate);
 					break;
-				case enuQueryOperate.Insert:
-				case enuQueryOperate.Update:
+				case enuQueryOperate.enuInsert:
+				case enuQueryOperate.enuUpdate:
 					objQuery = new clsQuery(operate);
 					objQuery.mTableSet.AddTblItem(new clsTblItem(mSchemaName, mTableName));
 					if (isChangedOnOperationDay)

@@ -374,7 +374,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 
 			// For a key query, only SysLogID is read from the table. The other fields keep what
 			// they held.
-			if (opr != enuQueryOperate.QueryKey)
+			if (opr != enuQueryOperate.enuDelete)
 			{
 				if (htRow.ContainsKey(colPriority))
 				{
@@ -473,12 +473,12 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 			clsQuery objQuery = null;
 			switch (operate)
 			{
-				case enuQueryOperate.QueryKey:
-				case enuQueryOperate.QueryAll:
+				case enuQueryOperate.enuDelete:
+				case enuQueryOperate.enuSelect:
 					objQuery = base.GetQuerySet(operate);
 					break;
-				case enuQueryOperate.Insert:
-				case enuQueryOperate.Update:
+				case enuQueryOperate.enuInsert:
+				case enuQueryOperate.enuUpdate:
 					objQuery = new clsQuery(operate);
 					objQuery.mTableSet.AddTblItem(new clsTblItem(mSchemaName, mTableName));
 					if (isChangedOnPriority)

@@ -178,7 +178,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 
 			// A key query reads only TaskCategory. OperationDay and the count keep their prior
 			// values.
-			if (opr != enuQueryOperate.QueryKey)
+			if (opr != enuQueryOperate.enuDelete)
 			{
 				if (htRow.ContainsKey(colOperationDay))
 				{
@@ -231,12 +231,12 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 			clsQuery objQuery = null;
 			switch (operate)
 			{
-				case enuQueryOperate.QueryKey:
-				case enuQueryOperate.QueryAll:
+				case enuQueryOperate.enuDelete:
+				case enuQueryOperate.enuSelect:
 					objQuery = base.GetQuerySet(operate);
 					break;
-				case enuQueryOperate.Insert:
-				case enuQueryOperate.Update:
+				case enuQueryOperate.enuInsert:
+				case enuQueryOperate.enuUpdate:
 					objQuery = new clsQuery(operate);
 					objQuery.mTableSet.AddTblItem(new clsTblItem(mSchemaName, mTableName));
 					if (isChangedOnOperationDay)
