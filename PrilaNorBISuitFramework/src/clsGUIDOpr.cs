@@ -1,0 +1,15 @@
+using System;
+
+namespace PrilaNor.BISuit.Framework
+{
+    public class clsGUIDOpr
+    {
+        /// <summary>
+        /// A new GUID in its 36 character form, as record keys are stored.
+        /// </summary>
+        public static string GetGUID()
+        {
+            return Guid.NewGuid().ToString();
+        }
+    }
+}
