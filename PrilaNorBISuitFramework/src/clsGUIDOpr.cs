@@ -5,11 +5,11 @@ namespace PrilaNor.BISuit.Framework
     public class clsGUIDOpr
     {
         /// <summary>
-        /// A new GUID in its 36 character form, as record keys are stored.
+        /// A new GUID in its 32 character form (no dashes), as record keys are stored.
         /// </summary>
         public static string GetGUID()
         {
-            return Guid.NewGuid().ToString();
+            return Guid.NewGuid().ToString("N");
         }
     }
 }
