@@ -1779,7 +1779,7 @@ namespace PrilaNor.BISuit.Portal.Data
             // Same pattern as the business region list, for the department special role category.
             cq.mWhereSet.AddItem(dtMETAKeyValues.mstrIsDeleted, 0);
             cq.mWhereSet.AddItem(dtMETAKeyValues.mstrIsEnabled, 1);
-            cq.mWhereSet.AddItem(dtMETAKeyValues.mstrCategory, enuKeyValuesCategory.DepartmentSpecialRole.ToString());
+            cq.mWhereSet.AddItem(dtMETAKeyValues.mstrCategory, enuKeyValuesCategory.SpecialRoleForDept.ToString());
 
             cq.mOrderBySet.AddOrderBy(dtMETAKeyValues.mstrPreferOrder);
             cq.mOrderBySet.AddOrderBy(dtMETAKeyValues.mstrItemValue);

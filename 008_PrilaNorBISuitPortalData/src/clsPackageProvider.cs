@@ -1924,8 +1924,8 @@ namespace PrilaNor.BISuit.Portal.Data
                             // A case that is still being processed or still queued cannot be
                             // deleted. The exception is caught below, so the method returns false
                             // with this message in errMsg.
-                            if (string.Equals(dtExecCase.mCaseStatus, enuTaskStatusCategory.在处理.ToString(), StringComparison.CurrentCultureIgnoreCase)
-                                || string.Equals(dtExecCase.mCaseStatus, enuTaskStatusCategory.在排队.ToString(), StringComparison.CurrentCultureIgnoreCase))
+                            if (string.Equals(dtExecCase.mCaseStatus, enuTaskStatusCategory.Processing.ToString(), StringComparison.CurrentCultureIgnoreCase)
+                                || string.Equals(dtExecCase.mCaseStatus, enuTaskStatusCategory.Pending.ToString(), StringComparison.CurrentCultureIgnoreCase))
                             {
                                 flag = false;
                                 throw new Exception("Need to complete the current Execution Case first:" +

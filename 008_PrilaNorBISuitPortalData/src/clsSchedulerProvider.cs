@@ -39,7 +39,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     string masterEndPointURL = string.Empty;
                     // Nothing is done, and no error is given, unless a system host for the
                     // simple-interval task category with a master endpoint is found.
-                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.ScheduleService.ToString(), enuTaskCategory_Schedule.SimpleInterval.ToString(), string.Empty, ref masterEndPointURL)))
+                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.ScheduleService.ToString(), enuTaskCategory_Schedule.RegisterSchedule.ToString(), string.Empty, out masterEndPointURL)))
                     {
                         if (!string.IsNullOrWhiteSpace(masterEndPointURL))
                         {
@@ -172,7 +172,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                     clsServiceBasicDataOpr basic = new clsServiceBasicDataOpr();
                     
-                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.ScheduleService.ToString(), enuTaskCategory_Schedule.Control.ToString(), string.Empty, ref masterEndPointURL)))
+                    if (!string.IsNullOrWhiteSpace(basic.Get_Slave_Service(enuServiceCategory.ScheduleService.ToString(), enuTaskCategory_Schedule.GetNextStep.ToString(), string.Empty, out masterEndPointURL)))
                     {
                         if (!string.IsNullOrWhiteSpace(masterEndPointURL))
                         {
@@ -264,7 +264,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 query.mWhereSet.AddItem(AllField.IsActivated, 1);
                 // Only recurring schedules count toward the cap: active, enabled, not deleted and
                 // not in-time.
-                query.mWhereSet.AddItem(AllField.CronFrequency, enuSQLCompare.enuNotEqual, enuFrequency.InTime.ToString());
+                query.mWhereSet.AddItem(AllField.CronFrequency, enuSQLCompare.enuNotEqual, enuScheduleCategory.InTime.ToString());
 
                 int iCount = _CurDataProvider.ExecuteCount(query);
                 // The count is taken before the new schedule is activated, so with a limit of 10 a

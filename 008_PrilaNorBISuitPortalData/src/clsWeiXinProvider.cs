@@ -19,7 +19,7 @@ namespace PrilaNor.BISuit.Portal.Data
 {
     #region Class methodOpr
 
-    public class clsWeiXinProvider : PrilaNor.BISuit.Comm.clsBasicBizOpr
+    public class clsWeiXinProvider : clsBasicBizOpr
     {
         public string Get_MessageType_List()
         {
@@ -50,9 +50,9 @@ namespace PrilaNor.BISuit.Portal.Data
             extFileName = extFileName.Replace(".", "").ToUpper();
             // JPG and PNG map to PIC, AMR to VOICE, MP4 to VIDEO, and any other extension,
             // including empty, falls back to FILE.
-            string fileType = extFileName.Equals("JPG") || extFileName.Equals("PNG") ? enuWeChatMediaFileType.PIC.ToString()
-                : (extFileName.Equals("AMR") ? enuWeChatMediaFileType.VOICE.ToString()
-                : (extFileName.Equals("MP4") ? enuWeChatMediaFileType.VIDEO.ToString() : enuWeChatMediaFileType.FILE.ToString()));
+            string fileType = extFileName.Equals("JPG") || extFileName.Equals("PNG") ? enuWeChatMediaFileType.image.ToString()
+                : (extFileName.Equals("AMR") ? enuWeChatMediaFileType.voice.ToString()
+                : (extFileName.Equals("MP4") ? enuWeChatMediaFileType.video.ToString() : enuWeChatMediaFileType.file.ToString()));
 
             // Only the schema, table and column names are formatted into the text, all of them
             // literals; every value travels as a parameter named after its column.
@@ -92,9 +92,9 @@ namespace PrilaNor.BISuit.Portal.Data
             // the mapped type, using the same rule as the upload.
             string fileType = clsArrayOpr.GetHashTableString(ht, "MediaFileType").Replace(".", "").ToUpper();
 
-            string mediaFileType = fileType.Equals("JPG") || fileType.Equals("PNG") ? enuWeChatMediaFileType.PIC.ToString()
-                : (fileType.Equals("AMR") ? enuWeChatMediaFileType.VOICE.ToString()
-                : (fileType.Equals("MP4") ? enuWeChatMediaFileType.VIDEO.ToString() : enuWeChatMediaFileType.FILE.ToString()));
+            string mediaFileType = fileType.Equals("JPG") || fileType.Equals("PNG") ? enuWeChatMediaFileType.image.ToString()
+                : (fileType.Equals("AMR") ? enuWeChatMediaFileType.voice.ToString()
+                : (fileType.Equals("MP4") ? enuWeChatMediaFileType.video.ToString() : enuWeChatMediaFileType.file.ToString()));
 
             clsArrayOpr.UpdateKeyValue(ht, "MediaFileType", mediaFileType);
 

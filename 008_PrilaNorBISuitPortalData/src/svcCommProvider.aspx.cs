@@ -665,7 +665,7 @@ namespace PrilaNor.BISuit.Portal.Data
         #region Key Values
         public void Get_KeyValues_PackageCategory()
         {
-            string jsonString = _objBizOpr.Get_KeyValues_SpecialList(enuKeyValuesCategory.IntegrationPackageSet);
+            string jsonString = _objBizOpr.Get_KeyValues_SpecialList(enuKeyValuesCategory.PackageCategory);
             Response.Write(jsonString);
         }
         #endregion
