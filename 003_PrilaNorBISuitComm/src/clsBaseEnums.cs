@@ -97,4 +97,22 @@ namespace PrilaNor.BISuit.Comm
         Leave = 5,
         Retire = 6
     }
+
+    /// <summary>
+    /// 性别
+    /// </summary>
+    public enum enuSex
+    {
+        男 = 1,
+        女 = 2
+    }
+
+    /// <summary>
+    /// 性别（英文），with the same numbers as enuSex
+    /// </summary>
+    public enum enuSexEn
+    {
+        Male = 1,
+        Female = 2
+    }
 }
