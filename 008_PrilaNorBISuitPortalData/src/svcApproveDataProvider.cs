@@ -9,10 +9,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Reflection;
 using Newtonsoft.Json;
-using PrilaNor.BISuit.Portal.Utilities;
 using PrilaNor.BISuit.DataAccess;
 using PrilaNor.BISuit.BizLogic.BizData;
-using PrilaNor.BISuit.BizLogic.ApprovalData;
 using PrilaNor.BISuit.BizLogic.ServiceManagement;
 using PrilaNor.BISuit.Framework;
 

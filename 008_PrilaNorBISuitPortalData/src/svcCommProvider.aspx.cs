@@ -12,7 +12,6 @@ using System.Reflection;
 using System.ServiceModel;
 
 using PrilaNor.BISuit.BizLogic;
-using PrilaNor.DataProvider;
 using PrilaNor.BISuit.Framework;
 using PrilaNor.BISuit.Comm;
 

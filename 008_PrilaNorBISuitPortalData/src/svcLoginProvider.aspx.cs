@@ -1,4 +1,3 @@
-using PrilaNor.BISuit.Comm.Constant;
 using PrilaNor.BISuit.DataAccess;
 using PrilaNor.BISuit.Framework;
 using System;

@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.SessionState;
 using System.Reflection;
 using PrilaNor.BISuit.Framework;
-using PrilaNor.BISuit.BizLogic.ServiceMgt;
+using PrilaNor.BISuit.BizLogic.ServiceManagement;
 using System.IO;
 using PrilaNor.BISuit.Comm;
 using PrilaNor.BISuit.DataAccess;

@@ -7,7 +7,6 @@ using PrilaNor.BISuit.Service.Interface;
 using PrilaNor.BISuit.BizLogic.ServiceManagement;
 using System.Reflection;
 using System.Web.SessionState;
-using PrilaNor.BISuit.Service.Interface.Comm;
 using PrilaNor.BISuit.Comm;
 
 namespace PrilaNor.BISuit.Portal.Data
