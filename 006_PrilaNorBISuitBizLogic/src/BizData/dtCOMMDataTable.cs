@@ -18,11 +18,13 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string colDataTableName = "DataTableName";
 		public const string colDataTableSchema = "DataTableSchema";
 		public const string colDatabaseID = "DatabaseID";
+		public const string colTableOwnerID = "TableOwnerID";
+		public const string colDescription = "Description";
 		public const string colIsEnabled = "IsEnabled";
 
 		public dtCOMMDataTable(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, mstrDataTableKey, true,
-				mstrDataTableKey, mstrIsDeleted, colDataTableName, colDataTableSchema, colDatabaseID, colIsEnabled)
+				mstrDataTableKey, mstrIsDeleted, colDataTableName, colDataTableSchema, colDatabaseID, colTableOwnerID, colDescription, colIsEnabled)
 		{
 		}
 

@@ -40,10 +40,11 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string mstrSYS_UpdatedBy = "SYS_UpdatedBy";
 		public const string mstrSYS_UpdatedKey = "SYS_UpdatedKey";
 		public const string mstrSYS_UpdatedTime = "SYS_UpdatedTime";
+		public const string colFieldComments = "FieldComments";
 
 		public dtCOMMDataTableField(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, mstrDataTableFieldKey, true,
-				mstrDataTableFieldKey, CONST_DataTableID, CONST_DefaultValue, CONST_FieldDBType, CONST_FieldLength, CONST_FieldName, CONST_FieldOrdinal, CONST_FieldPrecision, CONST_FieldScale, CONST_IsComputedField, CONST_IsDeleted, CONST_IsEnabled, CONST_IsIncrease, CONST_IsIndex, CONST_IsLong, CONST_IsNullable, CONST_IsPrimaryKey, mstrIsSysField)
+				mstrDataTableFieldKey, CONST_DataTableID, CONST_DefaultValue, CONST_FieldDBType, CONST_FieldLength, CONST_FieldName, CONST_FieldOrdinal, CONST_FieldPrecision, CONST_FieldScale, CONST_IsComputedField, CONST_IsDeleted, CONST_IsEnabled, CONST_IsIncrease, CONST_IsIndex, CONST_IsLong, CONST_IsNullable, CONST_IsPrimaryKey, mstrIsSysField, colFieldComments)
 		{
 		}
 	}

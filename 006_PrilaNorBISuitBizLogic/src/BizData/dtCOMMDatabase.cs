@@ -19,10 +19,17 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string colDatabaseName = "DatabaseName";
 		public const string colIsEnabled = "IsEnabled";
 		public const string colIsSysSQLFarmDB = "IsSysSQLFarmDB";
+		public const string colDatabaseOwnerID = "DatabaseOwnerID";
+		public const string colDescription = "Description";
+		public const string colAppServerHost = "AppServerHost";
+		public const string colClientLanguage = "ClientLanguage";
+		public const string colClientNumber = "ClientNumber";
+		public const string colGrpServer = "GrpServer";
+		public const string colSystemNumber = "SystemNumber";
 
 		public dtCOMMDatabase(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, mstrDatabaseKey, true,
-				mstrDatabaseKey, mstrIsDeleted, colDataSourceID, colDatabaseName, colIsEnabled, colIsSysSQLFarmDB)
+				mstrDatabaseKey, mstrIsDeleted, colDataSourceID, colDatabaseName, colIsEnabled, colIsSysSQLFarmDB, colDatabaseOwnerID, colDescription, colAppServerHost, colClientLanguage, colClientNumber, colGrpServer, colSystemNumber)
 		{
 		}
 

@@ -3,13 +3,14 @@ using PrilaNor.BISuit.DataAccess;
 namespace PrilaNor.BISuit.BizLogic.BizData
 {
 	/// <summary>
-	/// Row of the view COMM.DatabaseAccountVw: an account of a database with its data source connection settings.
+	/// Row of the view COMM.DatabaseAccountVw: an account of a database with the database, its data source connection settings and the owners' names; the key is DatabaseAccountID, as in COMM.DatabaseAccount.
 	/// </summary>
 	public class dtCOMMDatabaseAccountVw : dtBizBase
 	{
 		public const string CurSysSchemanName = "COMM";
 		public const string CurSysTableName = "DatabaseAccountVw";
 
+		public const string mstrDatabaseAccountKey = "DatabaseAccountID";
 		public const string mstrAccount = "Account";
 		public const string mstrAccountDomain = "AccountDomain";
 		public const string mstrAccountOwnerEmail = "AccountOwnerEmail";
@@ -26,7 +27,9 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string mstrIsDeletedDatabase = "IsDeletedDatabase";
 		public const string mstrIsEnabledDataSource = "IsEnabledDataSource";
 		public const string mstrIsEnabledDatabase = "IsEnabledDatabase";
-		public const string colAccountID = "AccountID";
+		public const string mstrSYS_UpdatedBy = "SYS_UpdatedBy";
+		public const string mstrSYS_UpdatedKey = "SYS_UpdatedKey";
+		public const string mstrSYS_UpdatedTime = "SYS_UpdatedTime";
 		public const string colAccountCategory = "AccountCategory";
 		public const string colPassword = "Password";
 		public const string colDataSourceID = "DataSourceID";
@@ -36,10 +39,16 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string colDSIdleTimeOut = "DSIdleTimeOut";
 		public const string colDSPeakConnectionLimit = "DSPeakConnectionLimit";
 		public const string colDSPoolSize = "DSPoolSize";
+		public const string colDataAccessLevel = "DataAccessLevel";
+		public const string colAccountOwnerID = "AccountOwnerID";
+		public const string colDescription = "Description";
+		public const string colIsEnabled = "IsEnabled";
+		public const string colDSAliasName = "DSAliasName";
+		public const string colIsSQLFarmWorker = "IsSQLFarmWorker";
 
 		public dtCOMMDatabaseAccountVw(typLoginUserInfo userInfo)
-			: base(userInfo, CurSysSchemanName, CurSysTableName, colAccountID, false,
-				colAccountID, mstrAccount, mstrAccountDomain, mstrAccountOwnerEmail, mstrAccountOwnerName, mstrDSInstanceName, mstrDSName, mstrDataSourceCategory, mstrDatabaseKey, mstrDatabaseName, mstrDatabaseOwnerName, mstrExpireDate, mstrIsDeleted, mstrIsDeletedDataSource, mstrIsDeletedDatabase, mstrIsEnabledDataSource, mstrIsEnabledDatabase, colAccountCategory, colPassword, colDataSourceID, colDBProviderName, colOLEDBProvider, colServicePort, colDSIdleTimeOut, colDSPeakConnectionLimit, colDSPoolSize)
+			: base(userInfo, CurSysSchemanName, CurSysTableName, mstrDatabaseAccountKey, false,
+				mstrDatabaseAccountKey, mstrAccount, mstrAccountDomain, mstrAccountOwnerEmail, mstrAccountOwnerName, mstrDSInstanceName, mstrDSName, mstrDataSourceCategory, mstrDatabaseKey, mstrDatabaseName, mstrDatabaseOwnerName, mstrExpireDate, mstrIsDeleted, mstrIsDeletedDataSource, mstrIsDeletedDatabase, mstrIsEnabledDataSource, mstrIsEnabledDatabase, colAccountCategory, colPassword, colDataSourceID, colDBProviderName, colOLEDBProvider, colServicePort, colDSIdleTimeOut, colDSPeakConnectionLimit, colDSPoolSize, colDataAccessLevel, colAccountOwnerID, colDescription, colIsEnabled, colDSAliasName, colIsSQLFarmWorker)
 		{
 		}
 

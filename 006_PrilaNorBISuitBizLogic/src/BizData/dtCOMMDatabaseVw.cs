@@ -3,7 +3,7 @@ using PrilaNor.BISuit.DataAccess;
 namespace PrilaNor.BISuit.BizLogic.BizData
 {
 	/// <summary>
-	/// Row of the view COMM.DatabaseVw: a database with the names of its data source and owner.
+	/// Row of the view COMM.DatabaseVw: a database with its data source (COMM.DataSource) and the name of its owner.
 	/// </summary>
 	public class dtCOMMDatabaseVw : dtBizBase
 	{
@@ -24,14 +24,26 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string mstrIsEnabledDataSource = "IsEnabledDataSource";
 		public const string mstrIsSQLFarmWorker = "IsSQLFarmWorker";
 		public const string mstrIsSysSQLFarmDB = "IsSysSQLFarmDB";
+		public const string mstrSYS_UpdatedBy = "SYS_UpdatedBy";
+		public const string mstrSYS_UpdatedKey = "SYS_UpdatedKey";
+		public const string mstrSYS_UpdatedTime = "SYS_UpdatedTime";
 		public const string colClientLanguage = "ClientLanguage";
 		public const string colClientNumber = "ClientNumber";
 		public const string colGrpServer = "GrpServer";
 		public const string colSystemNumber = "SystemNumber";
+		public const string colDataSourceID = "DataSourceID";
+		public const string colDatabaseOwnerID = "DatabaseOwnerID";
+		public const string colDatabaseOwnerEmail = "DatabaseOwnerEmail";
+		public const string colDescription = "Description";
+		public const string colDBProviderName = "DBProviderName";
+		public const string colOLEDBProvider = "OLEDBProvider";
+		public const string colServicePort = "ServicePort";
+		public const string colLocationCategory = "LocationCategory";
+		public const string colIsSharedWorker = "IsSharedWorker";
 
 		public dtCOMMDatabaseVw(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, mstrDatabaseKey, false,
-				mstrDatabaseKey, cstrDatabaseOwnerName, mstrAppServerHost, mstrDSAliasName, mstrDSInstanceName, mstrDSName, mstrDataSourceCategory, mstrDatabaseName, mstrIsDeleted, mstrIsDeletedDataSource, mstrIsEnabled, mstrIsEnabledDataSource, mstrIsSQLFarmWorker, mstrIsSysSQLFarmDB, colClientLanguage, colClientNumber, colGrpServer, colSystemNumber)
+				mstrDatabaseKey, cstrDatabaseOwnerName, mstrAppServerHost, mstrDSAliasName, mstrDSInstanceName, mstrDSName, mstrDataSourceCategory, mstrDatabaseName, mstrIsDeleted, mstrIsDeletedDataSource, mstrIsEnabled, mstrIsEnabledDataSource, mstrIsSQLFarmWorker, mstrIsSysSQLFarmDB, colClientLanguage, colClientNumber, colGrpServer, colSystemNumber, colDataSourceID, colDatabaseOwnerID, colDatabaseOwnerEmail, colDescription, colDBProviderName, colOLEDBProvider, colServicePort, colLocationCategory, colIsSharedWorker)
 		{
 		}
 

@@ -24,12 +24,20 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string mstrDepartureDate = "DepartureDate";
 		public const string mstrIsEnabled = "IsEnabled";
 		public const string mstrIsDeleted = "IsDeleted";
+		public const string mstrSYS_UpdatedBy = "SYS_UpdatedBy";
+		public const string mstrSYS_UpdatedKey = "SYS_UpdatedKey";
+		public const string mstrSYS_UpdatedTime = "SYS_UpdatedTime";
 		public const string colPictureURL = "PictureURL";
 		public const string colDepartmentStructurePath = "DepartmentStructurePath";
+		public const string colSex = "Sex";
+		public const string colEmployeeStatus = "EmployeeStatus";
+		public const string colEmployeeCategory = "EmployeeCategory";
+		public const string colDepartmentID = "DepartmentID";
+		public const string colDepartmentMgrID = "DepartmentMgrID";
 
 		public dtCOMMUserVw(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, mstrUserKey, false,
-				mstrUserKey, mstrNTAccount, mstrName, mstrEmployeeNo, mstrEmail, mstrSupplementalAccount, mstrDepartmentName, mstrDepartmentMgrName, mstrDepartmentMgrEmail, mstrBirthDay, mstrOnboardDate, mstrDepartureDate, mstrIsEnabled, mstrIsDeleted, colPictureURL, colDepartmentStructurePath)
+				mstrUserKey, mstrNTAccount, mstrName, mstrEmployeeNo, mstrEmail, mstrSupplementalAccount, mstrDepartmentName, mstrDepartmentMgrName, mstrDepartmentMgrEmail, mstrBirthDay, mstrOnboardDate, mstrDepartureDate, mstrIsEnabled, mstrIsDeleted, colPictureURL, colDepartmentStructurePath, colSex, colEmployeeStatus, colEmployeeCategory, colDepartmentID, colDepartmentMgrID)
 		{
 		}
 	}

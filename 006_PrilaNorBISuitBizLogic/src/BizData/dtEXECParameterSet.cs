@@ -3,7 +3,7 @@ using PrilaNor.BISuit.DataAccess;
 namespace PrilaNor.BISuit.BizLogic.BizData
 {
 	/// <summary>
-	/// Record for one row of EXEC.ParameterSet, a parameter of an execution case; the key is ParamID.
+	/// Record for one row of EXEC.ParameterSet, the value of a parameter in an execution case; the key is ParamID.
 	/// </summary>
 	public class dtEXECParameterSet : dtBizBase
 	{
@@ -15,12 +15,14 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string CONST_ParameterName = "ParameterName";
 		public const string CONST_IsSysParam = "IsSysParam";
 		public const string colParameterValue = "ParameterValue";
+		public const string colParameterID = "ParameterID";
 		public const string colIsBizDate = "IsBizDate";
 		public const string colIsDatabase = "IsDatabase";
+		public const string colDatabaseID = "DatabaseID";
 
 		public dtEXECParameterSet(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, CONST_ParamID, false,
-				CONST_ParamID, CONST_ExecCaseID, CONST_ParameterName, CONST_IsSysParam, colParameterValue, colIsBizDate, colIsDatabase)
+				CONST_ParamID, CONST_ExecCaseID, CONST_ParameterName, CONST_IsSysParam, colParameterValue, colParameterID, colIsBizDate, colIsDatabase, colDatabaseID)
 		{
 		}
 

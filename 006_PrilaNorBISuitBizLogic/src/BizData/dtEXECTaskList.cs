@@ -3,7 +3,7 @@ using PrilaNor.BISuit.DataAccess;
 namespace PrilaNor.BISuit.BizLogic.BizData
 {
 	/// <summary>
-	/// Record for one row of EXEC.TaskList, a task of an execution case; the key is ExecTaskID.
+	/// Record for one row of EXEC.TaskList, a task of an execution case; the key is ExecTaskID. TaskID is the package task, or for the tasks a case makes itself the table (CreateTable), linked server (CreateDBLinkServer) or script (CreateSQLScript) it works on.
 	/// </summary>
 	public class dtEXECTaskList : dtBizBase
 	{
@@ -26,10 +26,19 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string colPreScriptOnDst = "PreScriptOnDst";
 		public const string colFinScriptOnDst = "FinScriptOnDst";
 		public const string colIsCleanDstDataTableBeforeSyncData = "IsCleanDstDataTableBeforeSyncData";
+		public const string colSrcDataTableID = "SrcDataTableID";
+		public const string colTaskSequence = "TaskSequence";
+		public const string colSubTaskSequence = "SubTaskSequence";
+		public const string colIsPastAudit = "IsPastAudit";
+		public const string colRerunByID = "RerunByID";
+		public const string colResultDesc = "ResultDesc";
+		public const string colQtyOfTaskData = "QtyOfTaskData";
+		public const string colStartDateTime = "StartDateTime";
+		public const string colEndDateTime = "EndDateTime";
 
 		public dtEXECTaskList(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, CONST_ExecTaskID, false,
-				CONST_ExecTaskID, CONST_ExecCaseID, CONST_TaskCategory, CONST_TaskName, CONST_TaskReturnData, colTaskID, colTaskStatus, colTaskData, colTaskDataVersion, colSrcDatabaseID, colDstDatabaseID, colDstDataTableID, colScriptOnSrc, colPreScriptOnDst, colFinScriptOnDst, colIsCleanDstDataTableBeforeSyncData)
+				CONST_ExecTaskID, CONST_ExecCaseID, CONST_TaskCategory, CONST_TaskName, CONST_TaskReturnData, colTaskID, colTaskStatus, colTaskData, colTaskDataVersion, colSrcDatabaseID, colDstDatabaseID, colDstDataTableID, colScriptOnSrc, colPreScriptOnDst, colFinScriptOnDst, colIsCleanDstDataTableBeforeSyncData, colSrcDataTableID, colTaskSequence, colSubTaskSequence, colIsPastAudit, colRerunByID, colResultDesc, colQtyOfTaskData, colStartDateTime, colEndDateTime)
 		{
 		}
 

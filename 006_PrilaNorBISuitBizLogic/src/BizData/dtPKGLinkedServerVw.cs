@@ -16,10 +16,21 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string colDSName = "DSName";
 		public const string colDatabaseName = "DatabaseName";
 		public const string colOLEDBProvider = "OLEDBProvider";
+		public const string colPackageID = "PackageID";
+		public const string colTaskGroupIDs = "TaskGroupIDs";
+		public const string colDatabaseID = "DatabaseID";
+		public const string colDataSourceID = "DataSourceID";
+		public const string colDescription = "Description";
+		public const string colIsEnabled = "IsEnabled";
+		public const string colIsDeleted = "IsDeleted";
+		public const string colIsDeletedDatabase = "IsDeletedDatabase";
+		public const string colIsEnabledDatabase = "IsEnabledDatabase";
+		public const string colIsDeletedDataSource = "IsDeletedDataSource";
+		public const string colIsEnabledDataSource = "IsEnabledDataSource";
 
 		public dtPKGLinkedServerVw(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, colLinkedServerID, false,
-				colLinkedServerID, colDBLinkedServerName, colDataSourceCategory, colDSName, colDatabaseName, colOLEDBProvider)
+				colLinkedServerID, colDBLinkedServerName, colDataSourceCategory, colDSName, colDatabaseName, colOLEDBProvider, colPackageID, colTaskGroupIDs, colDatabaseID, colDataSourceID, colDescription, colIsEnabled, colIsDeleted, colIsDeletedDatabase, colIsEnabledDatabase, colIsDeletedDataSource, colIsEnabledDataSource)
 		{
 		}
 

@@ -16,13 +16,16 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string colHostName = "HostName";
 		public const string colServiceURL = "ServiceURL";
 		public const string colInvokeMethod = "InvokeMethod";
+		public const string colEnvironmentType = "EnvironmentType";
 		public const string colIsFailed = "IsFailed";
 		public const string colErrMsg = "ErrMsg";
 		public const string colLastDispatchDateTime = "LastDispatchDateTime";
+		public const string colIsEnabled = "IsEnabled";
+		public const string colIsDeleted = "IsDeleted";
 
 		public dtPLTServiceSlave(typLoginUserInfo userInfo)
 			: base(userInfo, CurSysSchemanName, CurSysTableName, colServiceID, true,
-				colServiceID, colServiceCategory, colTaskCategory, colHostName, colServiceURL, colInvokeMethod, colIsFailed, colErrMsg, colLastDispatchDateTime)
+				colServiceID, colServiceCategory, colTaskCategory, colHostName, colServiceURL, colInvokeMethod, colEnvironmentType, colIsFailed, colErrMsg, colLastDispatchDateTime, colIsEnabled, colIsDeleted)
 		{
 		}
 	}
