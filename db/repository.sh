@@ -1,7 +1,7 @@
 #!/bin/bash
 # Starts or stops the suite's repository for the portal, its tests and CI:
 #   a PostgreSQL cluster in a folder of its own ($REPO_DIR, default .repo/ at the top of the
-#   checkout; no system service), the database BISuit with db/repository.sql loaded on first start,
+#   checkout; no system service), the database BISuit with db/repository.sql and then db/NN_*.sql loaded on first start,
 #   and the SQL Server stand-in (stubs/SqlServerStandIn) on 127.0.0.1:$REPO_TDS_PORT.
 # Usage: db/repository.sh start|stop
 # Settings: REPO_DIR, REPO_PG_PORT (default 55432), REPO_TDS_PORT (default 14330).
@@ -39,7 +39,9 @@ start() {
     PSQL=("$PGBIN/psql" -h 127.0.0.1 -p "$PGPORT" -U postgres -v ON_ERROR_STOP=1 -q)
     if ! "${PSQL[@]}" -d postgres -tAc "select 1 from pg_database where datname='BISuit'" | grep -q 1; then
         "${PSQL[@]}" -d postgres -c 'create database "BISuit"'
-        "${PSQL[@]}" -d BISuit -f "$ROOT/db/repository.sql"
+        for f in "$ROOT/db/repository.sql" "$ROOT"/db/[0-9]*.sql; do
+            "${PSQL[@]}" -d BISuit -f "$f"
+        done
     fi
     if [ ! -f "$DIR/standin.pid" ] || ! kill -0 "$(cat "$DIR/standin.pid")" 2>/dev/null; then
         dotnet build "$ROOT/stubs/SqlServerStandIn" -c Release -o "$DIR/standin" -v q -nologo >/dev/null
