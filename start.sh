@@ -1,0 +1,61 @@
+#!/bin/bash
+# Starts the portal: the repository (db/repository.sh: PostgreSQL and the SQL Server stand-in),
+# then the web application in web/ on Mono's FastCGI server behind nginx, on 127.0.0.1:$PORTAL_PORT.
+# Usage: ./start.sh [stop]
+# Settings: PORTAL_PORT (default 8080), PORTAL_FCGI_PORT (default 9000); the repository's in
+# db/repository.sh (web/Web.config points at its default stand-in port, 14330).
+set -euo pipefail
+ROOT="$(cd "$(dirname "$0")" && pwd)"
+RUN="$ROOT/.run"
+PORT="${PORTAL_PORT:-8080}"
+FCGI="${PORTAL_FCGI_PORT:-9000}"
+
+stop() {
+    [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
+    [ -f "$RUN/fastcgi.pid" ] && kill "$(cat "$RUN/fastcgi.pid")" 2>/dev/null || true
+    rm -f "$RUN/nginx.pid" "$RUN/fastcgi.pid"
+    "$ROOT/db/repository.sh" stop
+}
+
+if [ "${1:-start}" = "stop" ]; then
+    stop
+    exit 0
+fi
+
+dotnet build "$ROOT/BISuit.Portal.csproj" -v q -nologo >/dev/null
+"$ROOT/db/repository.sh" start
+mkdir -p "$RUN"
+
+if [ ! -f "$RUN/fastcgi.pid" ] || ! kill -0 "$(cat "$RUN/fastcgi.pid")" 2>/dev/null; then
+    MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" \
+        /socket=tcp:127.0.0.1:"$FCGI" >"$RUN/fastcgi.log" 2>&1 &
+    echo $! >"$RUN/fastcgi.pid"
+fi
+
+cat >"$RUN/nginx.conf" <<CONF
+$( [ "$(id -u)" = "0" ] && echo "user root;" )
+pid $RUN/nginx.pid;
+error_log $RUN/nginx-error.log;
+events {}
+http {
+    access_log off;
+    client_body_temp_path $RUN/body;
+    fastcgi_temp_path $RUN/fastcgi;
+    proxy_temp_path $RUN/proxy;
+    client_max_body_size 50m;
+    server {
+        listen 127.0.0.1:$PORT;
+        root $ROOT/web;
+        index Default.aspx;
+        location / {
+            include /etc/nginx/fastcgi_params;
+            fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+            fastcgi_param PATH_INFO "";
+            fastcgi_pass 127.0.0.1:$FCGI;
+        }
+    }
+}
+CONF
+[ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null && sleep 0.5 || true
+nginx -c "$RUN/nginx.conf" -p "$RUN" -g "daemon on;" 2>/dev/null
+echo "portal: http://127.0.0.1:$PORT/"

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PrilaNor.BISuit.Portal.Data.dataCheck" %>
