@@ -30,6 +30,10 @@ if [ ! -f "$RUN/fastcgi.pid" ] || ! kill -0 "$(cat "$RUN/fastcgi.pid")" 2>/dev/n
     MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" \
         /socket=tcp:127.0.0.1:"$FCGI" >"$RUN/fastcgi.log" 2>&1 &
     echo $! >"$RUN/fastcgi.pid"
+    for _ in $(seq 1 100); do
+        (exec 3<>/dev/tcp/127.0.0.1/"$FCGI") 2>/dev/null && break
+        sleep 0.2
+    done
 fi
 
 cat >"$RUN/nginx.conf" <<CONF

@@ -436,3 +436,24 @@ select r."ReportID", r."ReportNo", r."Name", r."Alias", r."ReportType", r."Repor
        r."IsEnabled", r."IsDeleted", r."SYS_UpdatedBy", r."SYS_UpdatedTime", r."SYS_UpdatedKey"
 from "RPT"."Report" r
 left join "COMM"."User" o on o."UserID" = r."ReportOwnerID";
+
+-- The last record number given per category, subcategory and day.
+create table "PLT"."RecordNo" (
+    "Category" varchar(50) not null, "SubCategory" varchar(50) not null default '',
+    "NoDay" varchar(8) not null, "LastNo" int not null,
+    primary key ("Category", "SubCategory", "NoDay"));
+
+-- A new record number: the category, the subcategory, the day and the next number of that day,
+-- e.g. PKG20240131-0001.
+create function "PLT"."GetNewRecordNo"("Category" varchar default null,
+    "SubCategory" varchar default null, out "NO" varchar)
+language plpgsql as $$
+declare
+    day varchar := to_char(localtimestamp, 'YYYYMMDD');
+    next int;
+begin
+    insert into "PLT"."RecordNo" as r values ("Category", coalesce("SubCategory", ''), day, 1)
+    on conflict ("Category", "SubCategory", "NoDay") do update set "LastNo" = r."LastNo" + 1
+    returning r."LastNo" into next;
+    "NO" := "Category" || coalesce("SubCategory", '') || day || '-' || lpad(next::text, 4, '0');
+end $$;

@@ -161,3 +161,33 @@ from "SEC"."DataRoleItems" i
 left join "COMM"."DatabaseAccount" da on da."DatabaseAccountID" = i."AccountID"
 left join "COMM"."Database" db on db."DatabaseID" = da."DatabaseID"
 left join "COMM"."DataSource" s on s."DataSourceID" = db."DataSourceID";
+
+------------------------------------------------------------------------------------------------
+-- procedures
+------------------------------------------------------------------------------------------------
+-- A sign-in: the account of that name (in any case) that is not deleted, and then why it may not
+-- sign in: disabled, expired, or (unless only the name counts, for a domain sign-in) the wrong
+-- password. AccountID is given only when ErrDesc is empty.
+create function "SEC"."ValidateUserAccess"("UserName" varchar default null,
+    "Password" varchar default null, "UserNameOnly" int default 0,
+    out "AccountID" varchar, out "ErrDesc" varchar)
+language plpgsql as $$
+declare
+    acc "SEC"."Account";
+begin
+    select a.* into acc from "SEC"."Account" a
+    where lower(a."AccountName") = lower("UserName") and a."IsDeleted" = 0
+    order by a."IsEnabled" desc limit 1;
+    if acc."AccountID" is null then
+        "ErrDesc" := 'The account does not exist.';
+    elsif acc."IsEnabled" <> 1 then
+        "ErrDesc" := 'The account is disabled.';
+    elsif acc."ExpiredDate" is not null and acc."ExpiredDate" < localtimestamp then
+        "ErrDesc" := 'The account has expired.';
+    elsif coalesce("UserNameOnly", 0) = 0 and coalesce(acc."Password", '') <> coalesce("Password", '') then
+        "ErrDesc" := 'The password is not right.';
+    else
+        "AccountID" := acc."AccountID";
+        "ErrDesc" := '';
+    end if;
+end $$;

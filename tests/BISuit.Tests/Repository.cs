@@ -1,20 +1,23 @@
 using System;
+using System.Configuration;
 using PrilaNor.BISuit.DataAccess;
 
 namespace BISuit.Tests
 {
     /// <summary>
-    /// The repository that db/repository.sh starts: the SQL Server stand-in on loopback.
+    /// The repository that db/repository.sh starts (the SQL Server stand-in on loopback), as the
+    /// portal's settings name it, and the portal that start.sh starts.
     /// </summary>
     public static class Repository
     {
         public static string ConnectionString
         {
-            get
-            {
-                string port = Environment.GetEnvironmentVariable("REPO_TDS_PORT") ?? "14330";
-                return "Data Source=127.0.0.1," + port + ";Initial Catalog=BISuit;User ID=portal;Password=portal";
-            }
+            get { return ConfigurationManager.ConnectionStrings["FE_BISuit_SupportDBConnectionSet"].ConnectionString; }
+        }
+
+        public static string PortalUrl
+        {
+            get { return Environment.GetEnvironmentVariable("PORTAL_URL") ?? "http://127.0.0.1:8080/"; }
         }
 
         public static clsMSSqlAccessOpr NewProvider()
@@ -25,6 +28,11 @@ namespace BISuit.Tests
         public static string NewMark()
         {
             return Guid.NewGuid().ToString("N");
+        }
+
+        public static typLoginUserInfo Admin()
+        {
+            return new typLoginUserInfo { mUserID = "10000000000000000000000000000001", IsAdmin = true };
         }
     }
 }

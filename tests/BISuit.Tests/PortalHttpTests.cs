@@ -1,0 +1,65 @@
+using System.IO;
+using System.Net;
+using System.Text;
+using Xunit;
+
+namespace BISuit.Tests
+{
+    /// <summary>
+    /// The started portal (start.sh) over HTTP, with its session cookie.
+    /// </summary>
+    public class PortalHttpTests
+    {
+        private readonly CookieContainer _cookies = new CookieContainer();
+
+        public string Call(string path, string form)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Repository.PortalUrl + path);
+            request.CookieContainer = _cookies;
+            request.Timeout = 120000;
+            if (form != null)
+            {
+                byte[] body = Encoding.UTF8.GetBytes(form);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(body, 0, body.Length);
+                }
+            }
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void SignInThenAskWhoIsSignedIn()
+        {
+            string name = "eve" + Repository.NewMark().Substring(0, 8);
+            string accountID = LoginTests.NewAccount(name, "pw", 1, null);
+
+            Assert.Contains("id=\"UserName\"", Call(string.Empty, null));
+            Assert.Equal("{\"ErrMsg\":\"\",\"AccountID\":\"" + accountID + "\"}",
+                Call("Data/svcLoginProvider.aspx?method=ValidateUserLoginInfo", "UserName=" + name + "&Password=pw&LoginMode=user"));
+            Assert.Equal("True", Call("Data/svcLoginProvider.aspx?method=CheckCurUserIsLogin", null));
+            Assert.Contains("\"mUserName\":\"User " + name + "\"", Call("Data/svcLoginProvider.aspx?method=Get_CurrentUserInfo", null));
+
+            // The entry page ends the sign-in.
+            Call("Default.aspx", null);
+            Assert.Equal("False", Call("Data/svcLoginProvider.aspx?method=CheckCurUserIsLogin", null));
+        }
+
+        [Fact]
+        public void PagesSendARequestWithoutSignInToTheEntryPage()
+        {
+            foreach (string page in new[] { "svcCommProvider.aspx", "svcSecurityProvider.ashx", "svcPlatformProvider.ashx",
+                "svcPackageProvider.ashx", "svcSchedulerProvider.ashx", "svcReportProvider.ashx", "svcWeiXinProvider.aspx",
+                "svcApproveDataProvider.aspx" })
+            {
+                Assert.Contains("action=\"Data/svcLoginProvider.aspx?method=ValidateUserLoginInfo\"", Call("Data/" + page + "?method=Get_LocationList", null));
+            }
+        }
+    }
+}
