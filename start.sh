@@ -2,18 +2,23 @@
 # Starts the portal: the repository (db/repository.sh: PostgreSQL and the SQL Server stand-in),
 # then the web application in web/ on Mono's FastCGI server behind nginx, on 127.0.0.1:$PORTAL_PORT.
 # Usage: ./start.sh [stop]
-# Settings: PORTAL_PORT (default 8080), PORTAL_FCGI_PORT (default 9000); the repository's in
+# It also starts the stand-in of the suite's services on other machines (stubs/SuiteServices:
+# schedule centre, data flow, WeChat) on 127.0.0.1:$PORTAL_SUITE_PORT.
+# Settings: PORTAL_PORT (default 8080), PORTAL_FCGI_PORT (default 9000), PORTAL_SUITE_PORT (default
+# 8091); the repository's in
 # db/repository.sh (web/Web.config points at its default stand-in port, 14330).
 set -euo pipefail
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 RUN="$ROOT/.run"
 PORT="${PORTAL_PORT:-8080}"
 FCGI="${PORTAL_FCGI_PORT:-9000}"
+SUITE="${PORTAL_SUITE_PORT:-8091}"
 
 stop() {
     [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
     [ -f "$RUN/fastcgi.pid" ] && kill "$(cat "$RUN/fastcgi.pid")" 2>/dev/null || true
-    rm -f "$RUN/nginx.pid" "$RUN/fastcgi.pid"
+    [ -f "$RUN/suite.pid" ] && kill "$(cat "$RUN/suite.pid")" 2>/dev/null || true
+    rm -f "$RUN/nginx.pid" "$RUN/fastcgi.pid" "$RUN/suite.pid"
     "$ROOT/db/repository.sh" stop
 }
 
@@ -25,6 +30,12 @@ fi
 dotnet build "$ROOT/BISuit.Portal.csproj" -v q -nologo >/dev/null
 "$ROOT/db/repository.sh" start
 mkdir -p "$RUN"
+
+if [ ! -f "$RUN/suite.pid" ] || ! kill -0 "$(cat "$RUN/suite.pid")" 2>/dev/null; then
+    dotnet build "$ROOT/stubs/SuiteServices" -o "$RUN/suite" -v q -nologo >/dev/null
+    nohup mono "$RUN/suite/SuiteServices.exe" "$SUITE" >"$RUN/suite.log" 2>&1 &
+    echo $! >"$RUN/suite.pid"
+fi
 
 if [ ! -f "$RUN/fastcgi.pid" ] || ! kill -0 "$(cat "$RUN/fastcgi.pid")" 2>/dev/null; then
     MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" \

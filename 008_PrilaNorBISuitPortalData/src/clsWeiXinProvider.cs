@@ -48,8 +48,8 @@ namespace PrilaNor.BISuit.Portal.Data
             // Extension is normalised before matching, so ".jpg", "jpg" and "JPG" all give "JPG";
             // a null extension throws here before anything is written.
             extFileName = extFileName.Replace(".", "").ToUpper();
-            // JPG and PNG map to PIC, AMR to VOICE, MP4 to VIDEO, and any other extension,
-            // including empty, falls back to FILE.
+            // JPG and PNG map to image, AMR to voice, MP4 to video, and any other extension,
+            // including empty, falls back to file.
             string fileType = extFileName.Equals("JPG") || extFileName.Equals("PNG") ? enuWeChatMediaFileType.image.ToString()
                 : (extFileName.Equals("AMR") ? enuWeChatMediaFileType.voice.ToString()
                 : (extFileName.Equals("MP4") ? enuWeChatMediaFileType.video.ToString() : enuWeChatMediaFileType.file.ToString()));

@@ -14,6 +14,11 @@ namespace BISuit.Tests
 
         public string Call(string path, string form)
         {
+            return Call(path, form, "application/x-www-form-urlencoded");
+        }
+
+        public string Call(string path, string form, string contentType)
+        {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Repository.PortalUrl + path);
             request.CookieContainer = _cookies;
             request.Timeout = 120000;
@@ -21,7 +26,7 @@ namespace BISuit.Tests
             {
                 byte[] body = Encoding.UTF8.GetBytes(form);
                 request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
+                request.ContentType = contentType;
                 using (Stream stream = request.GetRequestStream())
                 {
                     stream.Write(body, 0, body.Length);
