@@ -355,7 +355,7 @@ namespace PrilaNor.BISuit.DataAccess
 
         private string _GetFldName(enuDataSourceCategory dataSource)
         {
-            return string.Format("{0}[{1}]"
+            return string.Format(this.mFldName.IndexOf("(") == -1 ? "{0}[{1}]" : "{0}{1}"
                 , ((string.IsNullOrEmpty(this.mTblAlias))
                 ? ("")
                 : (this.mTblAlias + "."))
