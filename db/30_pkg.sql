@@ -99,7 +99,9 @@ create index on "PKG"."ParameterSet" ("PackageID");
 
 -- A schedule that runs a task group of a package. CronFrequency: OneTime, Recurring, InTime
 -- (enuScheduleCategory); CronOrSimpleIntervalVal: the cron expression or interval the schedule
--- centre registers; CronTimePoint, PublishTimePoint: times of day (the date part is not used).
+-- centre registers; CronTimePoint, PublishTimePoint: times of day, which the editor posts as
+-- 'hh:mi:ss' (a SQL Server datetime takes that as 1900-01-01 hh:mi:ss; the stand-in gives a time
+-- column to the client as such a datetime).
 -- ScheduleOwnerID is a user (COMM.User); IsActivated: registered at the schedule centre.
 create table "PKG"."Schedule" (
     "ScheduleID" varchar(32) primary key,
@@ -111,8 +113,8 @@ create table "PKG"."Schedule" (
     "CronOrSimpleIntervalVal" varchar(200),
     "CronStartDate" timestamp,
     "CronEndDate" timestamp,
-    "CronTimePoint" timestamp,
-    "PublishTimePoint" timestamp,
+    "CronTimePoint" time,
+    "PublishTimePoint" time,
     "IsProd" int not null default 0,
     "IsEnabled" int not null default 1,
     "IsActivated" int not null default 0,

@@ -899,7 +899,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     Hashtable hstItem = arrResult[i] as Hashtable;
                     // Field IDs are compared without regard to case. Only the first matching field
                     // is updated.
-                    if (string.Equals(clsArrayOpr.GetHashTableString(hstItem, "TableFieldID"), tableFieldID, StringComparison.CurrentCultureIgnoreCase))
+                    if (string.Equals(clsArrayOpr.GetHashTableString(hstItem, "DataTableFieldID"), tableFieldID, StringComparison.CurrentCultureIgnoreCase))
                     {
                         clsArrayOpr.UpdateKeyValue(hstItem, "SrcFieldName", fieldName);
                         clsArrayOpr.UpdateKeyValue(hstItem, "DataFormat", dataFormat);
@@ -1008,9 +1008,8 @@ namespace PrilaNor.BISuit.Portal.Data
             dtBaseOpr taskOperate = new dtBaseOpr(new dtPKGTaskGeneratorVw(_CurUserInfo), _CurDataProvider);
             clsQuery query = taskOperate.mCurDataInfo.GetQuerySet();
             query.mWhereSet.AddItem("PackageID", packageID);
-            // Keeps tasks whose category starts with "Generate", assuming LEFT_LIKE matches on the
-            // prefix.
-            query.mWhereSet.AddItem("TaskCategory", enuSQLCompare.enuLikeLeft, "Generate");
+            // Keeps tasks whose category starts with "Generate" (enuLikeRight writes LIKE 'Generate%').
+            query.mWhereSet.AddItem("TaskCategory", enuSQLCompare.enuLikeRight, "Generate");
             query.mWhereSet.AddItem("IsDeleted", 0);
             query.mOrderBySet.AddOrderBy("SequenceValue");
             query.mOrderBySet.AddOrderBy("TaskNo");

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -30,6 +32,38 @@ namespace BISuit.Tests
                 using (Stream stream = request.GetRequestStream())
                 {
                     stream.Write(body, 0, body.Length);
+                }
+            }
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        /// <summary>
+        /// Posts the fields and one file (field "file") as multipart/form-data, as a browser's
+        /// upload does.
+        /// </summary>
+        public string Upload(string path, IDictionary fields, string fileName, byte[] content)
+        {
+            string boundary = Guid.NewGuid().ToString("N");
+            StringBuilder head = new StringBuilder();
+            foreach (DictionaryEntry field in fields)
+            {
+                head.AppendFormat("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n", boundary, field.Key, field.Value);
+            }
+            head.AppendFormat("--{0}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{1}\"\r\n", boundary, fileName);
+            head.Append("Content-Type: application/octet-stream\r\n\r\n");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Repository.PortalUrl + path);
+            request.CookieContainer = _cookies;
+            request.Method = "POST";
+            request.ContentType = "multipart/form-data; boundary=" + boundary;
+            using (Stream stream = request.GetRequestStream())
+            {
+                foreach (byte[] part in new[] { Encoding.UTF8.GetBytes(head.ToString()), content, Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n") })
+                {
+                    stream.Write(part, 0, part.Length);
                 }
             }
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())

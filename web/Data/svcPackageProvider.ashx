@@ -1,1 +1,1 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="PrilaNor.BISuit.Portal.Data.svcPackageProvider" %>
+<%@ Page Language="C#" AutoEventWireup="true" ValidateRequest="false" Inherits="PrilaNor.BISuit.Portal.Data.svcPackageProvider" %>
