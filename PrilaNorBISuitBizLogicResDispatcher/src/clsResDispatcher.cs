@@ -45,11 +45,14 @@ namespace PrilaNor.BISuit.BizLogic.ResDispatcher
         }
 
         /// <summary>
-        /// A database account that may read the database.
+        /// A database account that may read the database. Unlike the overloads above, a failed
+        /// lookup throws (errMsg stays empty): its callers, the table structure jobs, catch it and
+        /// give its message, and must not go on to connect with an empty credential.
         /// </summary>
         public clsConnectionCredential GetDatabaseConnectCredential(string databaseID, out string errMsg)
         {
-            return GetDatabaseConnectCredential(databaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly, out errMsg);
+            errMsg = string.Empty;
+            return GetConnectionCredForDatabase(databaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
         }
     }
 }

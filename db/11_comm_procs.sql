@@ -1,0 +1,317 @@
+-- Stored procedures of the common data (COMM, META, BIZ, RPT, PLT) and the data-role look-ups of
+-- databases and tables (PKG.QueryDatabaseByDataRole, PKG.QueryDataTableByDataRole), as PL/pgSQL
+-- functions (see repository.sql for the convention). Loaded after 10_comm.sql; they also read SEC
+-- (20_sec.sql) and PKG (30_pkg.sql), which PL/pgSQL resolves only when a function runs.
+
+create schema if not exists "PKG";
+
+------------------------------------------------------------------------------------------------
+-- PLT: the resource dispatcher
+------------------------------------------------------------------------------------------------
+-- The rank of a data access level (enuDataAccessLevel: A_NoNeedControl < B_ReadOnly <
+-- C_ReadAndWrite < D_SuperAccount); an account's level covers every level of the same or a lower
+-- rank. An unknown or empty level ranks lowest.
+create or replace function "PLT"."DataAccessLevelRank"(level varchar)
+returns int language sql immutable as $$
+    select case level when 'A_NoNeedControl' then 1 when 'B_ReadOnly' then 2
+        when 'C_ReadAndWrite' then 3 when 'D_SuperAccount' then 4 else 0 end
+$$;
+
+-- Picks a resource of the requested type (ResType, a member of enuResourceCategory) and gives its
+-- ID (ResID) and what goes with it (ResContent); when none fits, ResID is empty and ResContent
+-- says why.
+--   DatabaseAccount:   an account of the database DatabaseID with the category AccountCategory
+--                      whose access level covers DataAccessLevel (the least one that does);
+--                      ResContent is the account name.
+--   DataSourceAccount: the same, of any database of the data source DataSourceID.
+--   ServiceCategory:   an enabled, not failed host (PLT.ServiceSlave) of ServiceCategory and
+--                      TaskCategory for the environment EnvironmentType (a host without one serves
+--                      any), the one with the fewest running tasks; ResContent is its ServiceURL.
+--   SQLFarmWorker:     a data source that is a SQL farm worker, the one with the fewest working
+--                      databases the platform made there (ExecCaseID is not used to choose);
+--                      ResContent is its SourceName.
+-- Accounts, databases and data sources must be enabled and not deleted, accounts not expired.
+create or replace function "PLT"."ResourceDispatcher"("ResType" varchar default null,
+    "ExecCaseID" varchar default null, "DataSourceID" varchar default null,
+    "DatabaseID" varchar default null, "AccountCategory" varchar default null,
+    "DataAccessLevel" varchar default null, "ServiceCategory" varchar default null,
+    "TaskCategory" varchar default null, "EnvironmentType" varchar default null,
+    out "ResID" varchar, out "ResContent" varchar)
+language plpgsql as $$
+declare
+    req_type varchar := "ResType";
+    req_ds varchar := "DataSourceID";
+    req_db varchar := "DatabaseID";
+    req_cat varchar := "AccountCategory";
+    req_level varchar := "DataAccessLevel";
+    req_svc varchar := "ServiceCategory";
+    req_task varchar := "TaskCategory";
+    req_env varchar := "EnvironmentType";
+begin
+    if req_type in ('DatabaseAccount', 'DataSourceAccount') then
+        select a."DatabaseAccountID", a."Account" into "ResID", "ResContent"
+        from "COMM"."DatabaseAccount" a
+        join "COMM"."Database" d on d."DatabaseID" = a."DatabaseID"
+        join "COMM"."DataSource" s on s."DataSourceID" = d."DataSourceID"
+        where (case when req_type = 'DatabaseAccount' then d."DatabaseID" = req_db
+                    else s."DataSourceID" = req_ds end)
+          and a."AccountCategory" = req_cat
+          and "PLT"."DataAccessLevelRank"(a."DataAccessLevel") >= "PLT"."DataAccessLevelRank"(req_level)
+          and (a."ExpireDate" is null or a."ExpireDate" > localtimestamp)
+          and a."IsEnabled" = 1 and a."IsDeleted" = 0
+          and d."IsEnabled" = 1 and d."IsDeleted" = 0
+          and s."IsEnabled" = 1 and s."IsDeleted" = 0
+        order by "PLT"."DataAccessLevelRank"(a."DataAccessLevel"), d."IsSysSQLFarmDB",
+                 d."DatabaseName", a."Account", a."DatabaseAccountID"
+        limit 1;
+        if "ResID" is null then
+            "ResContent" := format('No enabled %s account of the access level %s or above for the %s %s.',
+                coalesce(req_cat, ''), coalesce(req_level, ''),
+                case when req_type = 'DatabaseAccount' then 'database' else 'data source' end,
+                coalesce(case when req_type = 'DatabaseAccount' then req_db else req_ds end, ''));
+        end if;
+    elsif req_type = 'ServiceCategory' then
+        select v."ServiceID", v."ServiceURL" into "ResID", "ResContent"
+        from "PLT"."ServiceSlave" v
+        where v."ServiceCategory" = req_svc and v."TaskCategory" = req_task
+          and (coalesce(v."EnvironmentType", '') = '' or v."EnvironmentType" = req_env)
+          and v."IsEnabled" = 1 and v."IsDeleted" = 0 and v."IsFailed" = 0
+        order by (select count(*) from "PLT"."ServiceInvokingItem" i where i."ServiceID" = v."ServiceID"),
+                 coalesce(v."EnvironmentType", '') = '', v."ServiceID"
+        limit 1;
+        if "ResID" is null then
+            "ResContent" := format('No enabled service host for %s / %s.', coalesce(req_svc, ''), coalesce(req_task, ''));
+        end if;
+    elsif req_type = 'SQLFarmWorker' then
+        select s."DataSourceID", s."SourceName" into "ResID", "ResContent"
+        from "COMM"."DataSource" s
+        where s."IsSQLFarmWorker" = 1 and s."IsEnabled" = 1 and s."IsDeleted" = 0
+        order by (select count(*) from "COMM"."Database" d
+                   where d."DataSourceID" = s."DataSourceID" and d."IsSysSQLFarmDB" = 1 and d."IsDeleted" = 0),
+                 s."SourceName", s."DataSourceID"
+        limit 1;
+        if "ResID" is null then
+            "ResContent" := 'No enabled SQL farm worker.';
+        end if;
+    else
+        "ResContent" := format('Unknown resource type %s.', coalesce(req_type, ''));
+    end if;
+    "ResID" := coalesce("ResID", '');
+end $$;
+
+------------------------------------------------------------------------------------------------
+-- PKG: databases and tables a login account may see
+------------------------------------------------------------------------------------------------
+-- The databases whose accounts (COMM.DatabaseAccount) the data roles of a login account grant:
+-- SEC.AccountRoles (DataRoleID) -> SEC.DataRole (enabled, not deleted) -> SEC.DataRoleItems
+-- (AccountID, a database account that is not deleted). An empty account ID is the default admin
+-- of the settings, who has no login account and sees every database.
+create or replace function "PKG"."DatabaseIDsByDataRole"(account_id varchar)
+returns table ("DatabaseID" varchar) language plpgsql stable as $$
+begin
+    if coalesce(account_id, '') = '' then
+        return query select d."DatabaseID" from "COMM"."Database" d;
+    else
+        return query
+        select distinct da."DatabaseID"
+        from "SEC"."AccountRoles" ar
+        join "SEC"."DataRole" r on r."DataRoleID" = ar."DataRoleID" and r."IsEnabled" = 1 and r."IsDeleted" = 0
+        join "SEC"."DataRoleItems" ri on ri."DataRoleID" = r."DataRoleID"
+        join "COMM"."DatabaseAccount" da on da."DatabaseAccountID" = ri."AccountID" and da."IsDeleted" = 0
+        where ar."AccountID" = account_id;
+    end if;
+end $$;
+
+-- The databases the account may see (PKG.DatabaseIDsByDataRole), enabled and not deleted on an
+-- enabled data source that is not deleted, without the working databases the platform made
+-- (IsSysSQLFarmDB); those of SQL farm workers only with IncludWorkingDB = 1. DataSourceCategory
+-- and KeyWord (a part of the database's, data source's or owner's name) narrow them. Rows are
+-- those of COMM.DatabaseVw.
+create or replace function "PKG"."QueryDatabaseByDataRole"("UserAccountID" varchar default null,
+    "DataSourceCategory" varchar default null, "KeyWord" varchar default null,
+    "IncludWorkingDB" int default 0)
+returns setof "COMM"."DatabaseVw"
+language plpgsql stable as $$
+declare
+    account_id varchar := "UserAccountID";
+    category varchar := nullif("DataSourceCategory", '');
+    kw varchar := '%' || coalesce("KeyWord", '') || '%';
+    with_working int := coalesce("IncludWorkingDB", 0);
+begin
+    return query
+    select v.* from "COMM"."DatabaseVw" v
+    where v."DatabaseID" in (select g."DatabaseID" from "PKG"."DatabaseIDsByDataRole"(account_id) g)
+      and v."IsEnabled" = 1 and v."IsDeleted" = 0
+      and v."IsEnabledDataSource" = 1 and v."IsDeletedDataSource" = 0
+      and v."IsSysSQLFarmDB" = 0
+      and (with_working = 1 or v."IsSQLFarmWorker" = 0)
+      and (category is null or v."DataSourceCategory" = category)
+      and (v."DatabaseName" ilike kw or v."DSName" ilike kw or v."DSInstanceName" ilike kw
+           or v."DSAliasName" ilike kw or v."DatabaseOwnerName" ilike kw)
+    order by v."DataSourceCategory", v."DSName", v."DatabaseName";
+end $$;
+
+-- The table definitions (COMM.DataTable, not deleted) of the databases the account may see
+-- (PKG.DatabaseIDsByDataRole) that are not on a SQL farm worker, and with PackageID the working
+-- tables of that package (PKG.WorkingTable) as well: with TaskGroupID only those of that task
+-- group (TaskGroupIDs empty or holding it). DataSourceCategory, DatabaseName and TableName (parts
+-- of the names) and KeyWord (a part of the table's, schema's, database's or data source's name)
+-- narrow them; the working tables come first. Rows are those of COMM.DataTableVw.
+create or replace function "PKG"."QueryDataTableByDataRole"("UserAccountID" varchar default null,
+    "PackageID" varchar default null, "DataSourceCategory" varchar default null,
+    "DatabaseName" varchar default null, "TableName" varchar default null,
+    "KeyWord" varchar default null, "TaskGroupID" varchar default null)
+returns setof "COMM"."DataTableVw"
+language plpgsql stable as $$
+declare
+    account_id varchar := "UserAccountID";
+    package_id varchar := nullif("PackageID", '');
+    group_id varchar := nullif("TaskGroupID", '');
+    category varchar := nullif("DataSourceCategory", '');
+    db_name varchar := '%' || coalesce("DatabaseName", '') || '%';
+    tbl_name varchar := '%' || coalesce("TableName", '') || '%';
+    kw varchar := '%' || coalesce("KeyWord", '') || '%';
+begin
+    return query
+    select v.* from "COMM"."DataTableVw" v
+    left join (select distinct wt."DataTableID" from "PKG"."WorkingTable" wt
+               where package_id is not null and wt."PackageID" = package_id
+                 and (group_id is null or coalesce(wt."TaskGroupIDs", '') = ''
+                      or wt."TaskGroupIDs" like '%' || group_id || '%')) w
+           on w."DataTableID" = v."DataTableID"
+    where v."IsDeleted" = 0
+      and (w."DataTableID" is not null
+           or (coalesce(v."IsSQLFarmWorker", 0) = 0
+               and coalesce(v."IsDatabaseDeleted", 0) = 0 and coalesce(v."IsDataSourceDeleted", 0) = 0
+               and v."DatabaseID" in (select g."DatabaseID" from "PKG"."DatabaseIDsByDataRole"(account_id) g)))
+      and (category is null or v."DataSourceCategory" = category)
+      and coalesce(v."DatabaseName", '') ilike db_name
+      and v."DataTableName" ilike tbl_name
+      and (v."DataTableName" ilike kw or coalesce(v."DataTableSchema", '') ilike kw
+           or coalesce(v."DatabaseName", '') ilike kw or coalesce(v."SourceName", '') ilike kw
+           or coalesce(v."DSAliasName", '') ilike kw)
+    order by w."DataTableID" is null, v."DataSourceCategory", v."SourceName", v."DatabaseName",
+             v."DataTableSchema", v."DataTableName";
+end $$;
+
+------------------------------------------------------------------------------------------------
+-- BIZ: the announcements a user gets
+------------------------------------------------------------------------------------------------
+-- The enabled announcements that are not deleted and are shown now (StartDate and EndDate, either
+-- may be empty; the dates count whole days), newest first, with IsChecked: whether the user has
+-- read it (BIZ.AnnouncementChecked). With OnlyCheck = 1 only those the user has not read.
+create or replace function "BIZ"."GetMessageList"("UserID" varchar default null,
+    "OnlyCheck" int default 0)
+returns table ("AnnounceID" varchar, "Title" varchar, "Content" text, "StartDate" timestamp,
+    "EndDate" timestamp, "UpdatedByName" varchar, "SYS_UpdatedTime" timestamp, "IsChecked" int)
+language plpgsql stable as $$
+declare
+    user_id varchar := "UserID";
+    only_unread int := coalesce("OnlyCheck", 0);
+begin
+    return query
+    select q.* from (
+        select a."AnnounceID", a."Title", a."Content", a."StartDate", a."EndDate", a."UpdatedByName",
+               a."SYS_UpdatedTime",
+               case when exists (select 1 from "BIZ"."AnnouncementChecked" c
+                                 where c."AnnounceID" = a."AnnounceID" and c."UserID" = user_id)
+                    then 1 else 0 end as "IsChecked"
+        from "BIZ"."AnnouncementVw" a
+        where a."IsEnabled" = 1 and a."IsDeleted" = 0
+          and (a."StartDate" is null or a."StartDate"::date <= current_date)
+          and (a."EndDate" is null or a."EndDate"::date >= current_date)) q
+    where only_unread = 0 or q."IsChecked" = 0
+    order by coalesce(q."StartDate", q."SYS_UpdatedTime") desc, q."SYS_UpdatedTime" desc;
+end $$;
+
+------------------------------------------------------------------------------------------------
+-- SQL Server's catalog, as clsMSSqlAccessOpr.PickupDataTableSchema reads it
+------------------------------------------------------------------------------------------------
+-- The table structure jobs (Get_TableStructure_ByTable) read the columns of a table of a data
+-- source of category MSSqlServer from syscolumns, systypes, syscomments, sysobjects, sysindexes,
+-- sysindexkeys, sys.objects, sys.schemas, sys.extended_properties and COLUMNPROPERTY. Behind the
+-- SQL Server stand-in a database is a PostgreSQL database, so these give that part of SQL
+-- Server's catalog over pg_catalog, with SQL Server's type names, for the database they are
+-- created in (here the repository, which so can be a data source of category MSSqlServer; load
+-- this section into any other database behind the stand-in that is to be one). Object IDs are
+-- the PostgreSQL OIDs; an auto-increment column (status 128) is a serial or identity column, and
+-- a default is written as SQL Server keeps it, in parentheses.
+create schema if not exists "sys";
+
+create or replace view "sys"."schemas" as
+select n.oid::bigint as schema_id, n.nspname::varchar as name
+from pg_namespace n;
+
+create or replace view "sys"."objects" as
+select c.oid::bigint as object_id, c.relname::varchar as name, c.relnamespace::bigint as schema_id,
+       (case c.relkind when 'v' then 'V' else 'U' end)::varchar as type
+from pg_class c
+where c.relkind in ('r', 'p', 'v', 'm', 'f');
+
+create or replace view "sys"."extended_properties" as
+select d.objoid::bigint as major_id, d.objsubid as minor_id, 'MS_Description'::varchar as name,
+       d.description::varchar as value
+from pg_description d
+where d.classoid = 'pg_class'::regclass;
+
+create or replace view public."systypes" as
+select t.oid::bigint as xtype,
+       (case t.typname when 'int4' then 'int' when 'int8' then 'bigint' when 'int2' then 'smallint'
+            when 'bpchar' then 'char' when 'numeric' then 'decimal' when 'timestamp' then 'datetime'
+            when 'timestamptz' then 'datetimeoffset' when 'bool' then 'bit' when 'float8' then 'float'
+            when 'float4' then 'real' when 'uuid' then 'uniqueidentifier' when 'bytea' then 'varbinary'
+            else t.typname::text end)::varchar as name
+from pg_type t;
+
+create or replace view public."syscolumns" as
+select a.attrelid::bigint as id, a.attname::varchar as name, a.attnum::int as colorder,
+       a.attnum::int as colid, a.atttypid::bigint as xtype,
+       (case when a.atttypid in ('varchar'::regtype, 'bpchar'::regtype) and a.atttypmod > 0 then a.atttypmod - 4
+             when a.atttypid = 'numeric'::regtype then 17
+             when a.attlen > 0 then a.attlen else -1 end)::int as length,
+       (case when a.attnotnull then 0 else 1 end)::int as isnullable,
+       (case when a.attidentity <> '' or pg_get_expr(d.adbin, d.adrelid) like 'nextval(%' then 128 else 0 end)::int as status,
+       (case when a.attidentity = '' and pg_get_expr(d.adbin, d.adrelid) not like 'nextval(%' then d.oid::bigint else 0 end)::bigint as cdefault
+from pg_attribute a
+left join pg_attrdef d on d.adrelid = a.attrelid and d.adnum = a.attnum
+where a.attnum > 0 and not a.attisdropped;
+
+create or replace view public."syscomments" as
+select d.oid::bigint as id, ('(' || pg_get_expr(d.adbin, d.adrelid) || ')')::varchar as text
+from pg_attrdef d;
+
+create or replace view public."sysobjects" as
+select c.conname::varchar as name, 'PK'::varchar as xtype, c.conrelid::bigint as parent_obj,
+       c.oid::bigint as id
+from pg_constraint c
+where c.contype = 'p';
+
+create or replace view public."sysindexes" as
+select i.relname::varchar as name, x.indrelid::bigint as id, x.indexrelid::bigint as indid
+from pg_index x
+join pg_class i on i.oid = x.indexrelid;
+
+create or replace view public."sysindexkeys" as
+select x.indrelid::bigint as id, x.indexrelid::bigint as indid, k.colid::int as colid
+from pg_index x, unnest(x.indkey::int2[]) as k(colid);
+
+-- COLUMNPROPERTY(id, column, 'PRECISION' | 'Scale'): the precision (digits, or characters of a
+-- character column) and scale of a column; empty for other properties and types.
+create or replace function public.columnproperty(object_id bigint, column_name text, property text)
+returns int language sql stable as $$
+    select case lower(property)
+        when 'precision' then
+            case when a.atttypid = 'numeric'::regtype and a.atttypmod > 0 then ((a.atttypmod - 4) >> 16) & 65535
+                 when a.atttypid in ('varchar'::regtype, 'bpchar'::regtype) and a.atttypmod > 0 then a.atttypmod - 4
+                 when a.atttypid = 'int4'::regtype then 10 when a.atttypid = 'int8'::regtype then 19
+                 when a.atttypid = 'int2'::regtype then 5 when a.atttypid = 'float8'::regtype then 53
+                 when a.atttypid = 'float4'::regtype then 24 when a.atttypid = 'timestamp'::regtype then 23
+                 when a.atttypid = 'date'::regtype then 10 when a.atttypid = 'bool'::regtype then 1 end
+        when 'scale' then
+            case when a.atttypid = 'numeric'::regtype and a.atttypmod > 0 then (a.atttypmod - 4) & 65535
+                 when a.atttypid in ('int4'::regtype, 'int8'::regtype, 'int2'::regtype, 'bool'::regtype) then 0
+                 when a.atttypid = 'timestamp'::regtype then 3 end
+        end
+    from pg_attribute a
+    where a.attrelid = object_id::oid and a.attname = column_name and not a.attisdropped
+$$;
