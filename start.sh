@@ -73,4 +73,31 @@ http {
 CONF
 [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null && sleep 0.5 || true
 nginx -c "$RUN/nginx.conf" -p "$RUN" -g "daemon on;" 2>/dev/null
+
+# The schedule centre of the stand-in becomes the portal's service slave for the two task categories
+# the portal asks it for (RegisterSchedule, GetNextStep) while none is registered for them, as the
+# suite's own services register themselves when they start: through the portal's service-slave job
+# (svcPlatformProvider Set_Platform_ServiceSlave_Update), signed in as the default admin of
+# web/Web.config. A slave that the portal marked failed stays so until it is saved with IsFailed 0.
+register_schedule_centre() {
+    local url="http://127.0.0.1:$PORT/Data" jar="$RUN/register.cookies" user pwd task reply
+    setting() { sed -n "s/.*key=\"$1\" value=\"\([^\"]*\)\".*/\1/p" "$ROOT/web/Web.config"; }
+    user="$(setting DefaultAdminAccount)"; pwd="$(setting DefaultAdminPwd)"
+    reply="$(curl -sf -m 300 -c "$jar" -b "$jar" --data-urlencode "UserName=$user" --data-urlencode "Password=$pwd" \
+        -d LoginMode=user "$url/svcLoginProvider.aspx?method=ValidateUserLoginInfo" || true)"
+    if [[ "$reply" != *'"ErrMsg":""'* ]]; then
+        echo "schedule centre: not registered (the default admin can't sign in)"
+        return 0
+    fi
+    for task in RegisterSchedule GetNextStep; do
+        reply="$(curl -sf -m 60 -b "$jar" "$url/svcPlatformProvider.ashx?method=Get_Platform_ServiceSlaveList&page=1&limit=1&ServiceCategory=ScheduleService&TaskCategory=$task" || true)"
+        if [[ "$reply" =~ \"count\":0[,}] ]]; then
+            curl -sf -m 60 -b "$jar" "$url/svcPlatformProvider.ashx?method=Set_Platform_ServiceSlave_Update" --data-urlencode \
+                "ServiceSlaveItem={\"ServiceCategory\":\"ScheduleService\",\"TaskCategory\":\"$task\",\"HostName\":\"127.0.0.1\",\"ServiceURL\":\"http://127.0.0.1:$SUITE/ScheduleCenter\",\"InvokeMethod\":\"WCF\",\"IsEnabled\":1}" >/dev/null \
+                && echo "schedule centre: registered http://127.0.0.1:$SUITE/ScheduleCenter for $task"
+        fi
+    done
+    rm -f "$jar"
+}
+register_schedule_centre
 echo "portal: http://127.0.0.1:$PORT/"

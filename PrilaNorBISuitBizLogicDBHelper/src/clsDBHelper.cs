@@ -67,6 +67,8 @@ namespace PrilaNor.BISuit.BizLogic.DBHelper
                 using (SqlConnection conn = new SqlConnection(connCred.GetConnectionString(true)))
                 {
                     conn.Open();
+                    // A pooled connection would keep the database in use, and a drop of it fail.
+                    SqlConnection.ClearPool(conn);
                 }
                 return true;
             }

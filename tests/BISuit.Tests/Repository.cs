@@ -20,6 +20,12 @@ namespace BISuit.Tests
             get { return Environment.GetEnvironmentVariable("PORTAL_URL") ?? "http://127.0.0.1:8080/"; }
         }
 
+        /// <summary>The stand-in of the suite's services that start.sh starts (stubs/SuiteServices).</summary>
+        public static string SuiteUrl
+        {
+            get { return "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORTAL_SUITE_PORT") ?? "8091") + "/"; }
+        }
+
         public static clsMSSqlAccessOpr NewProvider()
         {
             return new clsMSSqlAccessOpr(ConnectionString);
