@@ -22,7 +22,9 @@ $$;
 -- says why.
 --   DatabaseAccount:   an account of the database DatabaseID with the category AccountCategory
 --                      whose access level covers DataAccessLevel (the least one that does);
---                      ResContent is the account name.
+--                      ResContent is the account name. A working database the platform made
+--                      (IsSysSQLFarmDB) has no accounts of its own: an account of any database of
+--                      its data source (the SQL farm worker) serves it.
 --   DataSourceAccount: the same, of any database of the data source DataSourceID.
 --   ServiceCategory:   an enabled, not failed host (PLT.ServiceSlave) of ServiceCategory and
 --                      TaskCategory for the environment EnvironmentType (a host without one serves
@@ -53,7 +55,11 @@ begin
         from "COMM"."DatabaseAccount" a
         join "COMM"."Database" d on d."DatabaseID" = a."DatabaseID"
         join "COMM"."DataSource" s on s."DataSourceID" = d."DataSourceID"
-        where (case when req_type = 'DatabaseAccount' then d."DatabaseID" = req_db
+        where (case when req_type = 'DatabaseAccount'
+                    then d."DatabaseID" = req_db
+                         or d."DataSourceID" = (select w."DataSourceID" from "COMM"."Database" w
+                                                where w."DatabaseID" = req_db and w."IsSysSQLFarmDB" = 1
+                                                  and w."IsDeleted" = 0)
                     else s."DataSourceID" = req_ds end)
           and a."AccountCategory" = req_cat
           and "PLT"."DataAccessLevelRank"(a."DataAccessLevel") >= "PLT"."DataAccessLevelRank"(req_level)
@@ -61,8 +67,8 @@ begin
           and a."IsEnabled" = 1 and a."IsDeleted" = 0
           and d."IsEnabled" = 1 and d."IsDeleted" = 0
           and s."IsEnabled" = 1 and s."IsDeleted" = 0
-        order by "PLT"."DataAccessLevelRank"(a."DataAccessLevel"), d."IsSysSQLFarmDB",
-                 d."DatabaseName", a."Account", a."DatabaseAccountID"
+        order by "PLT"."DataAccessLevelRank"(a."DataAccessLevel"), d."DatabaseID" is distinct from req_db,
+                 d."IsSysSQLFarmDB", d."DatabaseName", a."Account", a."DatabaseAccountID"
         limit 1;
         if "ResID" is null then
             "ResContent" := format('No enabled %s account of the access level %s or above for the %s %s.',
@@ -225,93 +231,8 @@ begin
 end $$;
 
 ------------------------------------------------------------------------------------------------
--- SQL Server's catalog, as clsMSSqlAccessOpr.PickupDataTableSchema reads it
+-- SQL Server's catalog (syscolumns, sys.objects, COLUMNPROPERTY, ..., as
+-- clsMSSqlAccessOpr.PickupDataTableSchema reads it) is made by the SQL Server stand-in itself in
+-- every database it serves (stubs/SqlServerStandIn/Catalog.sql), so the repository, and any other
+-- database behind the stand-in, can be a data source of category MSSqlServer.
 ------------------------------------------------------------------------------------------------
--- The table structure jobs (Get_TableStructure_ByTable) read the columns of a table of a data
--- source of category MSSqlServer from syscolumns, systypes, syscomments, sysobjects, sysindexes,
--- sysindexkeys, sys.objects, sys.schemas, sys.extended_properties and COLUMNPROPERTY. Behind the
--- SQL Server stand-in a database is a PostgreSQL database, so these give that part of SQL
--- Server's catalog over pg_catalog, with SQL Server's type names, for the database they are
--- created in (here the repository, which so can be a data source of category MSSqlServer; load
--- this section into any other database behind the stand-in that is to be one). Object IDs are
--- the PostgreSQL OIDs; an auto-increment column (status 128) is a serial or identity column, and
--- a default is written as SQL Server keeps it, in parentheses.
-create schema if not exists "sys";
-
-create or replace view "sys"."schemas" as
-select n.oid::bigint as schema_id, n.nspname::varchar as name
-from pg_namespace n;
-
-create or replace view "sys"."objects" as
-select c.oid::bigint as object_id, c.relname::varchar as name, c.relnamespace::bigint as schema_id,
-       (case c.relkind when 'v' then 'V' else 'U' end)::varchar as type
-from pg_class c
-where c.relkind in ('r', 'p', 'v', 'm', 'f');
-
-create or replace view "sys"."extended_properties" as
-select d.objoid::bigint as major_id, d.objsubid as minor_id, 'MS_Description'::varchar as name,
-       d.description::varchar as value
-from pg_description d
-where d.classoid = 'pg_class'::regclass;
-
-create or replace view public."systypes" as
-select t.oid::bigint as xtype,
-       (case t.typname when 'int4' then 'int' when 'int8' then 'bigint' when 'int2' then 'smallint'
-            when 'bpchar' then 'char' when 'numeric' then 'decimal' when 'timestamp' then 'datetime'
-            when 'timestamptz' then 'datetimeoffset' when 'bool' then 'bit' when 'float8' then 'float'
-            when 'float4' then 'real' when 'uuid' then 'uniqueidentifier' when 'bytea' then 'varbinary'
-            else t.typname::text end)::varchar as name
-from pg_type t;
-
-create or replace view public."syscolumns" as
-select a.attrelid::bigint as id, a.attname::varchar as name, a.attnum::int as colorder,
-       a.attnum::int as colid, a.atttypid::bigint as xtype,
-       (case when a.atttypid in ('varchar'::regtype, 'bpchar'::regtype) and a.atttypmod > 0 then a.atttypmod - 4
-             when a.atttypid = 'numeric'::regtype then 17
-             when a.attlen > 0 then a.attlen else -1 end)::int as length,
-       (case when a.attnotnull then 0 else 1 end)::int as isnullable,
-       (case when a.attidentity <> '' or pg_get_expr(d.adbin, d.adrelid) like 'nextval(%' then 128 else 0 end)::int as status,
-       (case when a.attidentity = '' and pg_get_expr(d.adbin, d.adrelid) not like 'nextval(%' then d.oid::bigint else 0 end)::bigint as cdefault
-from pg_attribute a
-left join pg_attrdef d on d.adrelid = a.attrelid and d.adnum = a.attnum
-where a.attnum > 0 and not a.attisdropped;
-
-create or replace view public."syscomments" as
-select d.oid::bigint as id, ('(' || pg_get_expr(d.adbin, d.adrelid) || ')')::varchar as text
-from pg_attrdef d;
-
-create or replace view public."sysobjects" as
-select c.conname::varchar as name, 'PK'::varchar as xtype, c.conrelid::bigint as parent_obj,
-       c.oid::bigint as id
-from pg_constraint c
-where c.contype = 'p';
-
-create or replace view public."sysindexes" as
-select i.relname::varchar as name, x.indrelid::bigint as id, x.indexrelid::bigint as indid
-from pg_index x
-join pg_class i on i.oid = x.indexrelid;
-
-create or replace view public."sysindexkeys" as
-select x.indrelid::bigint as id, x.indexrelid::bigint as indid, k.colid::int as colid
-from pg_index x, unnest(x.indkey::int2[]) as k(colid);
-
--- COLUMNPROPERTY(id, column, 'PRECISION' | 'Scale'): the precision (digits, or characters of a
--- character column) and scale of a column; empty for other properties and types.
-create or replace function public.columnproperty(object_id bigint, column_name text, property text)
-returns int language sql stable as $$
-    select case lower(property)
-        when 'precision' then
-            case when a.atttypid = 'numeric'::regtype and a.atttypmod > 0 then ((a.atttypmod - 4) >> 16) & 65535
-                 when a.atttypid in ('varchar'::regtype, 'bpchar'::regtype) and a.atttypmod > 0 then a.atttypmod - 4
-                 when a.atttypid = 'int4'::regtype then 10 when a.atttypid = 'int8'::regtype then 19
-                 when a.atttypid = 'int2'::regtype then 5 when a.atttypid = 'float8'::regtype then 53
-                 when a.atttypid = 'float4'::regtype then 24 when a.atttypid = 'timestamp'::regtype then 23
-                 when a.atttypid = 'date'::regtype then 10 when a.atttypid = 'bool'::regtype then 1 end
-        when 'scale' then
-            case when a.atttypid = 'numeric'::regtype and a.atttypmod > 0 then (a.atttypmod - 4) & 65535
-                 when a.atttypid in ('int4'::regtype, 'int8'::regtype, 'int2'::regtype, 'bool'::regtype) then 0
-                 when a.atttypid = 'timestamp'::regtype then 3 end
-        end
-    from pg_attribute a
-    where a.attrelid = object_id::oid and a.attname = column_name and not a.attisdropped
-$$;

@@ -1,8 +1,10 @@
 // Stand-in for SQL Server used on this machine. It speaks the part of TDS 7.4 that Mono's
 // System.Data.SqlClient uses (no TLS: PRELOGIN answers ENCRYPTION = NOT_SUP) and hands all the work
-// on to a local PostgreSQL through Npgsql. It is not a database server: it has no storage and no
-// security, and it accepts ANY SQL login name and password (the PostgreSQL credentials come from
-// --pg). Windows/integrated logins are not supported (Mono fails them before connecting).
+// on to a local PostgreSQL through Npgsql. It is not a database server: it keeps nothing but in
+// PostgreSQL and has no security of its own, and it accepts ANY SQL login name and password (the
+// PostgreSQL credentials come from --pg; logins it is told to create are PostgreSQL roles that
+// grant nothing here). Windows/integrated logins are not supported (Mono fails them before
+// connecting).
 //
 // Settings (command line, or environment variables as fallback):
 //   --port N        TDS port on 127.0.0.1 (SQLSTANDIN_PORT, default 14330)
@@ -10,7 +12,8 @@
 //                   "Host=127.0.0.1;Port=55432;Username=postgres;Database=postgres". The database of
 //                   the login (Initial Catalog) replaces its Database; if no database of that exact
 //                   name exists, the lower-cased name is tried. Without Initial Catalog the Database
-//                   of this string is used. One PostgreSQL connection per client connection.
+//                   of this string is used. One PostgreSQL connection per client connection (to the
+//                   database in use), and one more while a statement works in another database.
 //   --lcid N        LCID of the collation announced to clients (SQLSTANDIN_LCID, default 1033 =
 //                   SQL_Latin1_General_CP1_CI_AS; 2052 = Chinese_PRC_CI_AS). It decides the code page
 //                   in which the client sends VARCHAR parameters. Results are always sent as NVARCHAR.
@@ -38,12 +41,29 @@
 // 126); Cast(x AS type) with T-SQL types mapped; IsNull -> coalesce; Len -> length; CharIndex(a, b)
 // -> strpos(b, a); GetDate() -> localtimestamp; Count(..) -> integer; LIKE -> ILIKE; WITH (NOLOCK)
 // and other table hints dropped; @@ROWCOUNT, @@TRANCOUNT; SET options ignored (FMTONLY ON returns
-// column metadata only, NOCOUNT ON drops row counts); BEGIN TRAN / COMMIT / ROLLBACK; USE of the
-// current database; CREATE DATABASE [x]; ALTER DATABASE ... ignored; IF OBJECT_ID(N'x') IS NOT
-// NULL DROP VIEW|FUNCTION|PROCEDURE x; CREATE TABLE with T-SQL column types and IDENTITY(1,1);
-// SqlBulkCopy (select @@trancount / FMTONLY / sp_tablecollations_100, INSERT BULK, bulk load rows).
-// String "+" works through the operator text + text, which the stand-in creates once per database:
-//   CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat)
+// column metadata only, NOCOUNT ON drops row counts); BEGIN TRAN / COMMIT / ROLLBACK; CREATE
+// DATABASE [x] [COLLATE locale]; ALTER DATABASE ... ignored; DROP PROC[EDURE] -> DROP FUNCTION;
+// CREATE TABLE with T-SQL column types and IDENTITY(1,1); SqlBulkCopy (select @@trancount /
+// FMTONLY / sp_tablecollations_100, INSERT BULK, bulk load rows).
+// Done by the stand-in itself (Session.cs):
+//   * IF <condition> <statement or BEGIN ... END> [ELSE ...]: PostgreSQL evaluates the condition
+//     (EXISTS (...), OBJECT_ID(N'x') IS NOT NULL, ...); BEGIN ... END blocks.
+//   * Databases: each SQL Server database is the PostgreSQL database of that name; master is
+//     postgres. USE [db] switches the session's PostgreSQL connection to db (back to the login's
+//     database on a pooled connection's reset); a statement or EXEC naming db.schema.object of
+//     another database runs there, on a connection of its own. DROP DATABASE [x] closes the
+//     stand-in's own pooled connections first and fails with 3702 while x is in use.
+//   * EXEC [db.][schema.]proc [@name =] value, ... in SQL text: as the stored procedure below,
+//     with literal, NULL, DEFAULT or parameter values; sp_* not found in the database is master's.
+//   * CREATE LOGIN [x] FROM WINDOWS | WITH PASSWORD = '..' (a PostgreSQL role), DROP LOGIN [x],
+//     CREATE USER [x] FROM|FOR LOGIN [x] (CONNECT on the database).
+//   * SQL Server's catalog, made by Catalog.sql in every database on the first connection to it:
+//     sys.schemas, sys.objects, sys.extended_properties, sys.databases (collation: datcollate),
+//     sys.sysusers, syslogins, systypes, syscolumns, syscomments, sysobjects, sysindexes,
+//     sysindexkeys, COLUMNPROPERTY, OBJECT_ID, sp_addrolemember (db_owner, db_datareader,
+//     db_datawriter as grants), the text "+" operator; in master (postgres) also the linked
+//     servers: sysservers, sys.linked_logins, sp_addlinkedserver, sp_dropserver,
+//     sp_addlinkedsrvlogin (kept as told; nothing reaches the servers they name).
 using System.Net;
 using System.Net.Sockets;
 using System.Text;

@@ -1,7 +1,9 @@
 // Stand-in for SQL Server used on this machine: one TDS client connection, handed on to one
-// PostgreSQL connection (Npgsql). Handles PRELOGIN, LOGIN7, SQL batches, RPC (sp_executesql and
-// stored procedures mapped to PostgreSQL functions), transaction manager requests, bulk load and
-// attention. Any user name and password are accepted.
+// PostgreSQL connection (Npgsql) to the database in use. Handles PRELOGIN, LOGIN7, SQL batches
+// (with IF/BEGIN/END, EXEC, USE, DROP DATABASE, logins and users), RPC (sp_executesql and stored
+// procedures mapped to PostgreSQL functions), transaction manager requests, bulk load and
+// attention. Any user name and password are accepted. On its first connection to a database it
+// creates its SQL Server catalog there (Catalog.sql).
 using System.Collections.Concurrent;
 using System.Data;
 using System.Net.Sockets;
@@ -54,7 +56,7 @@ sealed class Session
     NpgsqlTransaction _tx;
     byte[] _txDescriptor = NoBytes;
     long _txCounter;
-    string _db = "master";
+    string _db = "master", _loginDb;
     bool _fmtOnly, _noCount;
     long _lastRows;
     string _bulkTable;
@@ -117,6 +119,7 @@ sealed class Session
         _fmtOnly = _noCount = false;
         _bulkTable = null;
         if ((_rd.Status & 0x08) != 0 && _tx != null) { try { _tx.Rollback(); } catch { } _tx.Dispose(); _tx = null; _txDescriptor = NoBytes; }
+        if (_db != _loginDb && _tx == null) { var pg = Open(_loginDb); _pg.Dispose(); _pg = pg; _db = _loginDb; }   // back to the login's database
     }
 
     // ------------------------------------------------------------------ login
@@ -156,17 +159,8 @@ sealed class Session
         _wr.Begin(0x04);
         try
         {
-            var csb = new NpgsqlConnectionStringBuilder(_cfg.PgConnectionString) { IncludeErrorDetail = true };
-            if (!string.IsNullOrEmpty(db)) csb.Database = db;
-            _db = string.IsNullOrEmpty(db) ? (csb.Database ?? "postgres") : db;
-            try { _pg = new NpgsqlConnection(csb.ConnectionString); _pg.Open(); }
-            catch (PostgresException pe) when (pe.SqlState == "3D000" && db != db.ToLowerInvariant())
-            {
-                _pg.Dispose();
-                csb.Database = db.ToLowerInvariant();
-                _pg = new NpgsqlConnection(csb.ConnectionString); _pg.Open();
-            }
-            Bootstrap(csb.Database);
+            _pg = Open(db);
+            _db = _loginDb = string.IsNullOrEmpty(db) ? _pg.Database : db;
         }
         catch (Exception ex)
         {
@@ -200,18 +194,51 @@ sealed class Session
 
     string CollationName() => _cfg.Lcid switch { 1033 => "SQL_Latin1_General_CP1_CI_AS", 2052 => "Chinese_PRC_CI_AS", 1028 => "Chinese_Taiwan_Stroke_CI_AS", 1041 => "Japanese_CI_AS", _ => "Latin1_General_CI_AS" };
 
-    /// <summary>Once per database: the "+" operator for text so T-SQL string concatenation works.</summary>
-    void Bootstrap(string database)
+    /// <summary>The PostgreSQL database of a SQL Server database name: master is postgres.</summary>
+    static string PgName(string db) => string.Equals(db, "master", StringComparison.OrdinalIgnoreCase) ? "postgres" : db;
+
+    /// <summary>A connection to the database of that name (empty: the one of --pg), or of its lower-case form if
+    /// no database has the exact name; its catalog made on the first connection.</summary>
+    NpgsqlConnection Open(string db)
     {
-        if (Bootstrapped.ContainsKey(database)) return;
-        const string sql = @"DO $$ BEGIN
-  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '+' AND oprleft = 'text'::regtype AND oprright = 'text'::regtype) THEN
-    CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
-  END IF;
-END $$;";
-        try { using var c = new NpgsqlCommand(sql, _pg); c.ExecuteNonQuery(); }
-        catch (Exception ex) { Console.Error.WriteLine($"warning: could not create the text + operator in {database}: {ex.Message}"); }
-        Bootstrapped[database] = true;
+        var csb = new NpgsqlConnectionStringBuilder(_cfg.PgConnectionString) { IncludeErrorDetail = true };
+        if (!string.IsNullOrEmpty(db)) csb.Database = PgName(db);
+        var pg = new NpgsqlConnection(csb.ConnectionString);
+        try { pg.Open(); }
+        catch (PostgresException pe) when (pe.SqlState == "3D000" && csb.Database != csb.Database.ToLowerInvariant())
+        {
+            pg.Dispose();
+            csb.Database = csb.Database.ToLowerInvariant();
+            pg = new NpgsqlConnection(csb.ConnectionString); pg.Open();
+        }
+        Bootstrap(pg);
+        return pg;
+    }
+
+    bool IsCurrent(string db) => string.Equals(db, _db, StringComparison.OrdinalIgnoreCase) || string.Equals(PgName(db), _pg.Database, StringComparison.OrdinalIgnoreCase);
+
+    static readonly string CatalogSql = new StreamReader(typeof(Session).Assembly.GetManifestResourceStream("Catalog.sql")).ReadToEnd();
+    static readonly string CatalogVersion = "stand-in catalog " + Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(Encoding.UTF8.GetBytes(CatalogSql)));
+
+    /// <summary>Once per database and process: Catalog.sql, unless the database has this version of it (the part after
+    /// "-- @master" only in postgres, which is master).</summary>
+    static void Bootstrap(NpgsqlConnection pg)
+    {
+        if (Bootstrapped.ContainsKey(pg.Database)) return;
+        try
+        {
+            using var tx = pg.BeginTransaction();
+            object Run(string sql, bool scalar) { using var c = new NpgsqlCommand(sql, pg, tx); return scalar ? c.ExecuteScalar() : c.ExecuteNonQuery(); }
+            Run("select pg_advisory_xact_lock(14330)", true);
+            if (Run("select obj_description(to_regnamespace('sys'), 'pg_namespace')", true) as string != CatalogVersion)
+            {
+                int m = CatalogSql.IndexOf("\n-- @master", StringComparison.Ordinal);
+                Run((pg.Database == "postgres" ? CatalogSql : CatalogSql.Substring(0, m)) + $";\ncomment on schema sys is '{CatalogVersion}'", false);
+            }
+            tx.Commit();
+        }
+        catch (Exception ex) { Console.Error.WriteLine($"warning: could not make the SQL Server catalog in {pg.Database}: {ex.Message}"); }
+        Bootstrapped[pg.Database] = true;
     }
 
     // ------------------------------------------------------------------ token helpers
@@ -241,6 +268,7 @@ END $$;";
             if (pe.SqlState == "42P01") number = 208; else if (pe.SqlState == "42703") number = 207;
             else if (pe.SqlState == "23505") number = 2627; else if (pe.SqlState == "23502") number = 515;
             else if (pe.SqlState == "42883") number = 2812;
+            else if (pe.SqlState.StartsWith("15") && int.TryParse(pe.SqlState, out int n)) number = n;   // raised by Catalog.sql
         }
         Log("error: " + msg);
         _wr.Message(true, number, 1, 16, msg, ServerName, "", 1);
@@ -271,46 +299,168 @@ END $$;";
     }
 
     /// <summary>Runs the statements of a T-SQL text, writing result sets and DONE/DONEINPROC tokens.</summary>
-    void ExecuteText(string sql, List<RpcParam> prms, byte doneTok)
+    void ExecuteText(string sql, List<RpcParam> prms, byte doneTok) => Run(SqlTranslator.Parse(SqlTranslator.Lex(sql)), prms, doneTok);
+
+    void Run(List<Stmt> stmts, List<RpcParam> prms, byte doneTok)
     {
-        foreach (var stmt in SqlTranslator.Split(SqlTranslator.Lex(sql)))
+        foreach (var st in stmts)
         {
-            var sig = SqlTranslator.Sig(stmt);
-            var first = sig[0];
-            if (first.Is("SET")) { SetOption(sig); continue; }
-            if (first.Is("BEGIN") && sig.Count >= 2 && (sig[1].Is("TRAN") || sig[1].Is("TRANSACTION")))
-            { BeginTx(IsolationLevel.ReadCommitted); QueueDone(doneTok, 0, 0xD4, 0); continue; }
-            if ((first.Is("COMMIT") || first.Is("ROLLBACK")) && (sig.Count == 1 || sig[1].Is("TRAN") || sig[1].Is("TRANSACTION") || sig[1].Is("WORK")))
-            {
-                if (_tx == null) throw new TdsError(3902, $"The {first.Text.ToUpperInvariant()} TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-                EndTx(first.Is("COMMIT")); QueueDone(doneTok, 0, 0xD5, 0); continue;
-            }
-            if (first.Is("ALTER") && sig.Count > 1 && sig[1].Is("DATABASE")) { QueueDone(doneTok, 0, 0, 0); continue; }  // recovery model etc.: nothing to do
-            if (first.Is("USE"))
-            {
-                string target = sig.Count > 1 ? sig[1].Text : "";
-                if (!string.Equals(target, _db, StringComparison.OrdinalIgnoreCase) && !string.Equals(target, _pg.Database, StringComparison.OrdinalIgnoreCase))
-                    throw new TdsError(911, $"USE [{target}]: the SQL Server stand-in cannot switch databases; connect with Initial Catalog={target}.");
-                QueueDone(doneTok, 0, 0, 0); continue;
-            }
-            if (first.Is("INSERT") && sig.Count > 1 && sig[1].Is("BULK")) { PrepareBulk(stmt); QueueDone(doneTok, 0, 0, 0); continue; }
-            if (first.Is("EXEC") || first.Is("EXECUTE"))
-            {
-                var name = string.Concat(sig.Skip(1).TakeWhile(t => t.IsIdent || t.IsOp(".")).Select(t => t.Text));
-                if (name.EndsWith("sp_tablecollations_100", StringComparison.OrdinalIgnoreCase) || name.EndsWith("sp_tablecollations_90", StringComparison.OrdinalIgnoreCase))
-                {
-                    var arg = sig.FirstOrDefault(t => t.Kind == TokKind.Str)?.Text ?? "";
-                    TableCollations(arg, doneTok); continue;
-                }
-                throw new TdsError(2812, $"EXEC in SQL text is not supported by the SQL Server stand-in ({name}); call stored procedures with CommandType.StoredProcedure.");
-            }
-            var ctx = new TranslateContext { TranCount = _tx != null ? 1 : 0, RowCount = _lastRows };
-            foreach (var p in prms) ctx.ParamIndex[p.Name] = p.Ordinal;
-            string pgSql = SqlTranslator.Translate(stmt, ctx);
-            Log("pg: " + pgSql);
-            var args = ctx.UsedParams.Select(n => prms.First(p => string.Equals(p.Name, n, StringComparison.OrdinalIgnoreCase))).ToList();
-            RunStatement(pgSql, args.Select(a => ToPg(a.Value, a.Type)).ToList(), CmdOf(first), doneTok);
+            if (st.Toks != null) ExecuteStatement(st.Toks, prms, doneTok);
+            else if (st.Cond == null || Condition(st.Cond, prms)) Run(st.Then, prms, doneTok);   // BEGIN ... END, or IF
+            else if (st.Else != null) Run(st.Else, prms, doneTok);
         }
+    }
+
+    TranslateContext Context(List<RpcParam> prms)
+    {
+        HashSet<string> dbs = null;   // the databases, read when a statement names one (db.schema.object)
+        var ctx = new TranslateContext
+        {
+            TranCount = _tx != null ? 1 : 0, RowCount = _lastRows, IsCurrent = IsCurrent,
+            IsDatabase = db => IsCurrent(db) || (dbs ??= Databases()).Contains(PgName(db)) || dbs.Contains(db.ToLowerInvariant()),
+        };
+        foreach (var p in prms) ctx.ParamIndex[p.Name] = p.Ordinal;
+        return ctx;
+    }
+
+    HashSet<string> Databases()
+    {
+        using var cmd = new NpgsqlCommand("select datname::text from pg_database", _pg, _tx);
+        using var r = cmd.ExecuteReader();
+        var set = new HashSet<string>(StringComparer.Ordinal);
+        while (r.Read()) set.Add(r.GetString(0));
+        return set;
+    }
+
+    List<NpgsqlParameter> Args(TranslateContext ctx, List<RpcParam> prms) =>
+        ctx.UsedParams.Select(n => prms.First(p => string.Equals(p.Name, n, StringComparison.OrdinalIgnoreCase))).Select(a => ToPg(a.Value, a.Type)).ToList();
+
+    /// <summary>The condition of an IF, evaluated by PostgreSQL (in the database it names, if another one).</summary>
+    bool Condition(List<Tok> cond, List<RpcParam> prms)
+    {
+        var ctx = Context(prms);
+        var toks = SqlTranslator.Lex("SELECT CASE WHEN ").Concat(cond).Concat(SqlTranslator.Lex(" THEN 1 ELSE 0 END")).ToList();
+        string pgSql = SqlTranslator.Translate(toks, ctx);
+        Log("pg: " + pgSql);
+        bool result = false;
+        On(ctx.Database, () =>
+        {
+            using var cmd = new NpgsqlCommand(pgSql, _pg, _tx);
+            foreach (var a in Args(ctx, prms)) cmd.Parameters.Add(a);
+            result = Convert.ToInt32(cmd.ExecuteScalar()) == 1;
+        });
+        return result;
+    }
+
+    /// <summary>Runs work on another database than the session's (null: the session's), on a connection of its own
+    /// and outside the session's transaction.</summary>
+    void On(string db, Action work)
+    {
+        if (db == null || IsCurrent(db)) { work(); return; }
+        var (pg, tx) = (_pg, _tx);
+        using var other = Open(db);
+        (_pg, _tx) = (other, null);
+        try { work(); } finally { (_pg, _tx) = (pg, tx); }
+    }
+
+    void ExecuteStatement(List<Tok> stmt, List<RpcParam> prms, byte doneTok)
+    {
+        var sig = SqlTranslator.Sig(stmt);
+        var first = sig[0];
+        bool Is(int i, string word) => sig.Count > i && sig[i].Is(word);
+        if (first.Is("SET")) { SetOption(sig); return; }
+        if (first.Is("BEGIN") && (Is(1, "TRAN") || Is(1, "TRANSACTION")))
+        { BeginTx(IsolationLevel.ReadCommitted); QueueDone(doneTok, 0, 0xD4, 0); return; }
+        if ((first.Is("COMMIT") || first.Is("ROLLBACK")) && (sig.Count == 1 || Is(1, "TRAN") || Is(1, "TRANSACTION") || Is(1, "WORK")))
+        {
+            if (_tx == null) throw new TdsError(3902, $"The {first.Text.ToUpperInvariant()} TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+            EndTx(first.Is("COMMIT")); QueueDone(doneTok, 0, 0xD5, 0); return;
+        }
+        if (first.Is("ALTER") && Is(1, "DATABASE")) { QueueDone(doneTok, 0, 0, 0); return; }  // recovery model etc.: nothing to do
+        if (first.Is("USE")) { Use(sig.Count > 1 ? sig[1].Text : ""); QueueDone(doneTok, 0, 0, 0); return; }
+        if (first.Is("DROP") && Is(1, "DATABASE")) { DropDatabase(sig); QueueDone(doneTok, 0, 0, 0); return; }
+        // logins (roles) and users (roles that may connect to the database): functions of Catalog.sql
+        if (first.Is("CREATE") && Is(1, "LOGIN") && sig.Count > 4 && (Is(3, "FROM") && Is(4, "WINDOWS") || Is(3, "WITH") && Is(4, "PASSWORD")))
+        { CatalogCall("select sys.create_login($1, $2)", sig[2].Text, Is(3, "WITH") ? sig.First(t => t.Kind == TokKind.Str).Text : null); QueueDone(doneTok, 0, 0, 0); return; }
+        if (first.Is("DROP") && Is(1, "LOGIN")) { CatalogCall("select sys.drop_login($1)", sig[2].Text); QueueDone(doneTok, 0, 0, 0); return; }
+        if (first.Is("CREATE") && Is(1, "USER"))
+        {
+            string login = sig.Count > 5 && (Is(3, "FROM") || Is(3, "FOR")) && Is(4, "LOGIN") ? sig[5].Text : sig[2].Text;
+            CatalogCall("select sys.create_user($1, $2)", sig[2].Text, login); QueueDone(doneTok, 0, 0, 0); return;
+        }
+        if (first.Is("INSERT") && Is(1, "BULK")) { PrepareBulk(stmt); QueueDone(doneTok, 0, 0, 0); return; }
+        if (first.Is("EXEC") || first.Is("EXECUTE")) { ExecText(sig, prms, doneTok); return; }
+        var ctx = Context(prms);
+        string pgSql = SqlTranslator.Translate(stmt, ctx);
+        Log("pg: " + pgSql + (ctx.Database != null ? " (on " + ctx.Database + ")" : ""));
+        On(ctx.Database, () => RunStatement(pgSql, Args(ctx, prms), CmdOf(first), doneTok));
+    }
+
+    void CatalogCall(string sql, params string[] args)
+    {
+        using var cmd = new NpgsqlCommand(sql, _pg, _tx);
+        foreach (var a in args) cmd.Parameters.Add(new NpgsqlParameter { Value = (object)a ?? DBNull.Value, NpgsqlDbType = NpgsqlDbType.Text });
+        cmd.ExecuteNonQuery();
+    }
+
+    /// <summary>USE [db]: the session goes on with a connection to that database.</summary>
+    void Use(string db)
+    {
+        if (IsCurrent(db)) return;
+        if (_tx != null) throw new TdsError(50000, $"USE [{db}] in a transaction is not supported by the SQL Server stand-in.");
+        NpgsqlConnection pg;
+        try { pg = Open(db); }
+        catch (PostgresException pe) when (pe.SqlState == "3D000") { throw new TdsError(911, $"Database '{db}' does not exist. Make sure that the name is entered correctly."); }
+        _pg.Dispose(); _pg = pg;
+        _wr.EnvChange(1, db, _db);
+        _db = db;
+    }
+
+    /// <summary>DROP DATABASE [IF EXISTS] a[, b]: not the one in use (SQL Server's error 3702, also while another
+    /// connection uses it); the stand-in's own pooled connections are closed first.</summary>
+    void DropDatabase(List<Tok> sig)
+    {
+        bool ifExists = sig.Count > 3 && sig[2].Is("IF") && sig[3].Is("EXISTS");
+        foreach (var t in sig.Skip(ifExists ? 4 : 2).Where(t => t.IsIdent))
+        {
+            string pgName = PgName(t.Text);
+            if (IsCurrent(t.Text)) throw new TdsError(3702, $"Cannot drop database \"{t.Text}\" because it is currently in use.");
+            NpgsqlConnection.ClearAllPools();
+            try { using var cmd = new NpgsqlCommand($"DROP DATABASE {(ifExists ? "IF EXISTS " : "")}{SqlTranslator.QuoteIdent(pgName)}", _pg, _tx); cmd.ExecuteNonQuery(); }
+            catch (PostgresException pe) when (pe.SqlState == "55006") { throw new TdsError(3702, $"Cannot drop database \"{t.Text}\" because it is currently in use."); }
+            catch (PostgresException pe) when (pe.SqlState == "3D000") { throw new TdsError(3701, $"Cannot drop the database '{t.Text}', because it does not exist or you do not have permission."); }
+            Bootstrapped.TryRemove(pgName, out _);
+        }
+    }
+
+    /// <summary>EXEC [db.][schema.]proc [@name =] value, ...: a value is a literal, NULL, DEFAULT or a parameter.</summary>
+    void ExecText(List<Tok> sig, List<RpcParam> prms, byte doneTok)
+    {
+        int j = 1;
+        var parts = new List<string>();
+        for (; j < sig.Count && (sig[j].IsIdent || sig[j].IsOp(".")); j++) if (sig[j].IsIdent) parts.Add(sig[j].Text);
+        if (parts.Count == 0) throw new TdsError(2812, "EXEC without a procedure name is not supported by the SQL Server stand-in.");
+        if (parts[^1].StartsWith("sp_tablecollations_", StringComparison.OrdinalIgnoreCase))
+        { TableCollations(sig.FirstOrDefault(t => t.Kind == TokKind.Str)?.Text ?? "", doneTok); return; }
+        var args = new List<RpcParam>();
+        foreach (var (s, e) in SqlTranslator.SplitArgs(sig, j, sig.Count))
+        {
+            if (s >= e) continue;
+            var p = new RpcParam { Name = "", Ordinal = args.Count, Type = new TypeInfo { Type = TypeInfo.NVarChar, MaxLen = 0xFFFF } };
+            int v = s;
+            if (sig[s].Kind == TokKind.Var && e - s >= 3 && sig[s + 1].IsOp("=")) { p.Name = sig[s].Text; v = s + 2; }
+            bool minus = sig[v].IsOp("-") && e - v == 2 && sig[v + 1].Kind == TokKind.Num;
+            if (e - v != 1 && !minus) throw new TdsError(50000, $"EXEC {string.Join(".", parts)}: only literal, NULL, DEFAULT or parameter values are supported by the SQL Server stand-in.");
+            var t = sig[e - 1];
+            if (t.Kind == TokKind.Var) { var bp = prms.First(x => string.Equals(x.Name, t.Text, StringComparison.OrdinalIgnoreCase)); p.Type = bp.Type; p.Value = bp.Value; }
+            else if (t.Is("NULL")) p.Value = DBNull.Value;
+            else if (t.Is("DEFAULT")) p.Status = 0x02;
+            else if (t.Kind is TokKind.Str or TokKind.Num) p.Value = (minus ? "-" : "") + t.Text;   // typed by PostgreSQL from the function
+            else throw new TdsError(50000, $"EXEC {string.Join(".", parts)}: unsupported value {t.Text}.");
+            args.Add(p);
+        }
+        CallProcedure(parts, args, false);
+        QueueDone(doneTok, 0, 0xE0, 0);
     }
 
     static ushort CmdOf(Tok first) =>
@@ -545,7 +695,7 @@ END $$;";
                     if (procId == 10 || (name != null && name.TrimStart('[').StartsWith("sp_executesql", StringComparison.OrdinalIgnoreCase)))
                         ExecuteSql(prms);
                     else if (procId != 0) throw new TdsError(2812, $"system procedure id {procId} is not supported by the stand-in");
-                    else CallProcedure(name, prms);
+                    else CallProcedure(SqlTranslator.Sig(SqlTranslator.Lex(name)).Where(t => t.IsIdent).Select(t => t.Text).ToList(), prms, true);
                     _wr.Done(0xFE, (ushort)(more ? TdsWriter.DoneMore : 0), 0, 0);
                 }
                 catch (Exception ex)
@@ -602,7 +752,7 @@ END $$;";
 
     ProcInfo LookupProc(string schema, string name)
     {
-        string key = (schema ?? "") + "." + name;
+        string key = _pg.Database + "." + (schema ?? "") + "." + name;
         if (_procCache.TryGetValue(key, out var pi)) return pi;
         const string sql = @"select n.nspname, p.proname, coalesce(p.proargnames, '{}'::text[]), coalesce(p.proargmodes::text[], '{}'::text[]),
   p.proretset, p.prorettype::regtype::text, p.pronargs, p.pronargdefaults
@@ -627,76 +777,85 @@ limit 1";
         return pi;
     }
 
-    /// <summary>Stored procedure [S].[P] -> PostgreSQL function "S"."P" called with named arguments.</summary>
-    void CallProcedure(string rpcName, List<RpcParam> prms)
+    /// <summary>Stored procedure [db].[S].[P] -> PostgreSQL function "S"."P" (of the database db) called with named
+    /// arguments (positional ones for parameters without a name); a system procedure sp_* not found is master's. An RPC
+    /// gets the return status and output parameters, EXEC in SQL text neither.</summary>
+    void CallProcedure(List<string> parts, List<RpcParam> prms, bool rpc)
     {
-        var parts = SqlTranslator.Sig(SqlTranslator.Lex(rpcName)).Where(t => t.IsIdent).Select(t => t.Text).ToList();
         if (parts.Count == 0) throw new TdsError(2812, "empty procedure name");
-        string name = parts[^1], schema = parts.Count >= 2 ? parts[^2] : null;
+        string name = parts[^1], schema = parts.Count >= 2 ? parts[^2] : null, db = parts.Count >= 3 ? parts[^3] : null;
         if (schema != null && schema.Equals("dbo", StringComparison.OrdinalIgnoreCase)) schema = "public";
-        var pi = LookupProc(schema, name);
-        string Q(string s) => SqlTranslator.QuoteIdent(s);
-        var argSql = new List<string>(); var args = new List<NpgsqlParameter>();
-        bool hasOut = pi.ArgModes.Any(m => m is "o" or "b" or "t");
-        foreach (var p in prms)
-        {
-            if (p.IsDefault) continue;
-            int k = -1;
-            for (int a = 0; a < pi.ArgNames.Length; a++)
-                if (pi.ArgNames[a].Equals(p.Bare, StringComparison.OrdinalIgnoreCase) && pi.ArgModes[a] is "i" or "b" or "v") { k = a; break; }
-            if (k < 0)
-            {
-                if (p.ByRef) continue;   // output-only: read from the result columns
-                throw new TdsError(8145, $"{p.Name} is not a parameter for procedure {name}. (PostgreSQL function {pi.Schema}.{pi.Name} has no IN argument named {p.Bare}.)");
-            }
-            args.Add(ToPg(p.Value, p.Type));
-            argSql.Add($"{Q(pi.ArgNames[k])} => ${args.Count}");
-        }
-        // IN arguments without a default must be supplied (SQL Server error 201)
-        var inArgs = Enumerable.Range(0, pi.ArgModes.Length).Where(a => pi.ArgModes[a] is "i" or "b" or "v").ToList();
-        foreach (int a in inArgs.Take(inArgs.Count - pi.NumDefaults))
-            if (!argSql.Any(x => x.StartsWith(Q(pi.ArgNames[a]) + " =>")))
-                throw new TdsError(201, $"Procedure or function '{name}' expects parameter '@{pi.ArgNames[a]}', which was not supplied.");
-        string call = $"{Q(pi.Schema)}.{Q(pi.Name)}({string.Join(", ", argSql)})";
         var outs = prms.Where(p => p.ByRef).ToList();
         var outValues = outs.ToDictionary(p => p, p => p.Value);
         int status = 0;
-        void Capture(List<OutCol> cols, object[] row)
-        {
-            foreach (var p in outs)
-            {
-                int i = cols.FindIndex(c => c.Name.TrimStart('@').Equals(p.Bare, StringComparison.OrdinalIgnoreCase));
-                if (i >= 0) outValues[p] = row[i];
-            }
-        }
-        bool scalarInt = !pi.RetSet && !hasOut && pi.RetType is "integer" or "smallint" or "bigint";
-        string sql = pi.RetType == "void" ? $"select {call}" : scalarInt ? $"select {call} as \"@RETURN_VALUE\"" : $"select * from {call}";
-        Log("pg: " + sql);
-        using (var cmd = new NpgsqlCommand(sql, _pg, _tx) { CommandTimeout = 0 })
-        {
-            foreach (var a in args) cmd.Parameters.Add(a);
-            if (pi.RetType == "void") cmd.ExecuteNonQuery();
-            else
-            {
-                using var r = cmd.ExecuteReader();
-                if (pi.RetSet)
-                {
-                    long rows = SendResultSet(r, false, Capture);
-                    QueueDone(0xFF, _noCount ? (ushort)0 : TdsWriter.DoneCount, 0xC1, rows);
-                }
-                else if (r.Read())
-                {
-                    var cols = Describe(r);
-                    var row = new object[cols.Count];
-                    for (int i = 0; i < cols.Count; i++) row[i] = GetValue(r, i, cols[i]);
-                    if (scalarInt) status = row[0] is DBNull ? 0 : Convert.ToInt32(row[0]);
-                    else Capture(cols, row);
-                }
-            }
-        }
+        try { On(db, Call); }
+        catch (TdsError e) when (e.Number == 2812 && db == null && name.StartsWith("sp_", StringComparison.OrdinalIgnoreCase)) { On("master", Call); }
+        if (!rpc) return;
         FlushDone(true);
         _wr.WriteByte(0x79); _wr.WriteInt32(status);
         foreach (var p in outs) ReturnValue(p, outValues[p]);
+
+        void Call()
+        {
+            var pi = LookupProc(schema, name);
+            string Q(string s) => SqlTranslator.QuoteIdent(s);
+            var argSql = new List<string>(); var args = new List<NpgsqlParameter>();
+            bool hasOut = pi.ArgModes.Any(m => m is "o" or "b" or "t");
+            var inArgs = Enumerable.Range(0, pi.ArgModes.Length).Where(a => pi.ArgModes[a] is "i" or "b" or "v").ToList();
+            foreach (var p in prms)
+            {
+                if (p.IsDefault) continue;
+                int k = -1;
+                if (p.Name == "") k = p.Ordinal < inArgs.Count ? inArgs[p.Ordinal] : throw new TdsError(8144, $"Procedure or function {name} has too many arguments specified.");
+                for (int a = 0; k < 0 && a < pi.ArgNames.Length; a++)
+                    if (pi.ArgNames[a].Equals(p.Bare, StringComparison.OrdinalIgnoreCase) && pi.ArgModes[a] is "i" or "b" or "v") { k = a; break; }
+                if (k < 0)
+                {
+                    if (p.ByRef) continue;   // output-only: read from the result columns
+                    throw new TdsError(8145, $"{p.Name} is not a parameter for procedure {name}. (PostgreSQL function {pi.Schema}.{pi.Name} has no IN argument named {p.Bare}.)");
+                }
+                args.Add(ToPg(p.Value, p.Type));
+                argSql.Add($"{Q(pi.ArgNames[k])} => ${args.Count}");
+            }
+            // IN arguments without a default must be supplied (SQL Server error 201)
+            foreach (int a in inArgs.Take(inArgs.Count - pi.NumDefaults))
+                if (!argSql.Any(x => x.StartsWith(Q(pi.ArgNames[a]) + " =>")))
+                    throw new TdsError(201, $"Procedure or function '{name}' expects parameter '@{pi.ArgNames[a]}', which was not supplied.");
+            string call = $"{Q(pi.Schema)}.{Q(pi.Name)}({string.Join(", ", argSql)})";
+            void Capture(List<OutCol> cols, object[] row)
+            {
+                foreach (var p in outs)
+                {
+                    int i = cols.FindIndex(c => c.Name.TrimStart('@').Equals(p.Bare, StringComparison.OrdinalIgnoreCase));
+                    if (i >= 0) outValues[p] = row[i];
+                }
+            }
+            bool scalarInt = !pi.RetSet && !hasOut && pi.RetType is "integer" or "smallint" or "bigint";
+            string sql = pi.RetType == "void" ? $"select {call}" : scalarInt ? $"select {call} as \"@RETURN_VALUE\"" : $"select * from {call}";
+            Log("pg: " + sql);
+            using (var cmd = new NpgsqlCommand(sql, _pg, _tx) { CommandTimeout = 0 })
+            {
+                foreach (var a in args) cmd.Parameters.Add(a);
+                if (pi.RetType == "void") cmd.ExecuteNonQuery();
+                else
+                {
+                    using var r = cmd.ExecuteReader();
+                    if (pi.RetSet)
+                    {
+                        long rows = SendResultSet(r, false, Capture);
+                        QueueDone(0xFF, _noCount ? (ushort)0 : TdsWriter.DoneCount, 0xC1, rows);
+                    }
+                    else if (r.Read())
+                    {
+                        var cols = Describe(r);
+                        var row = new object[cols.Count];
+                        for (int i = 0; i < cols.Count; i++) row[i] = GetValue(r, i, cols[i]);
+                        if (scalarInt) status = row[0] is DBNull ? 0 : Convert.ToInt32(row[0]);
+                        else Capture(cols, row);
+                    }
+                }
+            }
+        }
     }
 
     // ------------------------------------------------------------------ transactions

@@ -1,8 +1,11 @@
-// Stand-in for SQL Server used on this machine: translates the T-SQL that the portal sends into
-// PostgreSQL, which does the real work. Token based; string literals are never changed.
+// Stand-in for SQL Server used on this machine: parses a T-SQL batch into its statements (IF
+// conditions and BEGIN ... END blocks too) and translates each into PostgreSQL, which does the real
+// work. Token based; string literals are never changed.
 // Rules (see Program.cs for the full list): [x] and bare identifiers become "x" with their case
-// kept; [dbo] becomes public; TOP n becomes LIMIT n; Convert/Cast/IsNull/Len/CharIndex/GetDate are
-// mapped; LIKE becomes ILIKE; N'..' becomes '..'; table hints such as WITH (NOLOCK) are dropped.
+// kept; [dbo] becomes public; db.schema.object names the database db (a statement naming another
+// database than the session's runs there); TOP n becomes LIMIT n; Convert/Cast/IsNull/Len/
+// CharIndex/GetDate are mapped; LIKE becomes ILIKE; N'..' becomes '..'; table hints such as
+// WITH (NOLOCK) are dropped.
 using System.Text;
 
 namespace SqlServerStandIn;
@@ -24,6 +27,15 @@ sealed class TranslateContext
     public List<string> UsedParams = new();   // names in $1..$n order for this statement
     public int TranCount;
     public long RowCount;
+    public Func<string, bool> IsDatabase = _ => false, IsCurrent = _ => true;   // a database of the server; the session's
+    public string Database;   // out: the other database the statement names (db.schema.object), or null
+}
+
+/// <summary>A statement of a batch: plain (Toks), IF Cond Then [ELSE Else], or a BEGIN ... END block (Then).</summary>
+sealed class Stmt
+{
+    public List<Tok> Toks, Cond;
+    public List<Stmt> Then, Else;
 }
 
 static class SqlTranslator
@@ -108,32 +120,60 @@ static class SqlTranslator
 
     // ---------------- statement splitting ----------------
 
-    /// <summary>Splits a batch at top-level semicolons and around "SET option ON|OFF" statements,
-    /// which T-SQL allows without a semicolon (SqlClient itself sends "SET FMTONLY ON select ...").</summary>
-    public static List<List<Tok>> Split(List<Tok> toks)
+    /// <summary>Parses a batch into statements: they end at top-level semicolons, around "SET option ON|OFF" (which T-SQL
+    /// allows without a semicolon: SqlClient itself sends "SET FMTONLY ON select ..."), and before the END or ELSE of an
+    /// enclosing block or IF; IF takes the condition up to the next statement's first word.</summary>
+    public static List<Stmt> Parse(List<Tok> toks) { int i = 0; return ParseList(toks, ref i, false); }
+
+    static List<Stmt> ParseList(List<Tok> toks, ref int i, bool block)
     {
-        var result = new List<List<Tok>>();
+        var list = new List<Stmt>();
+        while ((i = NextSig(toks, i)) >= 0)
+        {
+            if (toks[i].IsOp(";")) { i++; continue; }
+            if (block && toks[i].Is("END")) { i++; return list; }
+            list.Add(ParseOne(toks, ref i, block));
+        }
+        if (block) throw new NotSupportedException("BEGIN without END");
+        i = toks.Count;
+        return list;
+    }
+
+    static Stmt ParseOne(List<Tok> toks, ref int i, bool nested)
+    {
+        int nx = NextSig(toks, i + 1);
+        if (toks[i].Is("BEGIN") && !(nx >= 0 && (toks[nx].Is("TRAN") || toks[nx].Is("TRANSACTION") || toks[nx].Is("DISTRIBUTED"))))
+        { i++; return new Stmt { Then = ParseList(toks, ref i, true) }; }
+        if (toks[i].Is("IF"))
+        {
+            int s = ++i, depth = 0;
+            for (; i < toks.Count && !(depth == 0 && i > s && toks[i].Kind == TokKind.Word && IsStatementStart(toks[i])); i++)
+                depth += toks[i].IsOp("(") ? 1 : toks[i].IsOp(")") ? -1 : 0;
+            if (i >= toks.Count) throw new NotSupportedException("IF without a statement");
+            var st = new Stmt { Cond = toks.GetRange(s, i - s), Then = new List<Stmt> { ParseOne(toks, ref i, true) } };
+            int e = NextSig(toks, i);
+            if (e >= 0 && toks[e].Is("ELSE")) { i = NextSig(toks, e + 1); st.Else = new List<Stmt> { ParseOne(toks, ref i, true) }; }
+            return st;
+        }
+        if (toks[i].Is("SET") && IsSetOption(toks, i, out int end))
+        {
+            var set = toks.GetRange(i, end - i + 1);
+            i = end + 1;
+            return new Stmt { Toks = set };
+        }
         var cur = new List<Tok>();
-        int depth = 0;
-        void Flush() { if (cur.Any(t => t.Kind != TokKind.Space)) result.Add(cur); cur = new List<Tok>(); }
-        for (int i = 0; i < toks.Count; i++)
+        for (int depth = 0, cases = 0; i < toks.Count; i++)
         {
             var t = toks[i];
             if (t.IsOp("(")) depth++;
             else if (t.IsOp(")")) depth--;
-            if (depth == 0 && t.IsOp(";")) { Flush(); continue; }
-            if (depth == 0 && t.Is("SET") && IsSetOption(toks, i, out int end))
-            {
-                Flush();
-                for (int k = i; k <= end; k++) cur.Add(toks[k]);
-                Flush();
-                i = end;
-                continue;
-            }
+            else if (t.Is("CASE")) cases++;
+            else if (depth == 0 && cases == 0 && cur.Count > 0 && (nested && (t.Is("END") || t.Is("ELSE")) || t.Is("SET") && IsSetOption(toks, i, out _))) break;
+            else if (t.Is("END")) cases--;
+            if (depth == 0 && t.IsOp(";")) { i++; break; }
             cur.Add(t);
         }
-        Flush();
-        return result;
+        return new Stmt { Toks = cur };
     }
 
     static bool IsSetOption(List<Tok> toks, int i, out int end)
@@ -165,7 +205,8 @@ static class SqlTranslator
 
     static bool IsStatementStart(Tok t) =>
         t.Is("SELECT") || t.Is("INSERT") || t.Is("UPDATE") || t.Is("DELETE") || t.Is("SET") || t.Is("EXEC") || t.Is("EXECUTE")
-        || t.Is("BEGIN") || t.Is("COMMIT") || t.Is("ROLLBACK") || t.Is("IF") || t.Is("WITH") || t.Is("CREATE") || t.Is("DROP");
+        || t.Is("BEGIN") || t.Is("COMMIT") || t.Is("ROLLBACK") || t.Is("IF") || t.Is("WITH") || t.Is("CREATE") || t.Is("DROP")
+        || t.Is("ALTER") || t.Is("USE") || t.Is("TRUNCATE") || t.Is("PRINT") || t.Is("RETURN") || t.Is("GRANT") || t.Is("DECLARE");
 
     public static int NextSig(List<Tok> toks, int i)
     {
@@ -193,7 +234,7 @@ static class SqlTranslator
     }
 
     /// <summary>Splits [start,end) at top-level commas.</summary>
-    static List<(int s, int e)> SplitArgs(List<Tok> toks, int start, int end)
+    public static List<(int s, int e)> SplitArgs(List<Tok> toks, int start, int end)
     {
         var list = new List<(int, int)>(); int depth = 0, s = start;
         for (int i = start; i < end; i++)
@@ -246,17 +287,15 @@ static class SqlTranslator
     {
         var toks = stmt.ToList();
         var sig = Sig(toks);
-        // IF OBJECT_ID(N'name') IS NOT NULL DROP <kind> name  ->  DROP <kind> IF EXISTS name
-        if (sig.Count >= 11 && sig[0].Is("IF") && sig[1].Is("OBJECT_ID") && sig[2].IsOp("(") && sig[3].Kind == TokKind.Str
-            && sig[4].IsOp(")") && sig[5].Is("IS") && sig[6].Is("NOT") && sig[7].Is("NULL") && sig[8].Is("DROP"))
+        if (sig.Count >= 3 && sig[0].Is("DROP"))
         {
-            var kind = sig[9].Text.ToUpperInvariant();
-            if (kind == "TRIGGER") throw new NotSupportedException("DROP TRIGGER needs the table name in PostgreSQL; the stand-in cannot translate it");
-            if (kind is "PROC" or "PROCEDURE") kind = "FUNCTION";
-            int at = 0;
-            for (int seen = 0; at < toks.Count; at++) if (toks[at].Kind != TokKind.Space && seen++ == 10) break;
-            return "DROP " + kind + " IF EXISTS " + Emit(toks, at, toks.Count, ctx);
+            // DROP PROC|PROCEDURE x -> DROP FUNCTION x (a stored procedure is a function here)
+            if (sig[1].Is("TRIGGER")) throw new NotSupportedException("DROP TRIGGER needs the table name in PostgreSQL; the stand-in cannot translate it");
+            if (sig[1].Is("PROC") || sig[1].Is("PROCEDURE")) toks[toks.IndexOf(sig[1])] = new Tok(TokKind.Word, "FUNCTION");
         }
+        // CREATE DATABASE x COLLATE c -> a copy of template0 with the locale c
+        if (sig.Count == 5 && sig[0].Is("CREATE") && sig[1].Is("DATABASE") && sig[3].Is("COLLATE"))
+            return $"CREATE DATABASE {QuoteIdent(sig[2].Text)} TEMPLATE template0 LC_COLLATE {QuoteStr(sig[4].Text)}";
         if (sig.Count >= 3 && sig[0].Is("CREATE") && sig[1].Is("TABLE")) return EmitCreateTable(toks, ctx);
         return Emit(toks, 0, toks.Count, ctx);
     }
@@ -296,6 +335,8 @@ static class SqlTranslator
                     break;
                 case TokKind.QIdent:
                     {
+                        int skip = SkipDatabase(toks, i, end, ctx);
+                        if (skip >= 0) { i = skip; break; }
                         int nx = NextSig(toks, i + 1);
                         bool dotFollows = nx >= 0 && nx < end && toks[nx].IsOp(".");
                         if (dotFollows && nx + 1 < end && toks[nx + 1].IsOp(".")) { i = nx + 1; break; } // [db]..[t]
@@ -310,6 +351,25 @@ static class SqlTranslator
         }
         if (limit != null) sb.Append(" LIMIT ").Append(limit);
         return sb.ToString();
+    }
+
+    /// <summary>At db in db.schema.object or db..object, db a database of the server: skips "db." (the statement then
+    /// runs on db if that is not the session's database); gives the last token skipped, or -1 elsewhere.</summary>
+    static int SkipDatabase(List<Tok> toks, int i, int end, TranslateContext ctx)
+    {
+        int p = PrevSig(toks, i - 1), d = NextSig(toks, i + 1);
+        if ((p >= 0 && toks[p].IsOp(".")) || d < 0 || d >= end || !toks[d].IsOp(".")) return -1;
+        bool twoDots = d + 1 < end && toks[d + 1].IsOp(".");
+        int s = NextSig(toks, d + 1), d2 = s < 0 ? -1 : NextSig(toks, s + 1), o = d2 < 0 ? -1 : NextSig(toks, d2 + 1);
+        if (!twoDots && !(o >= 0 && o < end && toks[s].IsIdent && toks[d2].IsOp(".") && toks[o].IsIdent)) return -1;
+        if (!ctx.IsDatabase(toks[i].Text)) return twoDots ? d + 1 : -1;
+        if (!ctx.IsCurrent(toks[i].Text))
+        {
+            if (ctx.Database != null && !string.Equals(ctx.Database, toks[i].Text, StringComparison.OrdinalIgnoreCase))
+                throw new NotSupportedException($"a statement over the databases {ctx.Database} and {toks[i].Text} is not supported by the SQL Server stand-in");
+            ctx.Database = toks[i].Text;
+        }
+        return twoDots ? d + 1 : d;
     }
 
     static void TrimWith(StringBuilder sb)
@@ -357,6 +417,8 @@ static class SqlTranslator
         bool parenFollows = nx >= 0 && toks[nx].IsOp("(");
         bool dotFollows = nx >= 0 && toks[nx].IsOp(".");
 
+        int skip = SkipDatabase(toks, i, end, ctx);
+        if (skip >= 0) return skip;
         if (dotFollows && nx + 1 < end && toks[nx + 1].IsOp(".")) return nx + 1;     // db..table
         if (dotFollows && lw == "dbo") { sb.Append("public"); return i; }
 
