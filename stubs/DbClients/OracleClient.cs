@@ -4,6 +4,7 @@
 // product uses under the same names and hands the work on to Npgsql, against a PostgreSQL
 // database. A data source of category Oracle can so be tried here against PostgreSQL.
 //
+// OracleConnection and OracleCommand are the PgConnection and PgCommand of PgDelegating.cs.
 // Covers only what clsOracleODPAccessOpr and clsDatabaseHelper call, plus the abstract members the
 // System.Data.Common base classes force:
 //   OracleConnection  (DbConnection)  ctor(connectionString), State, Open, Close, Dispose,
@@ -35,29 +36,21 @@ using System.Data.Common;
 using System.Text.RegularExpressions;
 
 using Npgsql;
+using DbClientStandIns;
 
 namespace Oracle.ManagedDataAccess.Client
 {
-    public class OracleConnection : DbConnection
+    public class OracleConnection : PgConnection
     {
-        private readonly NpgsqlConnection _npgsqlConn;
-        private string _connString;
-
         public OracleConnection(string connectionString)
+            : base(connectionString)
         {
-            _connString = connectionString;
-            _npgsqlConn = new NpgsqlConnection(ToNpgsqlConnectionString(connectionString));
-        }
-
-        internal NpgsqlConnection NpgsqlConnection
-        {
-            get { return _npgsqlConn; }
         }
 
         /// <summary>
         /// Maps the Oracle connection string to an Npgsql one, see the top of this file.
         /// </summary>
-        private static string ToNpgsqlConnectionString(string oracleConnString)
+        protected override string ToNpgsqlConnectionString(string oracleConnString)
         {
             DbConnectionStringBuilder oracle = new DbConnectionStringBuilder();
             oracle.ConnectionString = oracleConnString;
@@ -76,183 +69,24 @@ namespace Oracle.ManagedDataAccess.Client
             return pg.ConnectionString;
         }
 
-        private static string GetValue(DbConnectionStringBuilder builder, string key)
-        {
-            object value;
-            return builder.TryGetValue(key, out value) ? value.ToString() : string.Empty;
-        }
-
-        public override string ConnectionString
-        {
-            get { return _connString; }
-            set
-            {
-                _connString = value;
-                _npgsqlConn.ConnectionString = ToNpgsqlConnectionString(value);
-            }
-        }
-
-        public override string Database
-        {
-            get { return _npgsqlConn.Database; }
-        }
-
-        public override string DataSource
-        {
-            get { return _npgsqlConn.DataSource; }
-        }
-
-        public override string ServerVersion
-        {
-            get { return _npgsqlConn.ServerVersion; }
-        }
-
-        public override ConnectionState State
-        {
-            get { return _npgsqlConn.State; }
-        }
-
-        public override void Open()
-        {
-            _npgsqlConn.Open();
-        }
-
-        public override void Close()
-        {
-            _npgsqlConn.Close();
-        }
-
-        public override void ChangeDatabase(string databaseName)
-        {
-            _npgsqlConn.ChangeDatabase(databaseName);
-        }
-
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
-        {
-            return _npgsqlConn.BeginTransaction(isolationLevel);
-        }
-
         protected override DbCommand CreateDbCommand()
         {
             OracleCommand cmd = new OracleCommand(string.Empty);
             cmd.Connection = this;
             return cmd;
         }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                _npgsqlConn.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 
-    public class OracleCommand : DbCommand
+    public class OracleCommand : PgCommand
     {
-        private readonly NpgsqlCommand _npgsqlCmd;
-        private OracleConnection _conn;
-
         public OracleCommand(string commandText)
+            : base(commandText)
         {
-            _npgsqlCmd = new NpgsqlCommand(commandText);
-        }
-
-        public override string CommandText
-        {
-            get { return _npgsqlCmd.CommandText; }
-            set { _npgsqlCmd.CommandText = value; }
-        }
-
-        public override int CommandTimeout
-        {
-            get { return _npgsqlCmd.CommandTimeout; }
-            set { _npgsqlCmd.CommandTimeout = value; }
-        }
-
-        public override CommandType CommandType
-        {
-            get { return _npgsqlCmd.CommandType; }
-            set { _npgsqlCmd.CommandType = value; }
-        }
-
-        public override bool DesignTimeVisible
-        {
-            get { return _npgsqlCmd.DesignTimeVisible; }
-            set { _npgsqlCmd.DesignTimeVisible = value; }
-        }
-
-        public override UpdateRowSource UpdatedRowSource
-        {
-            get { return _npgsqlCmd.UpdatedRowSource; }
-            set { _npgsqlCmd.UpdatedRowSource = value; }
-        }
-
-        /// <summary>
-        /// Takes an OracleConnection and gives its Npgsql connection to the wrapped command.
-        /// </summary>
-        protected override DbConnection DbConnection
-        {
-            get { return _conn; }
-            set
-            {
-                _conn = (OracleConnection)value;
-                _npgsqlCmd.Connection = (_conn == null) ? null : _conn.NpgsqlConnection;
-            }
-        }
-
-        protected override DbParameterCollection DbParameterCollection
-        {
-            get { return _npgsqlCmd.Parameters; }
-        }
-
-        /// <summary>
-        /// The transaction is the NpgsqlTransaction that OracleConnection.BeginTransaction gives.
-        /// </summary>
-        protected override DbTransaction DbTransaction
-        {
-            get { return _npgsqlCmd.Transaction; }
-            set { _npgsqlCmd.Transaction = (NpgsqlTransaction)value; }
-        }
-
-        public override void Cancel()
-        {
-            _npgsqlCmd.Cancel();
-        }
-
-        public override void Prepare()
-        {
-            _npgsqlCmd.Prepare();
-        }
-
-        protected override DbParameter CreateDbParameter()
-        {
-            return _npgsqlCmd.CreateParameter();
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            return new OracleDataReader(_npgsqlCmd.ExecuteReader(behavior));
-        }
-
-        public override int ExecuteNonQuery()
-        {
-            return _npgsqlCmd.ExecuteNonQuery();
-        }
-
-        public override object ExecuteScalar()
-        {
-            return _npgsqlCmd.ExecuteScalar();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                _npgsqlCmd.Dispose();
-            }
-            base.Dispose(disposing);
+            return new OracleDataReader(NpgsqlCommand.ExecuteReader(behavior));
         }
     }
 
