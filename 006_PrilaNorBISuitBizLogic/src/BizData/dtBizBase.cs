@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using PrilaNor.BISuit.DataAccess;
+using PrilaNor.BISuit.Framework;
 
 namespace PrilaNor.BISuit.BizLogic.BizData
 {
@@ -43,10 +44,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 
         public int GetInt(string column)
         {
-            object value = _values[column];
-            if (value == null || string.IsNullOrEmpty(value.ToString())) { return 0; }
-            if (value is bool) { return (bool)value ? 1 : 0; }
-            return Convert.ToInt32(value);
+            return clsArrayOpr.GetHashTableInt(_values, column);
         }
 
         public void SetValue(string column, object value)
