@@ -38,7 +38,8 @@ if [ ! -f "$RUN/suite.pid" ] || ! kill -0 "$(cat "$RUN/suite.pid")" 2>/dev/null;
 fi
 
 if [ ! -f "$RUN/fastcgi.pid" ] || ! kill -0 "$(cat "$RUN/fastcgi.pid")" 2>/dev/null; then
-    MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" \
+    # ASP.NET runs a shadow copy of web/bin, so the Windows logon stand-in is found by its path.
+    MONO_IOMAP=all LD_LIBRARY_PATH="$ROOT/web/bin" nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" \
         /socket=tcp:127.0.0.1:"$FCGI" >"$RUN/fastcgi.log" 2>&1 &
     echo $! >"$RUN/fastcgi.pid"
     for _ in $(seq 1 100); do

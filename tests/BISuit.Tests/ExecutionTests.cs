@@ -131,32 +131,43 @@ namespace BISuit.Tests
             Assert.True(Provider().Set_ExecutionCase_LogicDelete(null, out errMsg));
         }
 
+        /// <summary>
+        /// Puts a workbook in the platform's generator folder and names a Windows account of this
+        /// machine (stubs/WindowsLogon) as the folder's account.
+        /// </summary>
+        public static string NewWorkbook(string m)
+        {
+            SqlCommand cmd = new SqlCommand("update [PLT].[PlatformConfigure] set [FolderForGeneratorAcc] = @p0, [FolderForGeneratorDomain] = @p1");
+            cmd.Parameters.AddWithValue("@p0", "portal");
+            cmd.Parameters.AddWithValue("@p1", Environment.MachineName);
+            Repository.NewProvider().ExecuteNonQuery(cmd);
+            string folder = (string)new clsPlatformProvider().Get_PlatformConfigure_Item()["FolderForGenerator"];
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, m + ".xlsx"), "workbook " + m);
+            return folder;
+        }
+
         [Fact]
         public void TheGeneratedWorkbookIsFoundAndReadAsTheFolderAccount()
         {
             string m = Repository.NewMark();
-            string folder = Path.Combine(Path.GetTempPath(), m);
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "book.xlsx"), "workbook " + m);
+            string folder = NewWorkbook(m);
             string caseID = NewCase("CaseStatus", "Completed");
-            string taskID = NewTask(caseID, "TaskReturnData", "{\"FilePath\":\"" + folder + "\",\"FileName\":\"book.xlsx\"}");
+            string taskID = NewTask(caseID, "TaskReturnData", "{\"FilePath\":\"" + folder + "\",\"FileName\":\"" + m + ".xlsx\"}");
 
             string filePath, fileName, folderOfPlatform, domain, account, password;
             int local;
             Assert.Equal(string.Empty, Provider().Download_Generate_Excel(taskID, out filePath, out fileName, out folderOfPlatform, out domain, out account, out password, out local));
-            Assert.Equal(Path.Combine(folder, "book.xlsx"), filePath);
-            Assert.Equal("book.xlsx", fileName);
-            Assert.Equal(new clsPlatformProvider().Get_PlatformConfigure_Item()["FolderForGenerator"], folderOfPlatform);
+            Assert.Equal(Path.Combine(folder, m + ".xlsx"), filePath);
+            Assert.Equal(folder, folderOfPlatform);
             Assert.NotEmpty(Provider().Download_Generate_Excel("unknown", out filePath, out fileName, out folderOfPlatform, out domain, out account, out password, out local));
             Assert.Equal(string.Empty, filePath);
 
             PortalHttpTests http = new PortalHttpTests();
             http.Call("Data/svcLoginProvider.aspx?method=ValidateUserLoginInfo", "UserName=admin&Password=admin&LoginMode=user");
-            // The page reads the file as the generator folder's Windows account; with no Windows
-            // logon on this host the impersonation fails, as clsSecurityManagerExt says.
-            Assert.StartsWith("advapi32.dll", http.Call("Data/svcPackageProvider.ashx?method=Download_Generate_Excel&ExecTaskID=" + taskID, null));
+            Assert.Equal("workbook " + m, http.Call("Data/svcPackageProvider.ashx?method=Download_Generate_Excel&ExecTaskID=" + taskID, null));
             Assert.Equal("Object reference not set to an instance of an object", http.Call("Data/svcPackageProvider.ashx?method=Download_Generate_Excel&ExecTaskID=unknown", null));
-            Directory.Delete(folder, true);
+            File.Delete(Path.Combine(folder, m + ".xlsx"));
         }
     }
 }

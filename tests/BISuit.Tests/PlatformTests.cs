@@ -50,14 +50,15 @@ namespace BISuit.Tests
             string m = Repository.NewMark();
             string expiry = DateTime.Today.AddYears(1).ToString("yyyy-MM-dd");
             string code = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
+            // The generator folder's account and domain are left to the tests that read workbooks as it.
             Hashtable saved = Saved(Platform().Set_PlatformConfigure_Update(Row("PlatformID", before["PlatformID"], "SYS_UpdatedKey", before["SYS_UpdatedKey"],
-                "FolderForGeneratorDomain", m, "AuthenticatedCompanyName", "Co " + m, "AuthenticatedExpiredDate", expiry, "AuthenticatedCode", code)));
+                "FolderForGeneratorPwd", m, "AuthenticatedCompanyName", "Co " + m, "AuthenticatedExpiredDate", expiry, "AuthenticatedCode", code)));
             try
             {
                 Hashtable now = Platform().Get_PlatformConfigure_Item();
-                Assert.Equal(m, now["FolderForGeneratorDomain"]);
+                Assert.Equal(m, now["FolderForGeneratorPwd"]);
                 Assert.Equal(before["FolderForGenerator"], now["FolderForGenerator"]);
-                Assert.Null(Platform().Set_PlatformConfigure_Update(Row("PlatformID", before["PlatformID"], "SYS_UpdatedKey", "stale", "FolderForGeneratorDomain", "x")));
+                Assert.Null(Platform().Set_PlatformConfigure_Update(Row("PlatformID", before["PlatformID"], "SYS_UpdatedKey", "stale", "FolderForGeneratorPwd", "x")));
 
                 Assert.False(Platform().Authentication_Validation("Co " + m, expiry, code));
                 Assert.False(Platform().Authentication_Validation("Co " + m, expiry, "not base64"));
@@ -67,7 +68,7 @@ namespace BISuit.Tests
             finally
             {
                 Platform().Set_PlatformConfigure_Update(Row("PlatformID", before["PlatformID"], "SYS_UpdatedKey", saved["SYS_UpdatedKey"],
-                    "FolderForGeneratorDomain", before["FolderForGeneratorDomain"], "AuthenticatedCompanyName", before["AuthenticatedCompanyName"],
+                    "FolderForGeneratorPwd", before["FolderForGeneratorPwd"], "AuthenticatedCompanyName", before["AuthenticatedCompanyName"],
                     "AuthenticatedExpiredDate", before["AuthenticatedExpiredDate"], "AuthenticatedCode", before["AuthenticatedCode"]));
             }
         }

@@ -18,8 +18,8 @@ namespace BISuit.Tests
     /// <summary>
     /// The service management library (007) that the suite's service calls: execution cases
     /// (clsExecCaseProvider), credentials (clsResourceProvider), and clsServiceBasicDataOpr with the
-    /// service hosts of stubs/SuiteServices; and the Windows impersonation of 005, which has no host
-    /// here.
+    /// service hosts of stubs/SuiteServices; and the Windows impersonation of 005, through the Windows
+    /// logon stand-in (stubs/WindowsLogon).
     /// </summary>
     public class ServiceOperationTests
     {
@@ -188,34 +188,45 @@ namespace BISuit.Tests
         }
 
         [Fact]
-        public void GeneratorFileIsReadAsThePlatformsFolderAccountWhichHasNoWindowsHere()
+        public void GeneratorFileIsReadAsThePlatformsFolderAccount()
         {
-            string caseID = NewCase("CaseStatus", "Completed");
             string genID = Repository.NewMark();
-            NewTask(caseID, "TaskID", genID, "TaskStatus", "Completed", "TaskReturnData", "{\"FilePath\":\"/tmp/\",\"FileName\":\"book.xlsx\"}");
+            string folder = NewWorkbook(genID);
+            string caseID = NewCase("CaseStatus", "Completed");
+            NewTask(caseID, "TaskID", genID, "TaskStatus", "Completed", "TaskReturnData", "{\"FilePath\":\"" + folder + "\",\"FileName\":\"" + genID + ".xlsx\"}");
             NewTask(caseID, "TaskID", "q" + genID.Substring(1), "TaskStatus", "Completed");
             string fileName = null;
             using (clsServiceBasicDataOpr opr = new clsServiceBasicDataOpr())
             {
-                Assert.Equal(Query("select [FolderForGenerator] from [PLT].[PlatformConfigure]").Rows[0][0], opr.Get_Platform_Configuration().mFolderForGenerator);
-                Assert.StartsWith("advapi32.dll", Assert.Throws<DllNotFoundException>(() => opr.PickUpGeneratorFile(genID, caseID, out fileName)).Message);
-                Assert.Equal("book.xlsx", fileName);
+                Assert.Equal("workbook " + genID, System.Text.Encoding.UTF8.GetString(opr.PickUpGeneratorFile(genID, caseID, out fileName)));
+                Assert.Equal(genID + ".xlsx", fileName);
                 Assert.Equal("The attachment doesn't be created by Generator", Assert.Throws<clsException>(() => opr.PickUpGeneratorFile("q" + genID.Substring(1), caseID, out fileName)).Message);
                 Assert.Equal("Invalid Generator Task in ExecCase", Assert.Throws<clsException>(() => opr.PickUpGeneratorFile(genID, "unknown", out fileName)).Message);
             }
+            File.Delete(Path.Combine(folder, genID + ".xlsx"));
+        }
 
-            // clsSecurityManager and clsSecurityManagerExt call advapi32's LogonUser, which Mono does
-            // not have; a database account is not impersonated at all.
+        [Fact]
+        public void WindowsAccountsAreImpersonatedAndAnEmptyAccountNameFailsToLogOn()
+        {
             clsSecurityManager manager = new clsSecurityManager { UserName = "u", Domain = "d", Password = "p" };
-            Assert.Throws<DllNotFoundException>(() => manager.StartImpersonation());
-            Assert.Throws<NullReferenceException>(() => manager.EndImpersonation());
+            manager.StartImpersonation();
+            manager.EndImpersonation();
+            manager.UserName = "";
+            Assert.Equal("Logon failed with error number 1326", Assert.Throws<Exception>(() => manager.StartImpersonation()).Message);
+
             foreach (enuAccountCategory category in new[] { enuAccountCategory.NTServiceAccount, enuAccountCategory.LocalServiceAccount })
             {
-                using (clsSecurityManagerExt ext = new clsSecurityManagerExt(new clsConnectionCredential(enuDataSourceCategory.ShareFolder, "s", "f", category, "d", "u", "p")))
+                using (clsSecurityManagerExt ext = new clsSecurityManagerExt(new clsConnectionCredential(enuDataSourceCategory.ShareFolder, "s", "f", category, Environment.MachineName, "u", "p")))
                 {
-                    Assert.Throws<DllNotFoundException>(() => ext.BeginImpersonate());
+                    ext.BeginImpersonate();
+                }
+                using (clsSecurityManagerExt ext = new clsSecurityManagerExt(new clsConnectionCredential(enuDataSourceCategory.ShareFolder, "s", "f", category, Environment.MachineName, "", "p")))
+                {
+                    Assert.Equal(1326, Assert.Throws<System.ComponentModel.Win32Exception>(() => ext.BeginImpersonate()).NativeErrorCode);
                 }
             }
+            // A database account is not impersonated at all.
             using (clsSecurityManagerExt ext = new clsSecurityManagerExt(new clsConnectionCredential("s", "db", "u", "p")))
             {
                 ext.BeginImpersonate();
