@@ -27,7 +27,7 @@ namespace BISuit.Tests
             return new SqlConnectionStringBuilder(Repository.ConnectionString) { InitialCatalog = "wk" + m }.ConnectionString;
         }
 
-        private static DataTable Query(string m, string sql)
+        internal static DataTable Query(string m, string sql)
         {
             return new clsMSSqlAccessOpr(Working(m)).ExecuteTable(sql);
         }
@@ -37,7 +37,7 @@ namespace BISuit.Tests
         /// as an MSSqlServer database with a read-write account, and maps the source fields ID, Name and
         /// Amount of the tasks to Target; gives the database's and Target's IDs.
         /// </summary>
-        private static string[] NewWorkingDB(string m, params string[] taskIDs)
+        internal static string[] NewWorkingDB(string m, params string[] taskIDs)
         {
             using (SqlConnection conn = new SqlConnection(Repository.ConnectionString))
             {
@@ -63,7 +63,7 @@ namespace BISuit.Tests
         }
 
         /// <summary>The service log of a task: "Action TaskStatus ResultDescription ImpactedRecords" lines in order.</summary>
-        private static string Log(string execTaskID)
+        internal static string Log(string execTaskID)
         {
             DataTable log = Repository.NewProvider().ExecuteTable(new SqlCommand("select [Action], [TaskStatus], [ResultDescription], [ImpactedRecords] from [LOG].[ServiceOperation] where [ExecTaskID] = @p0 order by [OpearationDateTime], [SvcLogID]")
             { Parameters = { new SqlParameter("@p0", execTaskID) } });
@@ -72,7 +72,7 @@ namespace BISuit.Tests
             return text;
         }
 
-        private static void DropWorkingDB(string m)
+        internal static void DropWorkingDB(string m)
         {
             SqlConnection.ClearAllPools();
             string err = null;
