@@ -1934,6 +1934,12 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public void ExecCase_Rerun()
         {
+            // The same job as svcSchedulerProvider's Activity_ExecCase_Rerun.
+            clsSchedulerProvider scheduler = new clsSchedulerProvider();
+            scheduler.ResetUserInfo(Session["CurrentUserInfo"]);
+            string errMsg;
+            Response.Write(scheduler.Activity_ExecCase_Rerun(Request["ExecCaseID"], out errMsg) ? string.Empty
+                : (string.IsNullOrEmpty(errMsg) ? "Re-Run the ExecCase failed" : errMsg));
         }
 
         public void Get_Exec_ParamList()

@@ -147,5 +147,18 @@ namespace BISuit.Tests
                 SetEnabled(registered, 1);
             }
         }
+
+        [Fact]
+        public void ThePackagePageRerunsAFailedCaseThroughTheScheduleCentreStartShRegistered()
+        {
+            string failed = ExecutionTests.NewCase("CaseStatus", "Failed");
+            ExecutionTests.NewTask(failed, "TaskStatus", "Failed");
+            PortalHttpTests http = new PortalHttpTests();
+            http.Call("Data/svcLoginProvider.aspx?method=ValidateUserLoginInfo", "UserName=admin&Password=admin&LoginMode=user");
+            Assert.Equal(string.Empty, http.Call("Data/svcPackageProvider.ashx?method=ExecCase_Rerun&ExecCaseID=" + failed, null));
+            Assert.Equal("Processing", Value(new dtEXECExecution(Repository.Admin()), failed, "CaseStatus"));
+            Assert.Contains("RegisterNextStepTask " + failed, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../.run/suite.log")));
+            Assert.Equal("The ExecCaseID is empty", http.Call("Data/svcPackageProvider.ashx?method=ExecCase_Rerun&ExecCaseID=", null));
+        }
     }
 }
