@@ -137,10 +137,7 @@ namespace BISuit.Tests
         /// </summary>
         public static string NewWorkbook(string m)
         {
-            SqlCommand cmd = new SqlCommand("update [PLT].[PlatformConfigure] set [FolderForGeneratorAcc] = @p0, [FolderForGeneratorDomain] = @p1");
-            cmd.Parameters.AddWithValue("@p0", "portal");
-            cmd.Parameters.AddWithValue("@p1", Environment.MachineName);
-            Repository.NewProvider().ExecuteNonQuery(cmd);
+            CommDataTests.Exec("update [PLT].[PlatformConfigure] set [FolderForGeneratorAcc] = @p0, [FolderForGeneratorDomain] = @p1", "portal", Environment.MachineName);
             string folder = (string)new clsPlatformProvider().Get_PlatformConfigure_Item()["FolderForGenerator"];
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, m + ".xlsx"), "workbook " + m);
@@ -159,6 +156,7 @@ namespace BISuit.Tests
             int local;
             Assert.Equal(string.Empty, Provider().Download_Generate_Excel(taskID, out filePath, out fileName, out folderOfPlatform, out domain, out account, out password, out local));
             Assert.Equal(Path.Combine(folder, m + ".xlsx"), filePath);
+            Assert.Equal(m + ".xlsx", fileName);
             Assert.Equal(folder, folderOfPlatform);
             Assert.NotEmpty(Provider().Download_Generate_Excel("unknown", out filePath, out fileName, out folderOfPlatform, out domain, out account, out password, out local));
             Assert.Equal(string.Empty, filePath);

@@ -29,10 +29,8 @@ namespace BISuit.Tests
             string user = Environment.UserName;
             Run("mariadb-install-db", "--no-defaults --datadir=" + _folder + "/data --user=" + user + " --auth-root-authentication-method=normal --skip-test-db");
             _server = Process.Start(new ProcessStartInfo("mariadbd", "--no-defaults --datadir=" + _folder + "/data --port=" + Port
-                + " --bind-address=127.0.0.1 --skip-name-resolve --socket=" + _folder + "/sock --pid-file=" + _folder + "/pid --user=" + user)
-            { UseShellExecute = false, RedirectStandardError = true });
-            _server.ErrorDataReceived += (s, e) => { };
-            _server.BeginErrorReadLine();
+                + " --bind-address=127.0.0.1 --skip-name-resolve --socket=" + _folder + "/sock --pid-file=" + _folder + "/pid --log-error=" + _folder + "/error.log --user=" + user)
+            { UseShellExecute = false });
             for (int i = 0; ; i++)
             {
                 try { using (new TcpClient("127.0.0.1", Port)) break; }

@@ -198,6 +198,7 @@ namespace BISuit.Tests
             string fileName = null;
             using (clsServiceBasicDataOpr opr = new clsServiceBasicDataOpr())
             {
+                Assert.Equal(Query("select [FolderForGenerator] from [PLT].[PlatformConfigure]").Rows[0][0], opr.Get_Platform_Configuration().mFolderForGenerator);
                 Assert.Equal("workbook " + genID, System.Text.Encoding.UTF8.GetString(opr.PickUpGeneratorFile(genID, caseID, out fileName)));
                 Assert.Equal(genID + ".xlsx", fileName);
                 Assert.Equal("The attachment doesn't be created by Generator", Assert.Throws<clsException>(() => opr.PickUpGeneratorFile("q" + genID.Substring(1), caseID, out fileName)).Message);
