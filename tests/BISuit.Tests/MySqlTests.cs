@@ -15,7 +15,7 @@ namespace BISuit.Tests
 {
     /// <summary>
     /// A MariaDB server of the tests' own on loopback (its own data folder under the temp folder,
-    /// port MYSQL_TEST_PORT, default 53306), with the database src and its table Items; stopped
+    /// port MYSQL_TEST_PORT, default 53306, an abstract socket so that no temp path is too long for it), with the database src and its table Items; stopped
     /// and removed after the tests.
     /// </summary>
     public class MariaDbServer : IDisposable
@@ -29,12 +29,13 @@ namespace BISuit.Tests
             string user = Environment.UserName;
             Run("mariadb-install-db", "--no-defaults --datadir=" + _folder + "/data --user=" + user + " --auth-root-authentication-method=normal --skip-test-db");
             _server = Process.Start(new ProcessStartInfo("mariadbd", "--no-defaults --datadir=" + _folder + "/data --port=" + Port
-                + " --bind-address=127.0.0.1 --skip-name-resolve --socket=" + _folder + "/sock --pid-file=" + _folder + "/pid --log-error=" + _folder + "/error.log --user=" + user)
+                + " --bind-address=127.0.0.1 --skip-name-resolve --socket=@bisuit-mariadb-" + Port + " --pid-file=" + _folder + "/pid --log-error=" + _folder + "/error.log --user=" + user)
             { UseShellExecute = false });
             for (int i = 0; ; i++)
             {
                 try { using (new TcpClient("127.0.0.1", Port)) break; }
-                catch (SocketException) when (i < 100) { Thread.Sleep(200); }
+                catch (SocketException) when (i < 300 && !_server.HasExited) { Thread.Sleep(200); }
+                catch (SocketException e) { throw new InvalidOperationException("MariaDB did not start: " + File.ReadAllText(_folder + "/error.log"), e); }
             }
             using (MySqlConnection conn = new MySqlConnection("Server=127.0.0.1;Port=" + Port + ";Uid=root;Pwd=;"))
             {
