@@ -489,7 +489,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     string paramName = clsArrayOpr.GetHashTableString(hstItem, "ParamName");
                     sb.Append(
                         string.Format("{{id:\"{0}\", text:\"{1}\"}}",
-                        parameterID, paramName)
+                        parameterID, paramName.Replace("\\", "\\\\").Replace("\"", "\\\""))
                     );
                     // A comma is added between items only, not after the last one.
                     if (i < arrPar.Count - 1)
@@ -633,8 +633,9 @@ namespace PrilaNor.BISuit.Portal.Data
         {
             schID = clsString.GetSafeString(schID);
             dtBaseOpr parOpt = new dtBaseOpr(new dtPKGScheduleVw(_CurUserInfo), _CurDataProvider);
-            // The result is indexed right away, so the lookup must find the schedule.
+            // An unknown schedule gives null.
             Hashtable result = parOpt.SearchByIDIntoHashTable(schID);
+            if (result == null) { return null; }
             result["CronStartDate"] = clsDateTimeOpr.FormatDateObject(result["CronStartDate"], "yyyy-MM-dd");
             result["CronEndDate"] = clsDateTimeOpr.FormatDateObject(result["CronEndDate"], "yyyy-MM-dd");
             result["CronTimePoint"] = clsDateTimeOpr.FormatDateObject(result["CronTimePoint"], "HH:mm:ss");
@@ -741,83 +742,90 @@ namespace PrilaNor.BISuit.Portal.Data
             // configure rows. Any step that fails rolls the whole set back and the method returns
             // null.
             this._CurDataProvider.TransactionBegin();
-            dtBaseOpr optrTask = new dtBaseOpr(new dtPKGTask(_CurUserInfo), _CurDataProvider);
-            flag = optrTask.FulfillUserOperate(htItem, arrSQLs);
-            if (flag)
+            try
             {
-                // The task ID is read back from the SQL results of the task save. This covers a
-                // new task whose ID is only assigned there, so every child row below is keyed to
-                // the same task.
-                string taskID = clsArrayOpr.GetValue(arrSQLs, "TaskID");
-                // The hasPreCondition flag is recomputed from the condition items already stored.
-                // It runs before the precondition row below is saved.
-                Update_Package_Task_HasPreConditionFlag(taskID);
+                dtBaseOpr optrTask = new dtBaseOpr(new dtPKGTask(_CurUserInfo), _CurDataProvider);
+                flag = optrTask.FulfillUserOperate(htItem, arrSQLs);
+                if (flag)
+                {
+                    // The task ID is read back from the SQL results of the task save. This covers a
+                    // new task whose ID is only assigned there, so every child row below is keyed to
+                    // the same task.
+                    string taskID = clsArrayOpr.GetValue(arrSQLs, "TaskID");
+                    // The hasPreCondition flag is recomputed from the condition items already stored.
+                    // It runs before the precondition row below is saved.
+                    Update_Package_Task_HasPreConditionFlag(taskID);
 
-                if (flag && htPreCondition != null)
-                {
-                    clsArrayOpr.UpdateKeyValue(htPreCondition, "TaskID", taskID);
-                    optrTask = new dtBaseOpr(new dtPKGTaskPreCondition(_CurUserInfo), _CurDataProvider);
-                    flag = optrTask.FulfillUserOperate(htPreCondition, arrSQLs);
-                }
-                // The field mapping is replaced, not merged. All existing mapping rows for the
-                // task are deleted first, then the supplied ones are inserted. A null dbMapping
-                // therefore leaves the task with no mapping.
-                optrTask = new dtBaseOpr(new dtPKGTaskDBMapping(_CurUserInfo), _CurDataProvider);
-                clsQuery query = optrTask.mCurDataInfo.GetQuerySet();
-                query.mWhereSet.AddItem("TaskID", taskID);
-                optrTask.Delete(query.ToString(enuQueryOperate.enuDelete));
-                // Mapping results go to a separate list, so the returned SQL list holds only the
-                // task and the other child saves.
-                ArrayList arrTmp = new ArrayList();
-                if (dbMapping != null)
-                {
-                    clsArrayOpr.UpdateKeyValue(dbMapping, "TaskID", taskID);
-                    // This assignment overwrites flag, so a failed precondition save can be reset
-                    // to true here when mapping rows are supplied.
-                    flag = optrTask.FulfillUserOperate(dbMapping, arrTmp, false);
-                }
+                    if (flag && htPreCondition != null)
+                    {
+                        clsArrayOpr.UpdateKeyValue(htPreCondition, "TaskID", taskID);
+                        optrTask = new dtBaseOpr(new dtPKGTaskPreCondition(_CurUserInfo), _CurDataProvider);
+                        flag = optrTask.FulfillUserOperate(htPreCondition, arrSQLs);
+                    }
+                    // The field mapping is replaced, not merged. All existing mapping rows for the
+                    // task are deleted first, then the supplied ones are inserted. A null dbMapping
+                    // therefore leaves the task with no mapping.
+                    optrTask = new dtBaseOpr(new dtPKGTaskDBMapping(_CurUserInfo), _CurDataProvider);
+                    clsQuery query = optrTask.mCurDataInfo.GetQuerySet();
+                    query.mWhereSet.AddItem("TaskID", taskID);
+                    optrTask.Delete(query.ToString(enuQueryOperate.enuDelete));
+                    // Mapping results go to a separate list, so the returned SQL list holds only the
+                    // task and the other child saves.
+                    ArrayList arrTmp = new ArrayList();
+                    if (flag && dbMapping != null)
+                    {
+                        clsArrayOpr.UpdateKeyValue(dbMapping, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(dbMapping, arrTmp, false);
+                    }
 
-                // Each later child save runs only while every earlier step has succeeded. A null
-                // table skips its step and leaves any stored row unchanged.
-                if (flag && fileInfo != null)
-                {
-                    optrTask = new dtBaseOpr(new dtPKGTaskFile(_CurUserInfo), _CurDataProvider);
-                    clsArrayOpr.UpdateKeyValue(fileInfo, "TaskID", taskID);
-                    flag = optrTask.FulfillUserOperate(fileInfo, arrSQLs);
-                }
+                    // Each later child save runs only while every earlier step has succeeded. A null
+                    // table skips its step and leaves any stored row unchanged.
+                    if (flag && fileInfo != null)
+                    {
+                        optrTask = new dtBaseOpr(new dtPKGTaskFile(_CurUserInfo), _CurDataProvider);
+                        clsArrayOpr.UpdateKeyValue(fileInfo, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(fileInfo, arrSQLs);
+                    }
 
-                if (flag && generateExcelInfo != null)
-                {
-                    optrTask = new dtBaseOpr(new dtPKGTaskGenerator(_CurUserInfo), _CurDataProvider);
-                    clsArrayOpr.UpdateKeyValue(generateExcelInfo, "TaskID", taskID);
-                    flag = optrTask.FulfillUserOperate(generateExcelInfo, arrSQLs);
-                }
+                    if (flag && generateExcelInfo != null)
+                    {
+                        optrTask = new dtBaseOpr(new dtPKGTaskGenerator(_CurUserInfo), _CurDataProvider);
+                        clsArrayOpr.UpdateKeyValue(generateExcelInfo, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(generateExcelInfo, arrSQLs);
+                    }
 
-                if (flag && EmailInfo != null)
-                {
-                    optrTask = new dtBaseOpr(new dtPKGTaskEMail(_CurUserInfo), _CurDataProvider);
-                    clsArrayOpr.UpdateKeyValue(EmailInfo, "TaskID", taskID);
-                    flag = optrTask.FulfillUserOperate(EmailInfo, arrSQLs);
-                }
+                    if (flag && EmailInfo != null)
+                    {
+                        optrTask = new dtBaseOpr(new dtPKGTaskEMail(_CurUserInfo), _CurDataProvider);
+                        clsArrayOpr.UpdateKeyValue(EmailInfo, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(EmailInfo, arrSQLs);
+                    }
 
-                if (flag && wxMsg != null)
-                {
-                    optrTask = new dtBaseOpr(new dtPKGTaskWXMsg(_CurUserInfo), _CurDataProvider);
-                    clsArrayOpr.UpdateKeyValue(wxMsg, "TaskID", taskID);
-                    flag = optrTask.FulfillUserOperate(wxMsg, arrSQLs);
+                    if (flag && wxMsg != null)
+                    {
+                        optrTask = new dtBaseOpr(new dtPKGTaskWXMsg(_CurUserInfo), _CurDataProvider);
+                        clsArrayOpr.UpdateKeyValue(wxMsg, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(wxMsg, arrSQLs);
+                    }
+                    if (flag && fileCopyInfo != null)
+                    {
+                        optrTask = new dtBaseOpr(new dtPKGTaskFileCopy(_CurUserInfo), _CurDataProvider);
+                        clsArrayOpr.UpdateKeyValue(fileCopyInfo, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(fileCopyInfo, arrSQLs);
+                    }
+                    if (flag && taskConfigure != null)
+                    {
+                        optrTask = new dtBaseOpr(new dtPKGTaskConfigure(_CurUserInfo), _CurDataProvider);
+                        clsArrayOpr.UpdateKeyValue(taskConfigure, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(taskConfigure, arrSQLs);
+                    }
                 }
-                if (flag && fileCopyInfo != null)
-                {
-                    optrTask = new dtBaseOpr(new dtPKGTaskFileCopy(_CurUserInfo), _CurDataProvider);
-                    clsArrayOpr.UpdateKeyValue(fileCopyInfo, "TaskID", taskID);
-                    flag = optrTask.FulfillUserOperate(fileCopyInfo, arrSQLs);
-                }
-                if (flag && taskConfigure != null)
-                {
-                    optrTask = new dtBaseOpr(new dtPKGTaskConfigure(_CurUserInfo), _CurDataProvider);
-                    clsArrayOpr.UpdateKeyValue(taskConfigure, "TaskID", taskID);
-                    flag = optrTask.FulfillUserOperate(taskConfigure, arrSQLs);
-                }
+            }
+            catch
+            {
+                // A step that throws leaves no transaction open on the provider.
+                _CurDataProvider.TransactionRollBack();
+                throw;
             }
             // Commit or rollback happens exactly once, after all steps have run. A failure partway
             // through still undoes the task save and the mapping delete.
@@ -1945,6 +1953,7 @@ namespace PrilaNor.BISuit.Portal.Data
                                     if (clsDBHelper.CheckDatabaseExisting(wkrAccountCredential, dtExecCase.mvWkrDatabaseName))
                                     {
                                         flag = clsDBHelper.DeleteDBInstance(wkrAccountCredential, ref errMsg);
+                                        if (!flag) break;
                                     }
                                 }
                                 else

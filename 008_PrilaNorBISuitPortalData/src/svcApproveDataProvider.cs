@@ -34,7 +34,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     Server.Transfer(@"../default.aspx");
                 }
 
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 // The method name comes from the request and is looked up among this page's public
                 // methods.
                 System.Reflection.MethodInfo selectedMethod = GetType().GetMethod(_methodName);

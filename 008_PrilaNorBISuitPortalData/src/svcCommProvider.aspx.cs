@@ -35,7 +35,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     return;
                 }
 
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 MethodInfo method = typeof(svcCommProvider).GetMethod(_methodName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 
                 try

@@ -26,7 +26,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 _objBizOpr = new clsLoginProvider();
                 this._objBizOpr.ResetUserInfo(Session["CurrentUserInfo"]);
                 #region Call the method with name of "method" passed to here from client-script
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 // DeclaredOnly keeps inherited Page members out of reach; a null or unknown name
                 // yields null here.
                 MethodInfo theMethod = typeof(svcLoginProvider).GetMethod(_methodName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);

@@ -35,7 +35,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 }
 
                 ///2 实例化该类
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
 
                 MethodInfo methodInfo = typeof(svcPackageProvider).GetMethod(_methodName,
                     BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
@@ -979,7 +979,8 @@ namespace PrilaNor.BISuit.Portal.Data
                     string serverDir = Server.MapPath(Request.ApplicationPath);
                     tempDirName = serverDir + @"upload/" + DateTime.Now.ToString("yyyy-MM-dd");
                     Directory.CreateDirectory(tempDirName);
-                    newFile = tempDirName + @"/" + Guid.NewGuid().ToString().Replace("-", "") + fileExten;
+                    // The file is kept without the client's extension, so nothing under the web root runs it.
+                    newFile = tempDirName + @"/" + Guid.NewGuid().ToString().Replace("-", "");
                     Request.Files[0].SaveAs(newFile);
 
                     newSrc = newFile.Replace(serverDir, "/");
@@ -994,8 +995,10 @@ namespace PrilaNor.BISuit.Portal.Data
                 }
                 finally
                 {
-                    File.Delete(newFile);
-                    Directory.Delete(tempDirName);
+                    // Nothing may have been saved yet, and the dated folder is left while it holds
+                    // other uploads.
+                    if (File.Exists(newFile)) File.Delete(newFile);
+                    if (Directory.Exists(tempDirName) && Directory.GetFileSystemEntries(tempDirName).Length == 0) Directory.Delete(tempDirName);
                 }
 
                 jaData.Add("IsSuccess", blnSuccess ? 1 : 0);
@@ -1273,7 +1276,8 @@ namespace PrilaNor.BISuit.Portal.Data
                     string serverDir = Server.MapPath(Request.ApplicationPath);
                     tempDirName = serverDir + @"upload/" + DateTime.Now.ToString("yyyy-MM-dd");
                     Directory.CreateDirectory(tempDirName);
-                    newFile = tempDirName + @"/" + Guid.NewGuid().ToString().Replace("-", "") + fileExten;
+                    // The file is kept without the client's extension, so nothing under the web root runs it.
+                    newFile = tempDirName + @"/" + Guid.NewGuid().ToString().Replace("-", "");
                     Request.Files[0].SaveAs(newFile);
 
                     newSrc = newFile.Replace(serverDir, "/");

@@ -24,7 +24,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     Server.Transfer("../default.aspx");
                 }
 
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 System.Reflection.MethodInfo uiMethod = typeof(svcPlatformProvider).GetMethod(_methodName,
                     System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
 

@@ -24,7 +24,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     Server.Transfer("../default.aspx");
                 }
 
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 System.Reflection.MethodInfo uiMethod = typeof(svcSchedulerProvider).GetMethod(_methodName,
                     System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
 
@@ -68,7 +68,7 @@ namespace PrilaNor.BISuit.Portal.Data
             string scheduleIDsJson = Request["ScheduleIDs"];
             string activeInstruction = Request["IsActivate"];
             string runItNow = Request["RunIt"];
-            bool boolRunItNow = ((string.IsNullOrEmpty(runItNow) || string.Equals(runItNow, "false")) ? false : true);
+            bool boolRunItNow = ((string.IsNullOrEmpty(runItNow) || string.Equals(runItNow, "false", StringComparison.OrdinalIgnoreCase)) ? false : true);
             ArrayList scheduleIDList = clsJSON.Decode(scheduleIDsJson) as ArrayList;
             bool boolIsActivate = ((string.IsNullOrEmpty(activeInstruction) || !string.Equals(activeInstruction.ToLower(), "true")) ? false : true);            
             string errMsg = string.Empty;

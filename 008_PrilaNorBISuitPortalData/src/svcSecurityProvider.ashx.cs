@@ -25,7 +25,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     Server.Transfer("../default.aspx");
                 }
 
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 System.Reflection.MethodInfo uiMethod = typeof(svcSecurityProvider).GetMethod(_methodName,
                     System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly);
 
@@ -531,7 +531,7 @@ namespace PrilaNor.BISuit.Portal.Data
             ArrayList operationIDList = clsJSON.Decode(operationIDsJson) as ArrayList;
 
             List<string> operationIDs = new List<string>();
-            foreach (object objItem in operationIDList)
+            foreach (object objItem in operationIDList ?? new ArrayList())
             {
                 operationIDs.Add(objItem.ToString());
             }

@@ -29,7 +29,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     Server.Transfer("../default.aspx");
                 }
 
-                _methodName = Request["method"];
+                _methodName = Request["method"] ?? string.Empty;
                 MethodInfo ActionType = this.GetType().GetMethod(_methodName);
                 try
                 {
@@ -98,7 +98,8 @@ namespace PrilaNor.BISuit.Portal.Data
                     string strServerPath = Server.MapPath(Request.ApplicationPath);
                     string strDirPath = strServerPath + "upload/" + DateTime.Now.ToString("yyyy-MM-dd");
                     System.IO.Directory.CreateDirectory(strDirPath);
-                    strDestFileFullName = strDirPath + "/" + Guid.NewGuid().ToString().Replace("-", "") + strFileType;
+                    // The file is kept without the client's extension, so nothing under the web root runs it.
+                    strDestFileFullName = strDirPath + "/" + Guid.NewGuid().ToString().Replace("-", "");
 
                     Request.Files[0].SaveAs(strDestFileFullName);
                     src = strDestFileFullName.Replace(strServerPath, "/");

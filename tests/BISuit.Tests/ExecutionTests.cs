@@ -97,10 +97,12 @@ namespace BISuit.Tests
             Save(new dtCOMMDatabaseAccount(Repository.Admin()), "DatabaseID", repoDB, "AccountCategory", "DatabaseAccount",
                 "DataAccessLevel", "C_ReadAndWrite", "Account", repo.UserID, "Password", repo.Password);
             string wkDB = Save(new dtCOMMDatabase(Repository.Admin()), "DataSourceID", worker, "DatabaseName", "wk" + m, "IsSysSQLFarmDB", 1);
+            string busyDB = Save(new dtCOMMDatabase(Repository.Admin()), "DataSourceID", worker, "DatabaseName", "wb" + m, "IsSysSQLFarmDB", 1);
             using (SqlConnection conn = new SqlConnection(Repository.ConnectionString))
             {
                 conn.Open();
                 new SqlCommand("CREATE DATABASE [wk" + m + "]", conn).ExecuteNonQuery();
+                new SqlCommand("CREATE DATABASE [wb" + m + "]", conn).ExecuteNonQuery();
             }
             string noAccount = Save(new dtCOMMDatabase(Repository.Admin()), "DataSourceID",
                 Save(new dtCOMMDataSource(Repository.Admin()), "DataSourceCategory", "MSSqlServer", "SourceName", "none" + m), "DatabaseName", "x");
@@ -112,6 +114,15 @@ namespace BISuit.Tests
 
             string errMsg;
             typLoginUserInfo admin = Repository.Admin();
+            // A working database in use can't be dropped: the cases after it are left alone.
+            string busy = NewCase("CaseStatus", "Failed", "ExecOnDatabaseID", busyDB);
+            using (SqlConnection held = new SqlConnection(Repository.ConnectionString.Replace(repo.InitialCatalog, "wb" + m) + ";Pooling=false"))
+            {
+                held.Open();
+                Assert.False(Provider().Set_ExecutionCase_LogicDelete(new ArrayList { Row("ExecCaseID", busy), Row("ExecCaseID", withDB) }, out errMsg));
+            }
+            Assert.Equal(0, Read(new dtEXECExecution(admin), busy)["IsDeleted"]);
+            Assert.Equal(0, Read(new dtEXECExecution(admin), withDB)["IsDeleted"]);
             Assert.True(Provider().Set_ExecutionCase_LogicDelete(new ArrayList { Row("ExecCaseID", withDB), Row("ExecCaseID", plain) }, out errMsg), errMsg);
             Assert.Equal(1, Read(new dtEXECExecution(admin), withDB)["IsDeleted"]);
             Assert.Equal(admin.mUserID, Read(new dtEXECExecution(admin), plain)["DeletedByID"]);

@@ -1,6 +1,8 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using PrilaNor.BISuit.BizLogic.BizData;
 using PrilaNor.BISuit.Framework;
 using PrilaNor.BISuit.Portal.Data;
@@ -70,10 +72,19 @@ namespace BISuit.Tests
             Hashtable renamed = Saved(provider.Set_Package_Task_Update(Row("TaskID", taskID, "SYS_UpdatedKey", task["SYS_UpdatedKey"], "TaskName", "Fetch2"),
                 null, new ArrayList { Row("TableFieldID", fieldA, "SrcFieldName", "a") }, null, null, null, null, null, null));
             Assert.Null(provider.Set_Package_Task_Update(Row("TaskID", taskID, "SYS_UpdatedKey", "stale", "TaskName", "Lost"), null, null, null, null, null, null, null, null));
+            // So does one whose precondition fails, though a mapping comes with it.
+            Assert.Null(provider.Set_Package_Task_Update(Row("TaskID", taskID, "SYS_UpdatedKey", renamed["SYS_UpdatedKey"], "TaskName", "Lost"),
+                Row("PreConditionID", "unknown", "MaxCheckTimes", 4), new ArrayList { Row("TableFieldID", fieldB, "SrcFieldName", "b") }, null, null, null, null, null, null));
             Assert.Equal("a,", Column(provider.Get_Package_Task_DBMappingList(taskID, tableID), "SrcFieldName"));
             Assert.Equal("Fetch2", provider.Get_Package_TaskItem(taskID)["TaskName"]);
             AssertLogicDelete(provider.Set_Package_Task_LogicDelete, renamed);
             Assert.Equal("First", Column(provider.Get_Package_TaskList(packageID, null, null, 0, 10, out count), "TaskName"));
+
+            // A step that throws rolls the save back, and the provider saves again.
+            Assert.ThrowsAny<Exception>(() => provider.Set_Package_Task_Update(Row("PackageID", packageID, "TaskName", "Broken"),
+                Row("MaxCheckTimes", "many"), null, null, null, null, null, null, null));
+            NewTask(provider, packageID, "After");
+            Assert.Equal("After,First", Column(provider.Get_Package_TaskList(packageID, null, null, 0, 10, out count), "TaskName"));
         }
 
         [Fact]
@@ -249,7 +260,13 @@ namespace BISuit.Tests
 
             Assert.Contains("\"IsSuccess\":1", http.Upload(page + "Set_Package_Task_EMail_UploadAttachment", Row("EMailID", emailID, "ContentType", "Attachment"), "a.csv", content));
             Assert.Contains("\"IsSuccess\":1", http.Upload(page + "Set_Package_Task_EMail_UploadAttachment", Row("EMailID", emailID, "ContentType", "EmbededImg"), "i.png", content));
+            // A failed upload leaves its file in the dated folder, without the client's extension;
+            // the next upload goes on beside it.
+            string failed = http.Upload(page + "Set_Package_Task_EMail_UploadAttachment", Row("EMailID", new string('x', 33), "ContentType", "Attachment"), "b.csv", content);
+            Assert.Contains("\"IsSuccess\":0", failed);
+            Assert.DoesNotContain(".csv", failed);
             Assert.Contains("\"IsSuccess\":1", http.Upload(page + "Set_Package_Task_FileCopy_Upload", Row("FileCopyID", fileCopyID), "c.csv", content));
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../web" + Regex.Match(failed, "\"Src\":\"([^\"]+)\"").Groups[1].Value));
             Assert.Equal("a.csv", Column(provider.Get_Package_Task_EmailAttachmentList(emailID), "AttachmentFileName"));
             Assert.Equal(content, ((Hashtable)provider.Get_Package_Task_EmailImgList(emailID)[0])["ImgByteData"]);
             Assert.Equal(".csv", Column(provider.Get_Package_Task_FileCopySrcItemsList(fileCopyID), "FileExtension"));

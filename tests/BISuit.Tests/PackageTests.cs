@@ -252,7 +252,7 @@ namespace BISuit.Tests
             Assert.Equal(new object[] { "2024-03-05", "07:05:00", "08:30:00", "G" }, new[] { row["CronStartDate"], row["CronTimePoint"], row["PublishTimePoint"], row["TaskGroupName"] });
             Hashtable item = provider.Get_Package_SchedulerItem((string)saved["ScheduleID"]);
             Assert.Equal(new object[] { "2024-03-05", "", "07:05:00", Repository.Admin().mUserID }, new[] { item["CronStartDate"], item["CronEndDate"], item["CronTimePoint"], item["ScheduleOwnerID"] });
-            Assert.Throws<NullReferenceException>(() => provider.Get_Package_SchedulerItem("nope"));
+            Assert.Null(provider.Get_Package_SchedulerItem("nope"));
             AssertLogicDelete(provider.Set_Package_Scheduler_LogicDelete, saved);
             Assert.Equal("Any", Column(provider.Get_Package_SchedulerList(packageID, null, 0, 10, out count), "ScheduleName"));
         }

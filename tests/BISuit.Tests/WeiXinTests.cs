@@ -141,7 +141,10 @@ namespace BISuit.Tests
             string body = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"WX_MsgID\"\r\n\r\n" + msgID + "\r\n"
                 + "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"c.jpg\"\r\nContent-Type: image/jpeg\r\n\r\nJPEGDATA\r\n"
                 + "--" + boundary + "--\r\n";
-            Assert.Contains("\"IsSuccess\":1", http.Call("Data/svcWeiXinProvider.aspx?method=Set_Package_Task_Wx_UploadMediaFile", body, "multipart/form-data; boundary=" + boundary));
+            string answer = http.Call("Data/svcWeiXinProvider.aspx?method=Set_Package_Task_Wx_UploadMediaFile", body, "multipart/form-data; boundary=" + boundary);
+            Assert.Contains("\"IsSuccess\":1", answer);
+            // The file was kept under the web root without the client's extension.
+            Assert.DoesNotContain(".jpg", answer);
             ArrayList files = Provider().Get_Package_Task_Wx_MediaFileList(msgID);
             Assert.Equal("c.jpg", ((Hashtable)files[0])["MediaFileName"]);
             Assert.Equal("image", ((Hashtable)files[0])["MediaFileType"]);
