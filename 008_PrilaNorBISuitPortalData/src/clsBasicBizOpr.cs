@@ -76,8 +76,8 @@ namespace PrilaNor.BISuit.Portal.Data
             }
         }
 
-        // Custom constructor.
-        public clsBasicBizOpr(typLoginUserInfo user)
+        // Custom constructor: the providers are set up as for the page's own construction.
+        public clsBasicBizOpr(typLoginUserInfo user) : this(string.Empty)
         {
             this._CurUserInfo = user;
         }

@@ -1421,9 +1421,9 @@ namespace PrilaNor.BISuit.Portal.Data
                     sb.Append(",");
 
                 string strV = clsArrayOpr.GetHashTableString(ht, dtMETAKeyValues.mstrItemValue);
-                // The item value is used for both id and text and is placed inside single quotes
-                // as it is. Keys are left unquoted, matching the other pick lists.
-                sb.Append(string.Format("{{id:'{0}',text:'{0}'}}", strV));
+                // The item value is used for both id and text and is placed inside single quotes,
+                // its backslashes and quotes escaped. Keys are left unquoted, matching the other pick lists.
+                sb.Append(string.Format("{{id:'{0}',text:'{0}'}}", strV.Replace("\\", "\\\\").Replace("'", "\\'")));
             }
 
             if(arrList.Count >0)
@@ -1612,7 +1612,21 @@ namespace PrilaNor.BISuit.Portal.Data
             // The count is the number of rows the procedure returned.
             iCount = arrList.Count;
 
-            return arrList;
+            return GetPageOf(arrList, startPage, pageSize);
+        }
+
+        /// <summary>
+        /// The page asked for (zero-based, as the tables' own paging reads it) of the rows a
+        /// procedure gave in full; a page size below 1 keeps them all.
+        /// </summary>
+        private static ArrayList GetPageOf(ArrayList arrList, int startPage, int pageSize)
+        {
+            if (pageSize < 1)
+            {
+                return arrList;
+            }
+            int start = Math.Min(Math.Max(startPage, 0) * pageSize, arrList.Count);
+            return arrList.GetRange(start, Math.Min(pageSize, arrList.Count - start));
         }
         #endregion
 
@@ -1669,7 +1683,7 @@ namespace PrilaNor.BISuit.Portal.Data
             // The count equals the number of rows the procedure returned.
             iCount = arrList.Count;
 
-            return arrList;
+            return GetPageOf(arrList, startPage, pageSize);
         }
         #endregion
 

@@ -61,6 +61,8 @@ namespace PrilaNor.BISuit.Portal.Data
                 // -1 means no item has been written yet, so no closing tags are emitted before the
                 // first item.
                 int preType = -1;
+                // A second-level item with a URL has closed its dd and opened no child list.
+                string preURL = string.Empty;
 
                 foreach (Hashtable menuItem in menuList)
                 {
@@ -78,12 +80,13 @@ namespace PrilaNor.BISuit.Portal.Data
                     // Replace runs before the empty-URL checks below, so a URL holding only the
                     // placeholder still counts as non-empty.
                     funURL = funURL.Replace("$rdt$", dtRefresh);
-                    // Moving back up the tree closes what the deeper levels left open: a second or
-                    // third level closes its open child list and item, and landing on a
-                    // first-level item also closes the previous first-level list and item.
+                    // Moving back up the tree closes what the deeper levels left open: a third
+                    // level or a second level without a URL closes its open child list and item,
+                    // and landing on a first-level item also closes the previous first-level list
+                    // and item.
                     if (preType > menuType)
                     {
-                        if (preType == clsMenuSetting.VisibleType.SecondMenu || preType == clsMenuSetting.VisibleType.ThirdMenu)
+                        if (preType == clsMenuSetting.VisibleType.ThirdMenu || (preType == clsMenuSetting.VisibleType.SecondMenu && string.IsNullOrEmpty(preURL)))
                         {
                             builder.AppendLine("</dl>");
                             builder.AppendLine("</dd>");
@@ -204,14 +207,24 @@ namespace PrilaNor.BISuit.Portal.Data
 
 
                     preType = menuType;
+                    preURL = funURL;
 
                 }
 
 
-                // Only the last first-level item and the outer list are closed here; any open
-                // second-level dl or dd is not closed at this point.
+                // The lists the last items left open are closed, then the last first-level item
+                // and the outer list.
                 if ((menuList != null) && (menuList.Count > 0))
                 {
+                    if (preType == clsMenuSetting.VisibleType.ThirdMenu || (preType == clsMenuSetting.VisibleType.SecondMenu && string.IsNullOrEmpty(preURL)))
+                    {
+                        builder.AppendLine("</dl>");
+                        builder.AppendLine("</dd>");
+                    }
+                    if (preType == clsMenuSetting.VisibleType.SecondMenu || preType == clsMenuSetting.VisibleType.ThirdMenu)
+                    {
+                        builder.AppendLine("</dl>");
+                    }
                     builder.AppendLine("</li>");
                     builder.AppendLine("</ul>");
                 }

@@ -167,7 +167,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     proc.mExecCaseID = execCaseID;
                     proc.mReTryType = "rerun";
                     // The status update runs before the endpoint lookup, so with no control host
-                    // the case is reset but not queued, and true is still returned.
+                    // the case is reset but not queued, and false is returned.
                     proc.ProcExecute();
 
                     clsServiceBasicDataOpr basic = new clsServiceBasicDataOpr();
@@ -184,6 +184,11 @@ namespace PrilaNor.BISuit.Portal.Data
 
                             }
                         }
+                    }
+                    if (string.IsNullOrWhiteSpace(masterEndPointURL))
+                    {
+                        isSucc = false;
+                        errMsg = "No schedule service is registered to rerun the case";
                     }
 
 

@@ -413,9 +413,11 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			ArrayList refValList = new ArrayList();
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECDataRole(this._CurUserInfo), this._CurDataProvider);
-			// The save result is ignored, so a failed save still returns the list, usually empty,
-			// and never null as the other Set_*_Update methods do.
-			dataOpr.FulfillUserOperate(htItem, refValList);
+			// A failed save returns null, as the other Set_*_Update methods do.
+			if (dataOpr.FulfillUserOperate(htItem, refValList) == false)
+			{
+				return null;
+			}
 			return refValList;
 		}
 

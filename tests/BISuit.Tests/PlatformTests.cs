@@ -64,6 +64,7 @@ namespace BISuit.Tests
                 Assert.False(Platform().Authentication_Validation("Co " + m, expiry, "not base64"));
                 Assert.False(Platform().Authentication_Validation(null, null, null));
                 Assert.Equal(10, Platform().GetAuthenticatedLimitation());
+                Assert.Equal(10, new clsBasicBizOpr(Repository.Admin()).GetAuthenticatedLimitation());
             }
             finally
             {

@@ -81,8 +81,10 @@ namespace BISuit.Tests
             SetEnabled(registered, 0);
             try
             {
-                // No schedule centre: the case is reset all the same, and no schedule is handed on.
-                Assert.True(Scheduler().Activity_ExecCase_Rerun(failed, out errMsg), errMsg);
+                // No schedule centre: the case is reset all the same, but nothing hands it on, and
+                // the rerun says so.
+                Assert.False(Scheduler().Activity_ExecCase_Rerun(failed, out errMsg));
+                Assert.Equal("No schedule service is registered to rerun the case", errMsg);
                 Assert.Equal("Processing", Value(new dtEXECExecution(Repository.Admin()), failed, "CaseStatus"));
                 Assert.Equal("NotStart", Value(new dtEXECTaskList(Repository.Admin()), failedTask, "TaskStatus"));
                 Assert.Equal(2, Value(new dtEXECTaskList(Repository.Admin()), failedTask, "TaskDataVersion"));
