@@ -281,7 +281,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                             subQuerySB.AppendLine(item.Substring(btPos + beginMarkLength));
                         }
                     }
-                    else if (endPos > 0)
+                    else if (endPos >= 0)
                     {
                         // Lines between the begin and end lines go wholly to the sub-query; the
                         // end line contributes its text before "})".

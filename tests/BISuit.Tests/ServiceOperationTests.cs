@@ -66,6 +66,10 @@ namespace BISuit.Tests
             exec.ParseSQLScriptForSubQuery("select * from t\r\nwhere id in ( ({5;STR;select id from k}) ) and x = 1", out script, out count, out isInt, out sub);
             Assert.Equal("select * from t\nwhere id in ((##SubQuery##)) and x = 1\n", script.Replace(Environment.NewLine, "\n"));
             Assert.Equal("5 False select id from k", count + " " + isInt + " " + sub.Trim());
+            // A closing mark at the start of its own line ends a sub-query that spans lines.
+            exec.ParseSQLScriptForSubQuery("select * from t where id in ( ({5;INT;select id\r\nfrom k\r\n}) ) and x = 1", out script, out count, out isInt, out sub);
+            Assert.Equal("select * from t where id in ((##SubQuery##)\n ) and x = 1", script.Replace(Environment.NewLine, "\n"));
+            Assert.Equal("5 True select id\nfrom k", count + " " + isInt + " " + sub.Trim().Replace(Environment.NewLine, "\n"));
             Assert.StartsWith("Invalid item count qty", Assert.Throws<Exception>(() => exec.ParseSQLScriptForSubQuery("in ( ({x;INT;y}) )", out script, out count, out isInt, out sub)).Message);
             Assert.StartsWith("Invalid sub Query String", Assert.Throws<Exception>(() => exec.ParseSQLScriptForSubQuery("in ( ({y}) )", out script, out count, out isInt, out sub)).Message);
 
