@@ -333,6 +333,11 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
 
                     }
                 }
+                else
+                {
+                    rtnValue = false;
+                    errMsg = "No enabled service host for ScheduleService / RegisterSchedule.";
+                }
             }
             catch (Exception ex)
             {

@@ -284,5 +284,26 @@ namespace BISuit.Tests
             }
             Assert.Contains("RegisterNextStepTask " + caseID, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../.run/suite.log")));
         }
+
+        [Fact]
+        public void NextStepFailsWithoutAScheduleCentre()
+        {
+            string caseID = NewCase("CaseStatus", "Processing"), errMsg;
+            string[] centres = Repository.NewProvider().ExecuteTable(new SqlCommand("select [ServiceID] from [PLT].[ServiceSlave] where [ServiceCategory] = 'ScheduleService' and [TaskCategory] = 'RegisterSchedule' and [IsEnabled] = 1"))
+                .Rows.Cast<DataRow>().Select(r => (string)r[0]).ToArray();
+            foreach (string id in centres) CommDataTests.Exec("update [PLT].[ServiceSlave] set [IsEnabled] = 0 where [ServiceID] = @p0", id);
+            try
+            {
+                using (clsServiceBasicDataOpr opr = new clsServiceBasicDataOpr())
+                {
+                    Assert.False(opr.Register_NextStepTask(caseID, out errMsg));
+                    Assert.Equal("No enabled service host for ScheduleService / RegisterSchedule.", errMsg);
+                }
+            }
+            finally
+            {
+                foreach (string id in centres) CommDataTests.Exec("update [PLT].[ServiceSlave] set [IsEnabled] = 1 where [ServiceID] = @p0", id);
+            }
+        }
     }
 }
