@@ -114,12 +114,14 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             _ObjExecProvider = new clsExecCaseProvider(this._CurDataProvider);
         }
         /// <summary>
-        /// Only the data provider is released; calling Dispose twice throws because the field is
-        /// set to null after the first call.
+        /// Only the data provider is released; a second call does nothing.
         /// </summary>
         public void Dispose()
         {
-            _CurDataProvider.Dispose();
+            if (_CurDataProvider != null)
+            {
+                _CurDataProvider.Dispose();
+            }
             _CurDataProvider = null;
         }
 
