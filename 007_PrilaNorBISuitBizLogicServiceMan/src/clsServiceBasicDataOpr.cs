@@ -668,17 +668,22 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         {
             //获得调用的方法名
             StackTrace ss = new StackTrace();
-            // Frame 3 skips this method and the overloads that lead here, so the logged caller is
-            // the public logging caller; when that frame has no reflected type, frame 2 is used
-            // instead.
-            MethodBase mBase = ss.GetFrame(3).GetMethod();
+            // The frames of this method and the overloads that lead here are skipped, so the
+            // logged caller is the public logging caller; when that frame has no reflected type,
+            // the last logging overload is used instead.
+            int iFrame = 1;
+            while (iFrame < ss.FrameCount - 1 && ss.GetFrame(iFrame).GetMethod().DeclaringType == typeof(clsServiceBasicDataOpr)
+                && ss.GetFrame(iFrame).GetMethod().Name.StartsWith("Record_SvcOps"))
+            {
+                iFrame++;
+            }
+            MethodBase mBase = ss.GetFrame(iFrame).GetMethod();
             if (mBase.ReflectedType == null)
             {
-                mBase = ss.GetFrame(2).GetMethod();
+                mBase = ss.GetFrame(iFrame - 1).GetMethod();
             }
             this.InitiSvsOpsServerInfo(dtItem);
             dtItem.mDLLCallMethodName = mBase.Name;
-            // Throws if frame 2 also has no reflected type.
             dtItem.mDLLCalssName = mBase.ReflectedType.Name;
 
             _ObjLogProvider.RecordServiceOpeartionLog(dtItem);
