@@ -800,9 +800,8 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                     {
                         fileName = ctx.Request.Url.Segments[ctx.Request.Url.Segments.Length - 1];
                     }
-                    // Removes the last path segment to leave the service base address; Replace
-                    // removes every occurrence of that text, not only the trailing one.
-                    strActionRst = ctx.Request.Url.AbsoluteUri.Replace(fileName, "");
+                    // Removes the last path segment to leave the service base address.
+                    strActionRst = ctx.Request.Url.AbsoluteUri.Remove(ctx.Request.Url.GetLeftPart(UriPartial.Path).Length - fileName.Length, fileName.Length);
                     if (strActionRst.EndsWith("/"))
                     {
                         strActionRst = strActionRst.TrimEnd('/');
