@@ -20,6 +20,7 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
             fieldList = PickUpFieldPlacerList(orgContent, false);
             if (fieldList.Count > 0)
             {
+                int iOffset = 0;
                 foreach (var filed in fieldList)
                 {
                     // Missing columns leave the placeholder text untouched unless mustMatchAll is
@@ -28,9 +29,11 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
                     {
                         filed.mDataType = dr.Table.Columns[filed.mFieldName].DataType.Name;
                         filed.mDataValue = dr[filed.mFieldName];
-                        // Replace swaps every copy of the same placeholder text at once, so
-                        // repeated placeholders are all filled on their first visit.
-                        resultContent = resultContent.Replace(filed.mOriPlaceHolder, filed.ToString());
+                        // Each placeholder is filled at its own position, so text that a value
+                        // brings in is not taken for a later placeholder.
+                        string strValue = filed.ToString();
+                        resultContent = resultContent.Remove(filed.mPosition + iOffset, filed.mLength).Insert(filed.mPosition + iOffset, strValue);
+                        iOffset += strValue.Length - filed.mLength;
                     }
                     else if (mustMatchAll)
                     {
