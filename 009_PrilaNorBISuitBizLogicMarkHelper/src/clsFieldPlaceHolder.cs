@@ -26,6 +26,10 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
                 // the integer branch.
                 if (IsDateTime())
                 {
+                    // A time span without a format keeps its own text, not a date of today.
+                    if (this.mDataValue is TimeSpan && string.IsNullOrWhiteSpace(this.mDataFormat))
+                        return this.mDataValue.ToString();
+
                     DateTime dtResult = DateTime.MinValue;
                     if (!DateTime.TryParse(this.mDataValue.ToString(), out dtResult))
                     {
