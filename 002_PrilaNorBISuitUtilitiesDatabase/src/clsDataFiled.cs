@@ -89,13 +89,11 @@ namespace PrilaNor.BISuit.Utilities.Database
                 if (IsNotNullorDBNull(dr, "DataTypeName"))
                 {
                     String dataTypeName = dr["DataTypeName"].ToString();//1.0.0.3 caution: the data type in the schema of postgreSQL may have the space inside
-                    // The (MAX) test ignores case, but the Replace that follows matches only upper
-                    // case, so a lower-case "(max)" stays in the name and the enum lookup below
-                    // fails.
+                    // The (MAX) suffix is found and removed in any case, e.g. "nvarchar(max)".
                     if (dataTypeName.IndexOf("(MAX)", StringComparison.CurrentCultureIgnoreCase) > (-1))
                     {
                         IsMaxContent = 1;
-                        dataTypeName = dataTypeName.Replace("(MAX)", string.Empty);
+                        dataTypeName = dataTypeName.Remove(dataTypeName.IndexOf("(MAX)", StringComparison.CurrentCultureIgnoreCase), "(MAX)".Length);
                     }
                     else if (dataTypeName.Replace(" ", "").Replace("[", "").Replace("]", "").Equals("datetime2(7)", StringComparison.CurrentCultureIgnoreCase))
                     {//1.0.0.3 modify the data type

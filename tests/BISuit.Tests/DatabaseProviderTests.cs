@@ -46,7 +46,9 @@ namespace BISuit.Tests
                 string pkg = NewPackage(Provider(), m8, "PackageOwnerID", Save(new dtCOMMUser(admin), "Name", owner, "NTAccount", owner));
                 Provider().Set_Package_User_Update(Row("PackageID", pkg, "EmployeeID", Save(new dtCOMMUser(admin), "Name", user, "NTAccount", user)));
                 ArrayList fields = new ArrayList { Row("FieldName", "Name", "FieldDBType", "NVARCHAR", "FieldLength", 50, "FieldOrdinal", 1, "IsEnabled", 1),
-                    Row("FieldName", "Qty", "FieldDBType", "INT", "FieldOrdinal", 2, "IsEnabled", 1) };
+                    Row("FieldName", "Qty", "FieldDBType", "INT", "FieldOrdinal", 2, "IsEnabled", 1),
+                    // A lower-case max suffix.
+                    Row("FieldName", "Note", "FieldDBType", "nvarchar(max)", "IsLong", 1, "FieldOrdinal", 3, "IsEnabled", 1, "IsNullable", 1) };
                 string tableID = (string)CommDataTests.Row(comm.Set_DataTable_Update(Row("DatabaseID", farm[1]["DatabaseID"], "DataTableSchema", "dbo", "DataTableName", "T" + m), fields))["DataTableID"];
                 string caseID = ExecutionTests.NewCase("PackageID", pkg, "ExecCaseName", m, "CaseStatus", "Processing");
                 Save(new dtEXECParameterSet(admin), "ExecCaseID", caseID, "ParameterName", "P1", "ParameterValue", "v1");
@@ -84,7 +86,7 @@ namespace BISuit.Tests
                 Assert.Equal("127.0.0.1", DatabaseHelperTests.Scalar(null, "select datasource from master.dbo.sysservers where srvname = @p0", link));
                 Assert.Equal("v1|" + link, DatabaseHelperTests.Scalar(wkDB, "select v from dbo.vs" + m));
                 Assert.Equal(1, DatabaseHelperTests.Scalar(wkDB, "select a from dbo.vp" + m));
-                Assert.Equal("v2", DatabaseHelperTests.Scalar(wkDB, "select Name from dbo.T" + m + " where Qty = 7"));
+                Assert.Equal("v2", DatabaseHelperTests.Scalar(wkDB, "select Name from dbo.T" + m + " where Qty = 7 and Note is null"));
                 Assert.Equal(2, DatabaseHelperTests.Scalar(wkDB, "select count(*) from sys.sysusers where name in (@p0, @p1)", owner, user));
 
                 DatabaseHelperTests.Drop(new[] { wkDB }, link, owner, user);
