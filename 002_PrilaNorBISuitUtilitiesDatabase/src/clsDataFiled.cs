@@ -377,9 +377,9 @@ namespace PrilaNor.BISuit.Utilities.Database
                 }
                 else if (CheckIsDateTime()) 
                 {
-                    // When the default already has a quote in it, the whole value is wrapped in
-                    // one more pair of quotes.
-                    if (defaultValue.IndexOf('\'') > (-1))
+                    // A date given without quotes, e.g. 2020-01-01, is wrapped in quotes; a quoted
+                    // literal or an expression such as getdate() is inserted as given.
+                    if (defaultValue.IndexOf('\'') == (-1) && DateTime.TryParse(defaultValue, out DateTime dtDefault))
                     {
                         ret += string.Format(" DEFAULT ('{0}')", DefaultValue);
                     }

@@ -47,8 +47,11 @@ namespace BISuit.Tests
                 Provider().Set_Package_User_Update(Row("PackageID", pkg, "EmployeeID", Save(new dtCOMMUser(admin), "Name", user, "NTAccount", user)));
                 ArrayList fields = new ArrayList { Row("FieldName", "Name", "FieldDBType", "NVARCHAR", "FieldLength", 50, "FieldOrdinal", 1, "IsEnabled", 1),
                     Row("FieldName", "Qty", "FieldDBType", "INT", "FieldOrdinal", 2, "IsEnabled", 1),
-                    // A lower-case max suffix.
-                    Row("FieldName", "Note", "FieldDBType", "nvarchar(max)", "IsLong", 1, "FieldOrdinal", 3, "IsEnabled", 1, "IsNullable", 1) };
+                    // A lower-case max suffix; date defaults quoted, unquoted and an expression.
+                    Row("FieldName", "Note", "FieldDBType", "nvarchar(max)", "IsLong", 1, "FieldOrdinal", 3, "IsEnabled", 1, "IsNullable", 1),
+                    Row("FieldName", "D1", "FieldDBType", "DATE", "DefaultValue", "'2020-01-02'", "FieldOrdinal", 4, "IsEnabled", 1, "IsNullable", 1),
+                    Row("FieldName", "D2", "FieldDBType", "DATE", "DefaultValue", "2020-01-03", "FieldOrdinal", 5, "IsEnabled", 1, "IsNullable", 1),
+                    Row("FieldName", "D3", "FieldDBType", "DATETIME", "DefaultValue", "getdate()", "FieldOrdinal", 6, "IsEnabled", 1, "IsNullable", 1) };
                 string tableID = (string)CommDataTests.Row(comm.Set_DataTable_Update(Row("DatabaseID", farm[1]["DatabaseID"], "DataTableSchema", "dbo", "DataTableName", "T" + m), fields))["DataTableID"];
                 string caseID = ExecutionTests.NewCase("PackageID", pkg, "ExecCaseName", m, "CaseStatus", "Processing");
                 Save(new dtEXECParameterSet(admin), "ExecCaseID", caseID, "ParameterName", "P1", "ParameterValue", "v1");
@@ -86,7 +89,7 @@ namespace BISuit.Tests
                 Assert.Equal("127.0.0.1", DatabaseHelperTests.Scalar(null, "select datasource from master.dbo.sysservers where srvname = @p0", link));
                 Assert.Equal("v1|" + link, DatabaseHelperTests.Scalar(wkDB, "select v from dbo.vs" + m));
                 Assert.Equal(1, DatabaseHelperTests.Scalar(wkDB, "select a from dbo.vp" + m));
-                Assert.Equal("v2", DatabaseHelperTests.Scalar(wkDB, "select Name from dbo.T" + m + " where Qty = 7 and Note is null"));
+                Assert.Equal("v2", DatabaseHelperTests.Scalar(wkDB, "select Name from dbo.T" + m + " where Qty = 7 and Note is null and D1 = '2020-01-02' and D2 = '2020-01-03' and D3 > '2024-01-01'"));
                 Assert.Equal(2, DatabaseHelperTests.Scalar(wkDB, "select count(*) from sys.sysusers where name in (@p0, @p1)", owner, user));
 
                 DatabaseHelperTests.Drop(new[] { wkDB }, link, owner, user);
