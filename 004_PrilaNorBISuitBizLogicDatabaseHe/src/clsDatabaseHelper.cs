@@ -65,10 +65,8 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
                     dataDBProvider = new clsMSSqlAccessOpr(newWkr.GetConnectionString(false));
                     break;
                 case enuDataSourceCategory.MySQL:
-                    // This is the same bracketed T-SQL as the MSSQL case, so it is only run
-                    // through the MySQL provider as written.
-                    strBuilder.AppendLine(string.Format("CREATE DATABASE [{0}];", QuoteIdentifier(newDatabaseName)));
-                    strBuilder.AppendLine(string.Format("ALTER DATABASE [{0}] SET RECOVERY SIMPLE;", QuoteIdentifier(newDatabaseName)));
+                    // MySQL quotes the name with backticks and has no recovery model to set.
+                    strBuilder.AppendLine(string.Format("CREATE DATABASE `{0}`;", newDatabaseName.Replace("`", "``")));
                     createScript = strBuilder.ToString();
 
                     dataDBProvider = new clsMySQLAccessOpr(newWkr.GetConnectionString(false));

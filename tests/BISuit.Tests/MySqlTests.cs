@@ -8,6 +8,8 @@ using System.Net.Sockets;
 using System.Threading;
 using MySql.Data.MySqlClient;
 using PrilaNor.BISuit.BizLogic.BizData;
+using PrilaNor.BISuit.BizLogic.DatabaseHelper;
+using PrilaNor.BISuit.DataAccess;
 using PrilaNor.BISuit.Utilities.Database;
 using Xunit;
 
@@ -71,9 +73,11 @@ namespace BISuit.Tests
     public class MySqlTests : IClassFixture<MariaDbServer>
     {
         private readonly string _databaseID;
+        private readonly int _port;
 
         public MySqlTests(MariaDbServer server)
         {
+            _port = server.Port;
             _databaseID = (string)CommDataTests.NewDatabase("MySQL", "127.0.0.1", server.Port, "src", "root", "", "D_SuperAccount")[1]["DatabaseID"];
         }
 
@@ -85,6 +89,17 @@ namespace BISuit.Tests
             Assert.Equal(string.Empty, msg);
             Assert.Equal("ID INT 0 10 0 0|Name VARCHAR 40 0 0 1|Amount DECIMAL 0 18 2 1", string.Join("|", fields.Cast<clsDataFiled>()
                 .Select(f => string.Join(" ", f.FieldName, f.FieldDBType, f.FieldLength, f.FieldPrecision, f.FieldScale, f.IsNullable))));
+        }
+
+        [Fact]
+        public void WorkingDatabaseIsMadeOnMySQL()
+        {
+            string m = Repository.NewMark(), name, script;
+            clsConnectionCredential wkr = new clsConnectionCredential(enuDataSourceCategory.MySQL, "127.0.0.1", "src", enuAccountCategory.DatabaseAccount, "", "root", "") { ServicePort = _port, DataSourceID = m };
+            new clsDatabaseHelper(Repository.NewProvider()).CreateNewDBInstance(m, "1", wkr, out name, out script);
+            clsMySQLAccessOpr my = new clsMySQLAccessOpr(wkr.GetConnectionString());
+            Assert.Equal(name, my.ExecuteScalar("select schema_name from information_schema.schemata where schema_name = '" + name + "'"));
+            my.ExecuteNonQuery("DROP DATABASE `" + name + "`");
         }
 
         [Fact]
