@@ -35,6 +35,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             String strDataTableName = string.Empty;
             String strDataTableSchema = string.Empty;
             String strCreationScript = string.Empty;
+            String strFailedFields = string.Empty;
 
             try
             {
@@ -102,29 +103,36 @@ namespace PrilaNor.BISuit.Utilities.Database
                             case enuDataSourceCategory.MSSqlServer:
                                 theDataAccess = new clsMSSqlAccessOpr(newConnCred.GetConnectionString());
                                 clsDataTableBasic TableMsSQL = new clsDataTableMsSQL(strDataTableSchema, strDataTableName);
-                                TableMsSQL.AddFieldList(objFieldsList, false);
+                                strFailedFields = TableMsSQL.AddFieldList(objFieldsList, false);
                                 strCreationScript = TableMsSQL.GenerateCreationScript();
                                 break;
                             case enuDataSourceCategory.MySQL:
                                 theDataAccess = new clsMySQLAccessOpr(newConnCred.GetConnectionString());
                                 clsDataTableBasic TableMySQL = new clsDataTableMySQL(strDataTableSchema, strDataTableName);
-                                TableMySQL.AddFieldList(objFieldsList, false);
+                                strFailedFields = TableMySQL.AddFieldList(objFieldsList, false);
                                 strCreationScript = TableMySQL.GenerateCreationScript();
                                 break;
                             case enuDataSourceCategory.Oracle:
                                 theDataAccess = new clsOracleODPAccessOpr(newConnCred.GetConnectionString());
                                 clsDataTableBasic TableOracle = new clsDataTableOracle(strDataTableSchema, strDataTableName);
-                                TableOracle.AddFieldList(objFieldsList, false);
+                                strFailedFields = TableOracle.AddFieldList(objFieldsList, false);
                                 strCreationScript = TableOracle.GenerateCreationScript();
                                 break;
                             case enuDataSourceCategory.PostgreSQL:
                                 theDataAccess = new clsPostgreSQLAccessOpr(newConnCred.GetConnectionString());
                                 clsDataTableBasic TablePostgreSQL = new clsDataTablePostergreSQL(strDataTableSchema, strDataTableName);
-                                TablePostgreSQL.AddFieldList(objFieldsList, false);
+                                strFailedFields = TablePostgreSQL.AddFieldList(objFieldsList, false);
                                 strCreationScript = TablePostgreSQL.GenerateCreationScript();
                                 break;
                             default:
                                 throw new Exception("Unsupported data source");
+                        }
+
+                        // A field that can't be read (a missing name or an unknown type) fails the
+                        // task before the table is made without it.
+                        if (!string.IsNullOrEmpty(strFailedFields))
+                        {
+                            throw new clsException("CreateTable", strDataTableName, strFailedFields.Trim());
                         }
 
                         // An empty generated script is not run, and the task still counts as

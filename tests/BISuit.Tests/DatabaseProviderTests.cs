@@ -128,12 +128,17 @@ namespace BISuit.Tests
             fails("No customized parameter which will be revised.", t => db.ReviseParameter(caseID, t, "ReviseParameter"), new object[] { "SrcDatabaseID", pgDB });
             fails("Can't found the DatabaseAccount and B_ReadOnly level account for " + m + " database", t => db.ExecuteSQLScript(caseID, t, "ExecSQL"), new object[] { "DstDatabaseID", m });
             fails("Data version or status has been changed.", t => db.ExecuteSQLScript(caseID, t, "ExecSQL"), new object[] { "DstDatabaseID", pgDB, "TaskStatus", "Pending" });
+            // A field of a type the table can't take fails the task; no table is made without it.
+            Hashtable[] ms = CommDataTests.RepositoryAsMSSql();
+            string tableID = (string)CommDataTests.Row(CommDataTests.Comm(null).Set_DataTable_Update(Row("DatabaseID", ms[1]["DatabaseID"], "DataTableSchema", "dbo", "DataTableName", "T" + m),
+                new ArrayList { Row("FieldName", "Name", "FieldDBType", "INT", "IsEnabled", 1), Row("FieldName", "At", "FieldDBType", "datetime2(3)", "IsEnabled", 1) }))["DataTableID"];
+            fails("Unsupport data type:datetime2(3)", t => db.CreateTableStructure(caseID, t), new object[] { "DstDatabaseID", ms[1]["DatabaseID"], "TaskID", tableID });
 
             // An unknown task has no status to write: the service log keeps the failure.
             db.CreateTableStructure(caseID, m);
             Assert.Equal("Invlaid ExecTaskID", DatabaseHelperTests.Scalar(null, "select ResultDescription from LOG.ServiceOperation where ExecTaskID = @p0 and TaskStatus = 'Failed'", m));
             string msg;
-            CommDataTests.Comm(null).Set_DataSource_LogicDelete(new ArrayList { pg[0] }, out msg);
+            CommDataTests.Comm(null).Set_DataSource_LogicDelete(new ArrayList { pg[0], ms[0] }, out msg);
         }
     }
 }
