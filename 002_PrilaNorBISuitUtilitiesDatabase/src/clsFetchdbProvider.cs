@@ -46,6 +46,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             //Data Connection Infor
             clsConnectionCredential objSrcDBCred = null;
             clsConnectionCredential objDstDBCred = null;
+            clsDataAccessOpr objSrcDBOpr = null;
 
             string sSubScript = string.Empty;
             int iSubScriptBatchCount = 0;
@@ -143,7 +144,6 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 //--------------------------------------------------------------------------------------------------
                 //Main Procedure for synchronize data from external DB to working DB
-                clsDataAccessOpr objSrcDBOpr = null;
                 objSrcDBOpr = base.GetSpeicalDataSourceAccessOpr(objSrcDBCred);
                 //Cleanup the old data from working DB before synchronize data;
                 if (_ObjExecProvider.CleanExistingDataBeforeSynchronize(objDstDBCred, execTaskID))
@@ -219,8 +219,8 @@ namespace PrilaNor.BISuit.Utilities.Database
                 else
                     this.GetExternalDataAndWriteIntoWorkingDB(objSrcDBCred, objDstDBCred, execCaseID, execTaskID, sTaskID, sTaskName, taskCategory, sDstTargetTable, sScriptOnSrc,dictDBPreWriteMapping,objSrcDBOpr,iOriginalDataVersion, ref ipreWriteDataCount);                
                 
-                // The source connection is closed only on the success path; an exception in the
-                // fetch skips these two calls.
+                // The source connection is closed here; after an exception the finally below
+                // disposes it.
                 objSrcDBOpr.CloseConn();
                 objSrcDBOpr.Dispose();
 
@@ -265,6 +265,8 @@ namespace PrilaNor.BISuit.Utilities.Database
             }
             finally
             {
+                if (objSrcDBOpr != null)
+                    objSrcDBOpr.Dispose();
                 // Runs on every path; ipreWriteDataCount holds the rows written so far, so a
                 // failed run still reports a partial count.
                 this.Update_ExecTask_Status(execTaskID, bExecResult ? enuTaskStatusCategory.Completed : enuTaskStatusCategory.Failed, sErrorInfor, ipreWriteDataCount);                
