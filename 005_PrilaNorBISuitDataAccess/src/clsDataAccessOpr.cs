@@ -415,12 +415,21 @@ namespace PrilaNor.BISuit.DataAccess
             // An empty or null script returns an empty list without touching the connection.
             if (!String.IsNullOrEmpty(queryScript))
             {
+                bool needClose = (_conn != null && _conn.State != ConnectionState.Open);
                 //执行cmd查找结构信息
                 IDataReader rdr = this.ExecuteReader(queryScript, CommandBehavior.SchemaOnly);
                 // A null reader, as from the base ExecuteReader, also gives an empty list.
                 if (rdr != null)
                 {
-                    foreach (DataRow row in rdr.GetSchemaTable().Rows)
+                    // The reader is closed before the columns are read, and the connection too if
+                    // the reader opened it.
+                    DataTable tblSchema = rdr.GetSchemaTable();
+                    rdr.Close();
+                    if (needClose)
+                    {
+                        _conn.Close();
+                    }
+                    foreach (DataRow row in tblSchema.Rows)
                     {
                         // Each row of GetSchemaTable describes one result column, read using this
                         // instance's source category.

@@ -793,12 +793,19 @@ namespace PrilaNor.BISuit.DataAccess
         {
             if (!string.IsNullOrWhiteSpace(queryScript))
             {
+                bool successOpen = (_conn.State != ConnectionState.Open);
                 // SchemaOnly returns column metadata without running the query for rows.
                 SqlDataReader rdr = (SqlDataReader)this.ExecuteReader(queryScript, CommandBehavior.SchemaOnly);
                 if (rdr != null)
                 {
-                    // The reader and the shared connection are left open after this returns.
-                    return rdr.GetSchemaTable();
+                    // The reader is closed, and the shared connection too if this call opened it.
+                    DataTable tblSchema = rdr.GetSchemaTable();
+                    rdr.Close();
+                    if (successOpen)
+                    {
+                        _conn.Close();
+                    }
+                    return tblSchema;
                 }
                 else
                 {

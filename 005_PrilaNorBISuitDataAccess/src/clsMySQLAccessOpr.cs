@@ -319,13 +319,20 @@ namespace PrilaNor.BISuit.DataAccess
             // A blank script returns null rather than an empty table.
             if (!string.IsNullOrWhiteSpace(queryScript))
             {
-                // SchemaOnly returns column metadata without fetching rows; the reader and the
-                // connection it opened stay open.
+                bool blnNeedClose = (_conn.State != ConnectionState.Open);
+                // SchemaOnly returns column metadata without fetching rows; the reader is closed,
+                // and the connection too if this call opened it.
                 MySqlDataReader objDR = (MySqlDataReader)ExecuteReader(queryScript, CommandBehavior.SchemaOnly);
 
                 if (objDR != null)
                 {
-                    return objDR.GetSchemaTable();
+                    DataTable objResult = objDR.GetSchemaTable();
+                    objDR.Close();
+                    if (blnNeedClose)
+                    {
+                        _conn.Close();
+                    }
+                    return objResult;
                 }
                 else
                 {

@@ -260,15 +260,22 @@ namespace PrilaNor.BISuit.DataAccess
         /// <returns></returns>
         public override DataTable PickupDataQuerySchema(string queryScript)
         {
-            // A blank script returns null; SchemaOnly reads metadata and leaves the shared
-            // connection open.
+            // A blank script returns null; SchemaOnly reads metadata, then the reader is closed,
+            // and the shared connection too if this call opened it.
             if (!string.IsNullOrWhiteSpace(queryScript))
             {
+                bool blnNeedClose = (_conn.State != ConnectionState.Open);
                 OracleDataReader objDR = (OracleDataReader)ExecuteReader(queryScript, CommandBehavior.SchemaOnly);
 
                 if (objDR != null)
                 {
-                    return objDR.GetSchemaTable();
+                    DataTable objResult = objDR.GetSchemaTable();
+                    objDR.Close();
+                    if (blnNeedClose)
+                    {
+                        _conn.Close();
+                    }
+                    return objResult;
                 }
                 else
                 {

@@ -313,11 +313,17 @@ namespace PrilaNor.BISuit.DataAccess
             DataTable objResult = null;
             if (!string.IsNullOrWhiteSpace(queryScript))
             {
-
+                bool blnNeedClose = (_conn.State != ConnectionState.Open);
                 NpgsqlDataReader objDR = (NpgsqlDataReader)ExecuteReader(queryScript, CommandBehavior.SchemaOnly);
                 if (objDR != null)
                 {
                     objResult= objDR.GetSchemaTable();
+                    // The reader is closed, and the shared connection too if this call opened it.
+                    objDR.Close();
+                    if (blnNeedClose)
+                    {
+                        _conn.Close();
+                    }
                 }
                 else
                 {
