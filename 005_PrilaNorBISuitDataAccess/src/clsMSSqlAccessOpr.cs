@@ -582,31 +582,36 @@ namespace PrilaNor.BISuit.DataAccess
                     isTemplOpen = true;
                 }
 
-                // SqlBulkCopy is not given the current transaction, so under SQL Server a bulk
-                // copy during TransactionBegin fails.
-                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(_conn as SqlConnection))
+                try
                 {
-                    // An empty mapping maps columns by position, in source column order.
-                    foreach (string key in dicColumnMapping.Keys)
+                    // Between TransactionBegin and its end the copy takes part in the transaction.
+                    using (SqlBulkCopy bulkCopy = new SqlBulkCopy(_conn as SqlConnection, SqlBulkCopyOptions.Default, mIsBeginTransaction ? mTransaction as SqlTransaction : null))
                     {
-                        string dateColName = dicColumnMapping[key];
-                        bulkCopy.ColumnMappings.Add(new SqlBulkCopyColumnMapping(key, dateColName));
+                        // An empty mapping maps columns by position, in source column order.
+                        foreach (string key in dicColumnMapping.Keys)
+                        {
+                            string dateColName = dicColumnMapping[key];
+                            bulkCopy.ColumnMappings.Add(new SqlBulkCopyColumnMapping(key, dateColName));
+                        }
+                        bulkCopy.BatchSize = batchSize;
+                        bulkCopy.BulkCopyTimeout = timeout;
+                        // The DataTable's TableName is used as the target table, so it must match a
+                        // table on the server.
+                        bulkCopy.DestinationTableName = tblResult.TableName;
+
+                        bulkCopy.WriteToServer(tblResult);
+
+                        ret = true;
                     }
-                    bulkCopy.BatchSize = batchSize;
-                    bulkCopy.BulkCopyTimeout = timeout;
-                    // The DataTable's TableName is used as the target table, so it must match a
-                    // table on the server.
-                    bulkCopy.DestinationTableName = tblResult.TableName;
-
-                    bulkCopy.WriteToServer(tblResult);
-
-                    ret = true;
                 }
-
-                // The connection is closed only if this method opened it.
-                if (isTemplOpen)
+                finally
                 {
-                    _conn.Close();
+                    // The connection is closed only if this method opened it, also when the copy
+                    // fails.
+                    if (isTemplOpen)
+                    {
+                        _conn.Close();
+                    }
                 }
             }
             return ret;
@@ -643,9 +648,10 @@ namespace PrilaNor.BISuit.DataAccess
             bool ret = false;
             if (reader != null && !string.IsNullOrEmpty(destTableName))
             {
-                // The connection is not opened here, so it must already be open, for example by
-                // the reader's own ExecuteReader on this instance.
-                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(_conn as SqlConnection))
+                // The copy runs on a connection of its own, so the reader may come from ExecuteReader
+                // on this instance; between TransactionBegin and its end it runs on the shared
+                // connection, in the transaction.
+                using (SqlBulkCopy bulkCopy = mIsBeginTransaction ? new SqlBulkCopy(_conn as SqlConnection, SqlBulkCopyOptions.Default, mTransaction as SqlTransaction) : new SqlBulkCopy(_connString))
                 {
                     foreach (string key in dicColumnMapping.Keys)
                     {
