@@ -477,9 +477,13 @@ namespace PrilaNor.BISuit.DataAccess
                 _conn.Open();
             }
 
-            // This replaces any connection the caller set, and no transaction is attached, so it
-            // cannot be used inside an open transaction.
+            // This replaces any connection the caller set; inside an open transaction the command
+            // is enlisted in it.
             cmd.Connection = _conn;
+            if (mIsBeginTransaction)
+            {
+                cmd.Transaction = mTransaction;
+            }
             cmd.CommandTimeout = 0;
             return cmd.ExecuteReader(bhf);
         }

@@ -108,6 +108,10 @@ namespace PrilaNor.BISuit.DataAccess
             }
             // Always overrides any connection already on cmd, unlike the other Execute methods.
             cmd.Connection = _conn;
+            if (mIsBeginTransaction)
+            {
+                cmd.Transaction = mTransaction;
+            }
             cmd.CommandTimeout = 0;
             return cmd.ExecuteReader(bhf);
         }

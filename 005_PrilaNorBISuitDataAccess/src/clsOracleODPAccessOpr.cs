@@ -99,6 +99,10 @@ namespace PrilaNor.BISuit.DataAccess
                 _conn.Open();
             }
             cmd.Connection = _conn;
+            if (mIsBeginTransaction)
+            {
+                cmd.Transaction = mTransaction;
+            }
             cmd.CommandTimeout = 0;
             return cmd.ExecuteReader(bhf);
         }

@@ -174,6 +174,7 @@ namespace PrilaNor.BISuit.DataAccess
                 cmd.Connection = _conn;
                 if (_conn.State != ConnectionState.Open) { _conn.Open(); }
             }
+            if (mIsBeginTransaction) { cmd.Transaction = mTransaction; }
             cmd.CommandTimeout = 0;
 
             return cmd.ExecuteReader();
@@ -188,6 +189,7 @@ namespace PrilaNor.BISuit.DataAccess
         {
             if (_conn.State != ConnectionState.Open) { _conn.Open(); }
             cmd.Connection = _conn;
+            if (mIsBeginTransaction) { cmd.Transaction = mTransaction; }
             cmd.CommandTimeout = 0;
 
             return cmd.ExecuteReader(bhf);
