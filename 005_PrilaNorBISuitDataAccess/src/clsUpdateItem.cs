@@ -59,6 +59,8 @@ namespace PrilaNor.BISuit.DataAccess{
         {
             this.mFldName = fldName;
             this.mFldBinary = fldValue;
+            // The SQL takes the data as a binary literal, e.g. 0x0AFF; null data stays NULL.
+            this.mFldValue = (fldValue == null) ? null : "0x" + BitConverter.ToString(fldValue).Replace("-", "");
             this.mIsString = false;
             this.mIsComputedField = false;
         }
