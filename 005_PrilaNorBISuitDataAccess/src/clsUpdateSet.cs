@@ -28,7 +28,7 @@ namespace PrilaNor.BISuit.DataAccess
         }
         public void AddItem(string fldName, double fldValue)
         {
-            this.AddItem(fldName, fldValue.ToString(), false);
+            this.AddItem(fldName, fldValue.ToString(System.Globalization.CultureInfo.InvariantCulture), false);
         }
         public void AddItem(string fldName, string fldValue, bool isString)
         {

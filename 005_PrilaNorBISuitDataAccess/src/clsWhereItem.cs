@@ -75,7 +75,7 @@ namespace PrilaNor.BISuit.DataAccess
         /// <param name="isString">Is it a string opr ?</param>
         /// <returns>new instance of a string search.</returns>
         public clsWhereItem(string fldName, string fldValue,bool isString)
-            : this(enuSQLCompare.enuEqual, false, string.Empty, fldName, fldValue, false, string.Empty, string.Empty, string.Empty, isString,isString?"":"0")
+            : this(enuSQLCompare.enuEqual, false, string.Empty, fldName, fldValue, true, string.Empty, string.Empty, string.Empty, isString,isString?"":"0")
         {
         }
 		/// <summary>
@@ -107,7 +107,7 @@ namespace PrilaNor.BISuit.DataAccess
 		/// <param name="fldValue">Field value for the search.</param>
 		/// <returns>new instance of a number seach.</returns>
 		public clsWhereItem(string fldName, float fldValue)
-			:this(enuSQLCompare.enuEqual, false, string.Empty, fldName, fldValue.ToString(), true, string.Empty, string.Empty, string.Empty, false, "0")
+			:this(enuSQLCompare.enuEqual, false, string.Empty, fldName, fldValue.ToString(System.Globalization.CultureInfo.InvariantCulture), true, string.Empty, string.Empty, string.Empty, false, "0")
 		{
 		}
 
@@ -119,7 +119,7 @@ namespace PrilaNor.BISuit.DataAccess
 		/// <param name="defNullValue">Default value when the value is with null.</param>
 		/// <returns>new instance of a number seach.</returns>
 		public clsWhereItem(string fldName, float defNullValue, float fldValue)
-			:this(enuSQLCompare.enuEqual, false, string.Empty, fldName, fldValue.ToString(), true, string.Empty, string.Empty, string.Empty, false,defNullValue.ToString())
+			:this(enuSQLCompare.enuEqual, false, string.Empty, fldName, fldValue.ToString(System.Globalization.CultureInfo.InvariantCulture), true, string.Empty, string.Empty, string.Empty, false,defNullValue.ToString(System.Globalization.CultureInfo.InvariantCulture))
 		{
 		}
 

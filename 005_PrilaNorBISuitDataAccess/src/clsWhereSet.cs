@@ -131,7 +131,7 @@ namespace PrilaNor.BISuit.DataAccess
 		/// <param name="fldValue">Specufied verification : FldName Small fldValue.</param>
 		public void AddItem(string fldName, enuSQLCompare opr, double fldValue)
 		{
-			this.AddItem(new clsWhereItem(opr, false, fldName, fldValue.ToString(), false));
+			this.AddItem(new clsWhereItem(opr, false, fldName, fldValue.ToString(System.Globalization.CultureInfo.InvariantCulture), false));
 		}
         /// <summary>
         /// Add a limitation verification to joined the operator action.
