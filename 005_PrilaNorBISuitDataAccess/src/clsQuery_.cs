@@ -172,16 +172,16 @@ namespace PrilaNor.BISuit.DataAccess
 
             #endregion
             #region GroupBy, OrderBy
-            // Group By and Order By are left out of counts because the count wraps the statement
-            // as a derived table.
-            if (operate == enuQueryOperate.enuSelect && !onlyCount)
+            // Order By is left out of counts because the count wraps the statement as a derived
+            // table; Group By stays, so groups are counted.
+            if (operate == enuQueryOperate.enuSelect)
             {
                 strTmp = mGroupBySet.ToString();
                 if (!String.IsNullOrEmpty(strTmp))
                     strRes += string.Format(" Group By {0} " + Environment.NewLine, strTmp);
 
                 strTmp = mOrderBySet.ToString();
-                if (!String.IsNullOrEmpty(strTmp))
+                if (!String.IsNullOrEmpty(strTmp) && !onlyCount)
                     strRes += string.Format(" Order By {0} " + Environment.NewLine, strTmp);
             }
             #endregion
@@ -325,7 +325,7 @@ namespace PrilaNor.BISuit.DataAccess
             : base(fldName, string.Empty, false)
         {
             // The base is given no alias and isFunction false, so the field name is always
-            // bracketed; the alias is set only after base construction.
+            // bracketed; the alias is kept here and written after the function call.
             mFunName = funName;
             mArg1 = arg1;
             mArg2 = arg2;
@@ -333,9 +333,7 @@ namespace PrilaNor.BISuit.DataAccess
             mIsStringFld = isStringFld;
 
             mTableName = tblAliasName;
-            // The alias goes into the base field, so base.ToString also appends it, and with
-            // enuNone the alias appears exactly once.
-            mFldAlais = aliasName;
+            mFldAlias = aliasName;
         }
         /// <summary>
         /// To get feild name for selecting item
@@ -355,8 +353,8 @@ namespace PrilaNor.BISuit.DataAccess
         /// <returns></returns>
         private string GetAliasName()
         {
-            if (!string.IsNullOrEmpty(mFldAlais))
-                return string.Format(" as {0}", mFldAlais);
+            if (!string.IsNullOrEmpty(mFldAlias))
+                return string.Format(" as {0}", mFldAlias);
             else
                 return string.Empty;
         }
@@ -372,16 +370,14 @@ namespace PrilaNor.BISuit.DataAccess
             switch (mFunName)
             {
                 case enuSQLFun.enuNone:
-                    strRes = GetFldName();
+                    strRes = GetFldName() + GetAliasName();
                     break;
                 case enuSQLFun.enuConvert:
                     // SQL Server argument order: the target type comes first and the style second,
-                    // e.g. Convert(varchar,[d],112).
-                    strRes = String.Format(" Convert({0},{1},{2}) {3} ", mArg1, GetFldName(), mArg2, GetAliasName());
+                    // e.g. Convert(varchar,[d],112); without a style there is no third argument.
+                    strRes = String.Format(" Convert({0},{1}{2}) {3} ", mArg1, GetFldName(), string.IsNullOrEmpty(mArg2) ? "" : "," + mArg2, GetAliasName());
                     break;
                 case enuSQLFun.enuIsNull:
-                    // A function item prints the alias twice, once through base.ToString inside
-                    // the function and once after it.
                     strRes = String.Format(" IsNull({0},{1}) {2} ", GetFldName(), mArg1, GetAliasName());
                     break;
                 case enuSQLFun.enuCount:
