@@ -83,7 +83,7 @@ namespace PrilaNor.BISuit.DataAccess{
 		/// <param name="tblName">The name of the target table.</param>
 		/// <param name="tblAlias">The alias of the target table.</param>
 		public clsTblItem(enuSQLJoinType joinMode,string tblName, string tblAlias)
-			: this(joinMode, clsQueryBasicInfo.con_Default_Schema,tblName, string.Empty)
+			: this(joinMode, clsQueryBasicInfo.con_Default_Schema,tblName, tblAlias)
 		{
 		}
 		/// <summary>
