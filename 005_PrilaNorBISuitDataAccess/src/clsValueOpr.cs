@@ -21,7 +21,7 @@ namespace PrilaNor.BISuit.DataAccess{
         #endregion
 
         /// <summary>
-        /// Join the selected values to where snippet by 'OR',In condition, or 'NOT OR',Not in condition!
+        /// Join the selected values to where snippet by 'OR',In condition, or by 'AND' of '<>',Not in condition!
         /// </summary>
         /// <param name="arrList"></param>
         /// <param name="fldName">目标字段</param>
@@ -52,14 +52,19 @@ namespace PrilaNor.BISuit.DataAccess{
                             else
                             {
                                 if (!string.IsNullOrEmpty(strRet))
-                                    strRet += " or ";
+                                    strRet += (isEqual) ? " or " : " and ";
 
                                 strRet += string.Format("IsNull({0},''){1}'{2}'"
                                     , fldName, ((isEqual) ? ("=") : ("<>")), GetSafeDBValue(val));
                             }
                         }
                     }
-                    if (useInMetholdOpr)
+                    // With no value left, In matches no row and Not In every row.
+                    if (string.IsNullOrEmpty(strRet))
+                    {
+                        strRet = (isEqual) ? "1=0" : "1=1";
+                    }
+                    else if (useInMetholdOpr)
                     {
                         strRet = String.Format("IsNull({0},'') {1} ({2})", fldName, (isEqual ? "IN" : "Not IN"), strRet);
                     }
