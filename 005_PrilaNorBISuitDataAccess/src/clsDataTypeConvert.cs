@@ -90,6 +90,15 @@ namespace PrilaNor.BISuit.DataAccess
                 case "system.int64":
                     strDataType = "bigint";
                     break;
+                case "system.int16":
+                    strDataType = "smallint";
+                    break;
+                case "system.boolean":
+                    strDataType = "bit";
+                    break;
+                case "system.byte[]":
+                    strDataType = "varbinary";
+                    break;
                 case "system.decimal":
                     strDataType = "decimal";
                     break;
@@ -136,6 +145,9 @@ namespace PrilaNor.BISuit.DataAccess
                                 break;
                             case (int)System.Data.SqlDbType.DateTime:
                                 strDataType = "datetime";
+                                break;
+                            case (int)System.Data.SqlDbType.SmallDateTime:
+                                strDataType = "smalldatetime";
                                 break;
                             default:
                                 throw new Exception("Unsupported datetime from MS SQL Server");
@@ -322,10 +334,13 @@ namespace PrilaNor.BISuit.DataAccess
                 String.Equals(dataType, "System.Int64", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "DateTime", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "DateTime2", StringComparison.CurrentCultureIgnoreCase) ||
+                String.Equals(dataType, "SmallDateTime", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "timestamp", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "Date", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "Time", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "bigint", StringComparison.CurrentCultureIgnoreCase) ||
+                String.Equals(dataType, "smallint", StringComparison.CurrentCultureIgnoreCase) ||
+                String.Equals(dataType, "bit", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "int", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "Integer", StringComparison.CurrentCultureIgnoreCase) ||
                 String.Equals(dataType, "Boolean", StringComparison.CurrentCultureIgnoreCase) ||
