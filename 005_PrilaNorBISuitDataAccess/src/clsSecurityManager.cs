@@ -45,8 +45,9 @@ namespace PrilaNor.BISuit.DataAccess
 
             WindowsIdentity newId = new WindowsIdentity(tokenHandle);
             // WindowsIdentity keeps its own duplicate of the token, so the logon handle can be
-            // closed once it is built.
+            // closed once it is built; the identity itself is no longer needed once impersonating.
             m_CurrentImpersonationContext = newId.Impersonate();
+            newId.Dispose();
 
             if (tokenHandle != IntPtr.Zero)
             {
