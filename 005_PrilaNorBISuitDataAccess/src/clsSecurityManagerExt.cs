@@ -128,7 +128,8 @@ namespace PrilaNor.BISuit.DataAccess
             }
             else
             {
-                ret = LogonUser(this.UserName, this.Domain, this.Password, this.LogonType, this.Provider, ref tokenHandle);
+                // A provider set without a logon type keeps the interactive logon.
+                ret = LogonUser(this.UserName, this.Domain, this.Password, (this.LogonType == 0) ? LOGON32_LOGON_INTERACTIVE : this.LogonType, this.Provider, ref tokenHandle);
             }
 
             if (!ret)
@@ -138,6 +139,7 @@ namespace PrilaNor.BISuit.DataAccess
 
             System.Security.Principal.WindowsIdentity windowsID = new System.Security.Principal.WindowsIdentity(tokenHandle);
             this.m_CurrentImpersonationContext = windowsID.Impersonate();
+            windowsID.Dispose();
 
             if (tokenHandle != IntPtr.Zero)
             {
@@ -161,7 +163,8 @@ namespace PrilaNor.BISuit.DataAccess
                 }
                 else
                 {
-                    ret = LogonUser(this.UserName, this.Domain, this.Password, this.LogonType, this.Provider, ref tokenHandle);
+                    // A provider set without a logon type keeps the new-credentials logon.
+                    ret = LogonUser(this.UserName, this.Domain, this.Password, (this.LogonType == 0) ? LOGON32_LOGON_NEW_CREDENTIALS : this.LogonType, this.Provider, ref tokenHandle);
                 }
 
                 if (!ret)
@@ -178,7 +181,7 @@ namespace PrilaNor.BISuit.DataAccess
                 }
                 else
                 {
-                    ret = LogonUser(this.UserName, this.Domain, this.Password, this.LogonType,
+                    ret = LogonUser(this.UserName, this.Domain, this.Password, (this.LogonType == 0) ? LOGON32_LOGON_NEW_CREDENTIALS : this.LogonType,
                         this.Provider, ref tokenHandle);
                 }
 
@@ -192,6 +195,7 @@ namespace PrilaNor.BISuit.DataAccess
 
             System.Security.Principal.WindowsIdentity windowsID = new System.Security.Principal.WindowsIdentity(tokenHandle);
             this.m_CurrentImpersonationContext = windowsID.Impersonate();
+            windowsID.Dispose();
             
             if (tokenHandle != IntPtr.Zero)
             {
