@@ -222,6 +222,10 @@ namespace PrilaNor.BISuit.DataAccess
             }
             catch (Exception err)
             {
+                if (cmd != null)
+                {
+                    cmd.Dispose();
+                }
                 throw err;
             }
             finally

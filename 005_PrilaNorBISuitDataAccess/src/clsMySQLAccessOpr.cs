@@ -265,6 +265,10 @@ namespace PrilaNor.BISuit.DataAccess
             }
             catch (Exception ex)
             {
+                if (objDbCommand != null)
+                {
+                    objDbCommand.Dispose();
+                }
                 throw ex;
             }
             finally

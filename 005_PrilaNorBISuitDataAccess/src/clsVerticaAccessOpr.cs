@@ -127,6 +127,7 @@ namespace PrilaNor.BISuit.DataAccess
             }
             catch (Exception ex)
             {
+                if (cmd != null) { cmd.Dispose(); }
                 throw ex;
             }
             finally
