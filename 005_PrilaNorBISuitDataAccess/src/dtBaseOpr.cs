@@ -524,7 +524,12 @@ namespace PrilaNor.BISuit.DataAccess
             id = GetArrayListVal(row, mCurDataInfo.mTableKeyField);
 
             this.mCurDataInfo.Clean();
-            if (string.Equals(state, "added") 
+            // A removed row without a key was never saved, so there is nothing to write.
+            if (string.IsNullOrEmpty(id) && (string.Equals(state, "removed") || string.Equals(state, "deleted")))
+            {
+                blnSuccess = true;
+            }
+            else if (string.Equals(state, "added") 
                 || string.IsNullOrEmpty(state) 
                 || string.IsNullOrEmpty(id)
                 )
