@@ -69,8 +69,8 @@ namespace PrilaNor.BISuit.DataAccess
                                 }
                             }
                             break;
-                        // Integrated and Other share one branch, so Other also connects with
-                        // Windows credentials and never uses AccountName or AccountPwd.
+                        // NT service and local service accounts share one branch: both connect with
+                        // Windows credentials and never use AccountName or AccountPwd.
                         case enuAccountCategory.NTServiceAccount:
                         case enuAccountCategory.LocalServiceAccount:
                             if (connConfig.IsIncludDB && !string.IsNullOrEmpty(connConfig.DatabaseName) && !string.Equals(connConfig.DatabaseName, myDBConst.con_Default_DatabaseName))
