@@ -32,6 +32,21 @@ namespace BISuit.Tests
         }
 
         [Fact]
+        public void SourceColumnsBecomeColumnsThatSqlServerTakes()
+        {
+            Assert.Equal("[Day] smalldatetime NULL", Column("Day", "System.DateTime", (int)SqlDbType.SmallDateTime, 4, enuDataSourceCategory.MSSqlServer));
+            Assert.Equal("[Flag] bit NULL", Column("Flag", "System.Boolean", 0, 1, enuDataSourceCategory.PostgreSQL));
+            Assert.Equal("[Qty] smallint NULL", Column("Qty", "System.Int16", 0, 2, enuDataSourceCategory.PostgreSQL));
+            Assert.Equal("[Photo] varbinary(16) NULL", Column("Photo", "System.Byte[]", 0, 16, enuDataSourceCategory.PostgreSQL));
+        }
+
+        private static string Column(string name, string netType, int providerType, int size, enuDataSourceCategory source)
+        {
+            typTableSchemaItem item = new typTableSchemaItem { ColumnName = name, DataType = netType, ProviderType = providerType.ToString(), ColumnSize = size, AllowDBNull = 1, DataSourceCategory = source };
+            return item.ToCreationScript(enuDataSourceCategory.MSSqlServer);
+        }
+
+        [Fact]
         public void MaxFieldsStartAboveTheEngineLimit()
         {
             Assert.False(clsDataTypeConvert.IsMsSQLMaxField("nvarchar", 8000));

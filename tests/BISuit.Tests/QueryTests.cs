@@ -1,5 +1,7 @@
 using System.Collections;
+using System.Globalization;
 using System.Text.RegularExpressions;
+using System.Threading;
 using PrilaNor.BISuit.DataAccess;
 using Xunit;
 
@@ -43,15 +45,33 @@ namespace BISuit.Tests
         }
 
         [Fact]
-        public void CountWrapsTheSelectWithoutOrderAndGroup()
+        public void CountWrapsTheSelectWithItsGroupButWithoutOrder()
         {
             clsQuery query = NewQuery(enuQueryOperate.enuSelect);
+            query.mSelectSet.AddSelItem("Name");
             query.mWhereSet.AddItem("IsDeleted", 0);
             query.mOrderBySet.AddOrderBy("Name");
             query.mGroupBySet.AddOrderBy(new clsGroupByItem("Name"));
 
-            Assert.Equal("Select Count(*) as iCount from ( Select * From [COMM].[User] Where IsNull([IsDeleted],0) = 0 ) as T",
+            Assert.Equal("Select Count(*) as iCount from ( Select [Name] From [COMM].[User] Where IsNull([IsDeleted],0) = 0 Group By Name ) as T",
                 Sql(query.ToString(enuQueryOperate.enuSelect, true)));
+        }
+
+        [Fact]
+        public void FunctionItemsWriteTheirAliasOnceAfterTheCall()
+        {
+            Assert.Equal("Count(u.[UserID] ) as Qty", Sql(new clsFunSelItem(enuSQLFun.enuCount, "UserID", string.Empty, string.Empty, string.Empty, "u", "Qty", false).ToString()));
+            Assert.Equal("IsNull([Age] ,0) as Age", Sql(new clsFunSelItem(enuSQLFun.enuIsNull, "Age", "Age", "0", string.Empty, false).ToString()));
+            Assert.Equal("[Name] as n", Sql(new clsFunSelItem(enuSQLFun.enuNone, "Name", "n", string.Empty, string.Empty, true).ToString()));
+            // Without a style the Convert has two arguments.
+            Assert.Equal("Convert(varchar,[Hire] )", Sql(new clsFunSelItem(enuSQLFun.enuConvert, "Hire", "varchar").ToString()));
+            Assert.Equal("Convert(varchar,[Hire] ,112) as Day", Sql(new clsFunSelItem(enuSQLFun.enuConvert, "Hire", "Day", "varchar", "112", false).ToString()));
+        }
+
+        [Fact]
+        public void TableItemsOfAJoinKeepTheirAlias()
+        {
+            Assert.Equal("[dbo].[User] as u", Sql(new clsTblItem(enuSQLJoinType.enuNone, "User", "u").ToString()));
         }
 
         [Fact]
@@ -75,6 +95,7 @@ namespace BISuit.Tests
                 + " AND IsNull([Age],0) > 30 AND IsNull([Status], '' ) <> 'Gone' AND [Level] Between 1 And 3"
                 + " AND ( [Email] Like '%a_b%' OR [NTAccount] Like '%dom' OR [Phone] Like '00%' )",
                 Sql(query.ToString()));
+            Assert.Equal("IsNull([Name], '' ) = 'Ann'", Sql(new clsWhereItem("Name", "Ann", true).ToString()));
         }
 
         [Fact]
@@ -95,6 +116,30 @@ namespace BISuit.Tests
             string text = new clsWhereItem(many, "UserID", true).ToString();
             Assert.StartsWith("(IsNull(UserID,'')='0' or IsNull(UserID,'')='1' or", text);
             Assert.EndsWith("IsNull(UserID,'')='99')", text);
+            Assert.StartsWith("(IsNull(UserID,'')<>'0' and IsNull(UserID,'')<>'1' and", new clsWhereItem(many, "UserID", false).ToString());
+
+            // When every value is empty, In matches no row and Not In every row.
+            ArrayList empty = new ArrayList { new Hashtable { { "UserID", "" } } };
+            Assert.Equal("1=0", new clsWhereItem(empty, "UserID", true).ToString());
+            Assert.Equal("1=1", new clsWhereItem(empty, "UserID", false).ToString());
+        }
+
+        [Fact]
+        public void NumbersAreWrittenWithAPointInAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                clsQuery query = NewQuery(enuQueryOperate.enuUpdate);
+                query.mUpdateSet.AddItem("Rate", 1.5);
+                query.mWhereSet.AddItem("Rate", enuSQLCompare.enuSmall, 2.25);
+                Assert.Equal("Update [COMM].[User] Set [Rate]=1.5 Where IsNull([Rate],0) < 2.25", Sql(query.ToString()));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -106,7 +151,9 @@ namespace BISuit.Tests
             query.mUpdateSet.AddItem("Age", 42);
             query.mUpdateSet.AddItem("Memo", string.Empty);
 
-            Assert.Equal("Insert Into [COMM].[User] ([UserID],[Name],[Age],[Memo]) Values (N'u1',N'D''Arcy',42, NULL )",
+            query.mUpdateSet.AddItem("Photo", new byte[] { 0x0A, 0xFF });
+
+            Assert.Equal("Insert Into [COMM].[User] ([UserID],[Name],[Age],[Memo],[Photo]) Values (N'u1',N'D''Arcy',42, NULL ,0x0AFF)",
                 Sql(query.ToString()));
         }
 

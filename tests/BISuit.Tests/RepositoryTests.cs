@@ -84,6 +84,56 @@ namespace BISuit.Tests
         }
 
         [Fact]
+        public void SchemaReadsLeaveTheConnectionFreeForTheNextCommand()
+        {
+            clsMSSqlAccessOpr provider = Repository.NewProvider();
+            Assert.Equal("A", provider.PickupDataQuerySchema("Select 1 as A").Rows[0]["ColumnName"]);
+            Assert.Equal(2, Convert.ToInt32(provider.ExecuteScalar("Select 2")));
+            Assert.Equal("B", provider.GetQuerySchemaStructureList("Select 1 as B", enuDataSourceCategory.MSSqlServer)[0].ColumnName);
+            Assert.Equal(3, Convert.ToInt32(provider.ExecuteScalar("Select 3")));
+
+            int port = int.Parse(Environment.GetEnvironmentVariable("REPO_PG_PORT") ?? "55432");
+            clsPostgreSQLAccessOpr pg = new clsPostgreSQLAccessOpr(new clsConnectionCredential(enuDataSourceCategory.PostgreSQL, "127.0.0.1", "BISuit", enuAccountCategory.DatabaseAccount, "", "postgres", "") { ServicePort = port }.GetConnectionString());
+            Assert.Equal("c", pg.PickupDataQuerySchema("select 1 as c").Rows[0]["ColumnName"]);
+            Assert.Equal(2, Convert.ToInt32(pg.ExecuteScalar("select 2")));
+        }
+
+        [Fact]
+        public void ReaderOfAnOpenTransactionSeesItsRows()
+        {
+            string mark = Repository.NewMark();
+            clsMSSqlAccessOpr provider = Repository.NewProvider();
+            dtBaseOpr opr = new dtBaseOpr(new dtLOGSystemOperation(new typLoginUserInfo()), provider);
+            provider.TransactionBegin();
+            opr.Insert(NewSysLog(mark, 1));
+            using (IDataReader rdr = provider.ExecuteReader(QueryByMark(opr, mark).ToString()))
+            {
+                Assert.True(rdr.Read());
+            }
+            provider.TransactionRollBack();
+        }
+
+        [Fact]
+        public void BulkCopyTakesAReaderOfTheSameProvider()
+        {
+            string table = "[dbo].[Bulk" + Repository.NewMark() + "]";
+            clsMSSqlAccessOpr provider = Repository.NewProvider();
+            provider.ExecuteNonQuery("Create Table " + table + " ([A] int)");
+            try
+            {
+                using (IDataReader rdr = provider.ExecuteReader("Select 1 as A union all Select 2"))
+                {
+                    Assert.True(provider.BulkCopy(rdr, table));
+                }
+                Assert.Equal(3, Convert.ToInt32(provider.ExecuteScalar("Select Sum(A) From " + table)));
+            }
+            finally
+            {
+                provider.ExecuteNonQuery("Drop Table " + table);
+            }
+        }
+
+        [Fact]
         public void BadStatementGivesTheDatabaseError()
         {
             SqlException ex = Assert.Throws<SqlException>(() => Repository.NewProvider().ExecuteTable("Select * From [LOG].[NoSuchTable]"));
