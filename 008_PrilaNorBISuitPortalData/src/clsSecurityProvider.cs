@@ -290,8 +290,12 @@ namespace PrilaNor.BISuit.Portal.Data
 			{
 				return null;
 			}
-			// Unlike the account update, refValList is indexed without a count check, so a
-			// successful save that returns no row throws here.
+			// A save that wrote nothing (a removed row that was never saved) returns no row, and
+			// leaves the functions alone.
+			if (refValList.Count == 0)
+			{
+				return refValList;
+			}
 			string roleID = clsArrayOpr.GetHashTableString((refValList[0] as Hashtable), dtSECRole.FLD_NAME_RoleID);
 			// 删除原有功能操作
 			dataOpr = new dtBaseOpr(new dtSECRoleFunctions(this._CurUserInfo), this._CurDataProvider);

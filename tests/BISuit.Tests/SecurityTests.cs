@@ -49,6 +49,8 @@ namespace BISuit.Tests
             Assert.Equal(3, sec.Get_Role_Item(roleID)["SecurityLevel"]);
             Assert.Equal("5EC0F000000000000000000000000043", Row(sec.Get_Role_FunIDs(roleID))["FunID"]);
             Assert.Equal(roleID, Row(sec.Get_Role_FunctionOprList(roleID))["RoleID"]);
+            // A role row removed before it was ever saved writes nothing.
+            Assert.Empty(sec.Set_Role_Update(new Hashtable { { "_state", "removed" }, { "RoleTitle", "X" + mark } }, Fun("5EC0F000000000000000000000000043", string.Empty)));
             int count;
             Assert.Equal(roleID, Row(sec.Get_RoleList(mark, true, 0, 10, out count))["RoleID"]);
             Assert.Null(sec.Get_Role_Item("unknown"));
