@@ -217,6 +217,8 @@ namespace PrilaNor.BISuit.DataAccess
 
         public virtual int Update(clsQuery query)
         {
+            // Conditions that came out empty (an empty list of IDs) would update every row.
+            if (string.IsNullOrEmpty(query.mWhereSet.ToString())) { throw new Exception("Invalid query condition: no record is named."); }
             return Update(query.ToString(enuQueryOperate.enuUpdate));
         }
 
@@ -280,6 +282,8 @@ namespace PrilaNor.BISuit.DataAccess
         public int Delete(clsQuery objQuery)
         {
             if (objQuery == null || mDataAccessProvider == null) { throw new Exception("Invalid query condition or data connection."); }
+            // Conditions that came out empty (an empty list of IDs) would delete every row.
+            if (string.IsNullOrEmpty(objQuery.mWhereSet.ToString())) { throw new Exception("Invalid query condition: no record is named."); }
             return this.Delete(objQuery.ToString(enuQueryOperate.enuDelete));
         }
 

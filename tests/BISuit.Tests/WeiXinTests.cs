@@ -63,6 +63,9 @@ namespace BISuit.Tests
 
             string errMsg;
             Assert.Equal(0, provider.Set_Package_Task_WX_DeleteMediaFile(new ArrayList { new Hashtable { { "MediaFileID", "unknown" } } }, out errMsg));
+            // An empty selection names no file, and deletes none.
+            Assert.Equal(0, provider.Set_Package_Task_WX_DeleteMediaFile(new ArrayList(), out errMsg));
+            Assert.NotEmpty(errMsg);
             Assert.Equal(2, provider.Set_Package_Task_WX_DeleteMediaFile(new ArrayList(files), out errMsg));
             Assert.Empty(provider.Get_Package_Task_Wx_MediaFileList(msgID));
             Assert.Equal(0, provider.Set_Package_Task_WX_DeleteMediaFile(null, out errMsg));
