@@ -379,7 +379,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 {
                     // A date given without quotes, e.g. 2020-01-01, is wrapped in quotes; a quoted
                     // literal or an expression such as getdate() is inserted as given.
-                    if (defaultValue.IndexOf('\'') == (-1) && DateTime.TryParse(defaultValue, out DateTime dtDefault))
+                    if (defaultValue.IndexOf('\'') == (-1) && DateTime.TryParse(defaultValue, out _))
                     {
                         ret += string.Format(" DEFAULT ('{0}')", DefaultValue);
                     }
