@@ -15,9 +15,8 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
         public static string ParseStringContentByDataFiled(string orgContent, DataRow dr, bool mustMatchAll)
         {
             string resultContent = orgContent;
-            var fieldList = new List<clsFieldPlaceHolder>();
             // Parsing throws on an unclosed or empty placeholder before any substitution is made.
-            fieldList = PickUpFieldPlacerList(orgContent, false);
+            var fieldList = PickUpFieldPlacerList(orgContent, false);
             if (fieldList.Count > 0)
             {
                 int iOffset = 0;
