@@ -10,13 +10,13 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
     public class clsFileNameMatcher
     {
         private string[] _arrFilters;
-        private bool _isAllFils;
+        private bool _isAllFiles;
         private string _filter = string.Empty;
 
         public clsFileNameMatcher(string filters)
         {
             filters = clsString.CleanNewLineEnterTab(filters);
-            _isAllFils = false;
+            _isAllFiles = false;
             _filter = filters;
             if (!string.IsNullOrWhiteSpace(filters))
             {
@@ -37,7 +37,7 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
                     // once all names are accepted.
                     if (string.Equals(strFilter, "*.*"))
                     {
-                        _isAllFils = true;
+                        _isAllFiles = true;
                         break;
                     }
                 }
@@ -45,13 +45,13 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
             }
             else
             {
-                _isAllFils = true;
+                _isAllFiles = true;
             }
         }
 
         public bool IsScope(string fileName)
         {
-            if (this._isAllFils)
+            if (this._isAllFiles)
                 return true;
 
             // The last dot splits name and extension, so "a.b.txt" has name "a.b" and extension
