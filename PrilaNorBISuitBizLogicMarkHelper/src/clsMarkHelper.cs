@@ -20,23 +20,23 @@ namespace PrilaNor.BISuit.BizLogic.MarkHelper
             if (fieldList.Count > 0)
             {
                 int iOffset = 0;
-                foreach (var filed in fieldList)
+                foreach (var field in fieldList)
                 {
                     // Missing columns leave the placeholder text untouched unless mustMatchAll is
                     // set, in which case the first missing one throws.
-                    if (dr.Table.Columns.Contains(filed.mFieldName))
+                    if (dr.Table.Columns.Contains(field.mFieldName))
                     {
-                        filed.mDataType = dr.Table.Columns[filed.mFieldName].DataType.Name;
-                        filed.mDataValue = dr[filed.mFieldName];
+                        field.mDataType = dr.Table.Columns[field.mFieldName].DataType.Name;
+                        field.mDataValue = dr[field.mFieldName];
                         // Each placeholder is filled at its own position, so text that a value
                         // brings in is not taken for a later placeholder.
-                        string strValue = filed.ToString();
-                        resultContent = resultContent.Remove(filed.mPosition + iOffset, filed.mLength).Insert(filed.mPosition + iOffset, strValue);
-                        iOffset += strValue.Length - filed.mLength;
+                        string strValue = field.ToString();
+                        resultContent = resultContent.Remove(field.mPosition + iOffset, field.mLength).Insert(field.mPosition + iOffset, strValue);
+                        iOffset += strValue.Length - field.mLength;
                     }
                     else if (mustMatchAll)
                     {
-                        throw new Exception(string.Format("Part of the field placeholder can't be found in data :{0}", filed.mFieldName));
+                        throw new Exception(string.Format("Part of the field placeholder can't be found in data :{0}", field.mFieldName));
                     }
                 }
             }
