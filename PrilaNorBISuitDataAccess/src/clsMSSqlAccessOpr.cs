@@ -598,8 +598,8 @@ namespace PrilaNor.BISuit.DataAccess
                         // An empty mapping maps columns by position, in source column order.
                         foreach (string key in dicColumnMapping.Keys)
                         {
-                            string dateColName = dicColumnMapping[key];
-                            bulkCopy.ColumnMappings.Add(new SqlBulkCopyColumnMapping(key, dateColName));
+                            string destColName = dicColumnMapping[key];
+                            bulkCopy.ColumnMappings.Add(new SqlBulkCopyColumnMapping(key, destColName));
                         }
                         bulkCopy.BatchSize = batchSize;
                         bulkCopy.BulkCopyTimeout = timeout;
@@ -663,8 +663,8 @@ namespace PrilaNor.BISuit.DataAccess
                 {
                     foreach (string key in dicColumnMapping.Keys)
                     {
-                        string dateColName = dicColumnMapping[key];
-                        bulkCopy.ColumnMappings.Add(new SqlBulkCopyColumnMapping(key, dateColName));
+                        string destColName = dicColumnMapping[key];
+                        bulkCopy.ColumnMappings.Add(new SqlBulkCopyColumnMapping(key, destColName));
                     }
                     bulkCopy.BatchSize = batchSize;
                     bulkCopy.BulkCopyTimeout = timeout;
