@@ -252,14 +252,14 @@ namespace PrilaNor.BISuit.DataAccess
         /// <param name="fieldDbType"></param>
         /// <param name="providerType"></param>
         /// <param name="srcDataSourceCategory"></param>
-        /// <param name="estDataSourceCategory"></param>
+        /// <param name="dstDataSourceCategory"></param>
         /// <returns></returns>
-        public static string DataTypeToDstSourceDbType(string fieldDbType, int providerType, enuDataSourceCategory srcDataSourceCategory, enuDataSourceCategory estDataSourceCategory)
+        public static string DataTypeToDstSourceDbType(string fieldDbType, int providerType, enuDataSourceCategory srcDataSourceCategory, enuDataSourceCategory dstDataSourceCategory)
         {
             // Only SQL Server and Vertica are supported targets; any other target throws.
-            if (estDataSourceCategory == enuDataSourceCategory.MSSqlServer)
+            if (dstDataSourceCategory == enuDataSourceCategory.MSSqlServer)
                 return DataTypeToMSSQLDBType(fieldDbType, providerType, srcDataSourceCategory);
-            else if (estDataSourceCategory == enuDataSourceCategory.Vertica)
+            else if (dstDataSourceCategory == enuDataSourceCategory.Vertica)
                 return DataTypeToVerticaDBType(fieldDbType, providerType, srcDataSourceCategory);
             else
                 throw new Exception("Unsupported data source.");
