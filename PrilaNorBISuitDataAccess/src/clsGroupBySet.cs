@@ -20,7 +20,7 @@ namespace PrilaNor.BISuit.DataAccess{
 		/// Increment a item to specifically verification set.
 		/// </summary>
 		/// <param name="item">verification set.</param>
-		public void AddOrderBy(clsGroupByItem item)
+		public void AddGroupBy(clsGroupByItem item)
 		{
 			_lstSet.Add(item);
 		}

@@ -32,7 +32,7 @@ namespace BISuit.Tests
             query.mSelectSet.mIsDistinct = true;
             query.mSelectSet.AddSelItem("Name", "n");
             query.mSelectSet.AddSelItem("Count(*)", "Qty", true);
-            query.mGroupBySet.AddOrderBy(new clsGroupByItem("u", "Name"));
+            query.mGroupBySet.AddGroupBy(new clsGroupByItem("u", "Name"));
             query.mOrderBySet.AddOrderBy("Name");
             query.mOrderBySet.AddOrderBy("Age", true);
 
@@ -51,7 +51,7 @@ namespace BISuit.Tests
             query.mSelectSet.AddSelItem("Name");
             query.mWhereSet.AddItem("IsDeleted", 0);
             query.mOrderBySet.AddOrderBy("Name");
-            query.mGroupBySet.AddOrderBy(new clsGroupByItem("Name"));
+            query.mGroupBySet.AddGroupBy(new clsGroupByItem("Name"));
 
             Assert.Equal("Select Count(*) as iCount from ( Select [Name] From [COMM].[User] Where IsNull([IsDeleted],0) = 0 Group By Name ) as T",
                 Sql(query.ToString(enuQueryOperate.enuSelect, true)));
