@@ -347,7 +347,7 @@ namespace PrilaNor.BISuit.DataAccess
                         returnValue = string.Format("\"{0}\" {1} {2}", ColumnName, TargetFieldDBType, AllowDBNull == 1 ? "NULL" : "NOT NULL");
                     }
                     else if (clsDataTypeConvert.IsVerticaMaxField(TargetFieldDBType, ColumnSize) || IsLong == 1 || 
-                        (this.DataSourceCategory == enuDataSourceCategory.MSSqlServer && clsDataTypeConvert.IsStringField(TargetFieldDBType) && ColumnSize * 2 > 65000))
+                        (this.DataSourceCategory == enuDataSourceCategory.MSSqlServer && clsDataTypeConvert.IsStringField(TargetFieldDBType) && ColumnSize * 2 > clsDataTypeConvert.CONST_VERTICA_MAX_STRING_LENGTH))
                     {
                         
                         returnValue = string.Format("\"{0}\" Long {1} {2}", ColumnName, TargetFieldDBType, AllowDBNull == 1 ? "NULL" : "NOT NULL");
