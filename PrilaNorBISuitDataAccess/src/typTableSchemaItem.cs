@@ -272,7 +272,7 @@ namespace PrilaNor.BISuit.DataAccess
             // DataTypeName, the engine's own type name, is preferred; DataType, the .NET type
             // name, is used only when it is empty. A ProviderType that is not numeric text makes
             // Convert.ToInt32 throw.
-            TargetFieldDBType = clsDataTypeConvert.DataTypeToDstSourceDbType(string.IsNullOrEmpty(DataTypeName)?DataType:DataTypeName.ToString(),Convert.ToInt32(ProviderType), DataSourceCategory, dstDataSourceCategory);
+            TargetFieldDBType = clsDataTypeConvert.DataTypeToDstSourceDbType(string.IsNullOrEmpty(DataTypeName)?DataType:DataTypeName,Convert.ToInt32(ProviderType), DataSourceCategory, dstDataSourceCategory);
         }
         /// <summary>
         /// Recomputes TargetFieldDBType on every call, so a later call with another engine
