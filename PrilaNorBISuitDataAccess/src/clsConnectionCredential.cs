@@ -229,8 +229,7 @@ namespace PrilaNor.BISuit.DataAccess
         {
             // The config is rebuilt on every call, so the flag overrides below never change this
             // credential's own properties.
-            typDBConnectConfig objConnConfig = new typDBConnectConfig();
-            objConnConfig = this.ConvertToDBConnectConfig();
+            typDBConnectConfig objConnConfig = this.ConvertToDBConnectConfig();
             objConnConfig.IsIncludDB = incluedDB;
             objConnConfig.IsForSSISPackage = forSSISPackage;
 
