@@ -67,15 +67,15 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             curResRequest.ProcExecute();
 
             //提取ResourceID
-            string rfgResourceID = curResRequest.mResID;
+            string resourceID = curResRequest.mResID;
 
             //根据得到的ResourceID提取数据库访问信息
-            if (string.IsNullOrEmpty(rfgResourceID) == false)
+            if (string.IsNullOrEmpty(resourceID) == false)
             {
                 // The worker's own resource ID is passed where GetConnectionCredForDataSource
                 // expects a data source ID, always at Admin category and Super level; any failure
                 // there surfaces from that method rather than as the ApplyWorkerRes error below.
-                curWorkingConnCred = this.GetConnectionCredForDataSource(rfgResourceID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.D_SuperAccount);
+                curWorkingConnCred = this.GetConnectionCredForDataSource(resourceID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.D_SuperAccount);
             }
             else
             {
@@ -98,10 +98,10 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         public clsConnectionCredential GetConnectionCredForDataSource(string dataSourceID, enuAccountCategory accCategory, enuDataAccessLevel accLevel)
         {
             //Return the instance.
-            clsConnectionCredential rfgCred = new clsConnectionCredential();
+            clsConnectionCredential rtnCred = new clsConnectionCredential();
 
             //local variant
-            string rfgResourceID = string.Empty;
+            string resourceID = string.Empty;
 
             //请求以Result的模式分配服务资源. 应该会返回ResourceID, Action返回最字符格式
             procPLTResourceDispatcher curResRequest = new procPLTResourceDispatcher(this._curDataProvider);
@@ -116,31 +116,31 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             curResRequest.ProcExecute();
 
             //获取请求的ID.
-            rfgResourceID = curResRequest.mResID;
+            resourceID = curResRequest.mResID;
 
             //根据得到的ResourceID提取数据库访问信息
-            if (string.IsNullOrEmpty(rfgResourceID) == false)
+            if (string.IsNullOrEmpty(resourceID) == false)
             {
                 //提取数据库相关信息, 代码较复杂. 
-                dtCOMMDatabaseAccountVw curResult = new dtBaseOpr(new dtCOMMDatabaseAccountVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(rfgResourceID) as dtCOMMDatabaseAccountVw;
+                dtCOMMDatabaseAccountVw curResult = new dtBaseOpr(new dtCOMMDatabaseAccountVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(resourceID) as dtCOMMDatabaseAccountVw;
                 // The dispatcher only yields an ID, so the full account row is loaded from the
                 // account view; Enum.Parse throws when the stored category text matches no
                 // enuDataSourceCategory name.
-                rfgCred.DataSourceCategory = (enuDataSourceCategory)Enum.Parse(typeof(enuDataSourceCategory), curResult.mvDataSourceCategory);
-                rfgCred.DataSourceID = curResult.mvDataSourceID;
-                rfgCred.DataSourceName = curResult.mvDSName;
-                rfgCred.OLEDBProvider = curResult.mvOLEDBProvider;
-                rfgCred.DBProviderName = curResult.mvDBProviderName;
-                rfgCred.ServicePort = curResult.mvServicePort;
-                rfgCred.IdleTimeout = curResult.mvDSIdleTimeOut;
-                rfgCred.PeakConnectionLimit = curResult.mvDSPeakConnectionLimit;
-                rfgCred.PoolSize = curResult.mvDSPoolSize;
+                rtnCred.DataSourceCategory = (enuDataSourceCategory)Enum.Parse(typeof(enuDataSourceCategory), curResult.mvDataSourceCategory);
+                rtnCred.DataSourceID = curResult.mvDataSourceID;
+                rtnCred.DataSourceName = curResult.mvDSName;
+                rtnCred.OLEDBProvider = curResult.mvOLEDBProvider;
+                rtnCred.DBProviderName = curResult.mvDBProviderName;
+                rtnCred.ServicePort = curResult.mvServicePort;
+                rtnCred.IdleTimeout = curResult.mvDSIdleTimeOut;
+                rtnCred.PeakConnectionLimit = curResult.mvDSPeakConnectionLimit;
+                rtnCred.PoolSize = curResult.mvDSPoolSize;
                 // The stored account category is parsed back rather than reusing accCategory, so
                 // the credential reports what the matched row holds; unmatched text throws here.
-                rfgCred.AccountCategory = (enuAccountCategory)Enum.Parse(typeof(enuAccountCategory), curResult.mAccountCategory);
-                rfgCred.AccountDomain = curResult.mAccountDomain;
-                rfgCred.AccountName = curResult.mAccount;
-                rfgCred.AccountPwd = curResult.mPassword;
+                rtnCred.AccountCategory = (enuAccountCategory)Enum.Parse(typeof(enuAccountCategory), curResult.mAccountCategory);
+                rtnCred.AccountDomain = curResult.mAccountDomain;
+                rtnCred.AccountName = curResult.mAccount;
+                rtnCred.AccountPwd = curResult.mPassword;
             }
             else
             {
@@ -150,7 +150,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             }
 
             //Return
-            return rfgCred;
+            return rtnCred;
         }
 
 
@@ -164,7 +164,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         public clsConnectionCredential GetConnectionCredForDatabase(string databaseID, enuAccountCategory accCategory, enuDataAccessLevel accLevel)
         {
             //Return the instance.
-            clsConnectionCredential rfgCred = new clsConnectionCredential();
+            clsConnectionCredential rtnCred = new clsConnectionCredential();
 
             //请求以Result的模式分配服务资源. 应该会返回ResourceID, Action返回最字符格式
             procPLTResourceDispatcher curResRequest = new procPLTResourceDispatcher(this._curDataProvider)
@@ -181,41 +181,41 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             curResRequest.ProcExecute();
 
             //获取请求的ID.
-            string rfgResourceID = curResRequest.mResID;
+            string resourceID = curResRequest.mResID;
 
             //根据得到的ResourceID提取数据库访问信息
-            if (string.IsNullOrEmpty(rfgResourceID) == false)
+            if (string.IsNullOrEmpty(resourceID) == false)
             {
                 //提取数据库相关信息, 代码较复杂. 
-                dtCOMMDatabaseAccountVw curResult = new dtBaseOpr(new dtCOMMDatabaseAccountVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(rfgResourceID) as dtCOMMDatabaseAccountVw;
-                rfgCred.DataSourceCategory = (enuDataSourceCategory)Enum.Parse(typeof(enuDataSourceCategory), curResult.mvDataSourceCategory);
-                rfgCred.DataSourceID = curResult.mvDataSourceID;
-                rfgCred.DataSourceName = curResult.mvDSName;
-                rfgCred.OLEDBProvider = curResult.mvOLEDBProvider;
-                rfgCred.DBProviderName = curResult.mvDBProviderName;
-                rfgCred.ServicePort = curResult.mvServicePort;
-                rfgCred.IdleTimeout = curResult.mvDSIdleTimeOut;
-                rfgCred.PeakConnectionLimit = curResult.mvDSPeakConnectionLimit;
-                rfgCred.PoolSize = curResult.mvDSPoolSize;
-                rfgCred.AccountCategory = (enuAccountCategory)Enum.Parse(typeof(enuAccountCategory), curResult.mAccountCategory);
-                rfgCred.AccountDomain = curResult.mAccountDomain;
-                rfgCred.AccountName = curResult.mAccount;
-                rfgCred.AccountPwd = curResult.mPassword;
+                dtCOMMDatabaseAccountVw curResult = new dtBaseOpr(new dtCOMMDatabaseAccountVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(resourceID) as dtCOMMDatabaseAccountVw;
+                rtnCred.DataSourceCategory = (enuDataSourceCategory)Enum.Parse(typeof(enuDataSourceCategory), curResult.mvDataSourceCategory);
+                rtnCred.DataSourceID = curResult.mvDataSourceID;
+                rtnCred.DataSourceName = curResult.mvDSName;
+                rtnCred.OLEDBProvider = curResult.mvOLEDBProvider;
+                rtnCred.DBProviderName = curResult.mvDBProviderName;
+                rtnCred.ServicePort = curResult.mvServicePort;
+                rtnCred.IdleTimeout = curResult.mvDSIdleTimeOut;
+                rtnCred.PeakConnectionLimit = curResult.mvDSPeakConnectionLimit;
+                rtnCred.PoolSize = curResult.mvDSPoolSize;
+                rtnCred.AccountCategory = (enuAccountCategory)Enum.Parse(typeof(enuAccountCategory), curResult.mAccountCategory);
+                rtnCred.AccountDomain = curResult.mAccountDomain;
+                rtnCred.AccountName = curResult.mAccount;
+                rtnCred.AccountPwd = curResult.mPassword;
 
                 //提取database information.
                 dtCOMMDatabaseVw curdbResult = new dtBaseOpr(new dtCOMMDatabaseVw(new typLoginUserInfo()), this._curDataProvider).SearchByID(databaseID) as dtCOMMDatabaseVw;
 
                 // These values come from the database view row, not from the caller's arguments.
-                rfgCred.DatabaseID = curdbResult.mDatabaseID;
-                rfgCred.DatabaseName = curdbResult.mDatabaseName;
+                rtnCred.DatabaseID = curdbResult.mDatabaseID;
+                rtnCred.DatabaseName = curdbResult.mDatabaseName;
 
                 // The SAP_ fields are copied whatever the data source category is; for other
                 // categories they carry whatever the database row holds.
-                rfgCred.SAP_AppServerHost = curdbResult.mAppServerHost;
-                rfgCred.SAP_ClientLanguage = curdbResult.mClientLanguage;
-                rfgCred.SAP_ClientNumber = curdbResult.mClientNumber;
-                rfgCred.SAP_GroupServer = curdbResult.mGrpServer;
-                rfgCred.SAP_SystemNumber = curdbResult.mSystemNumber;
+                rtnCred.SAP_AppServerHost = curdbResult.mAppServerHost;
+                rtnCred.SAP_ClientLanguage = curdbResult.mClientLanguage;
+                rtnCred.SAP_ClientNumber = curdbResult.mClientNumber;
+                rtnCred.SAP_GroupServer = curdbResult.mGrpServer;
+                rtnCred.SAP_SystemNumber = curdbResult.mSystemNumber;
             }
             else
             {
@@ -226,7 +226,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             }
 
             //Return
-            return rfgCred;
+            return rtnCred;
         }
         #endregion
     }
