@@ -43,7 +43,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         /// </summary>
         public string GetExecTaskWorkingDBID(string execTaskID, out string taskID, out string taskName)
         {
-            string _workingDBID = string.Empty;
+            string workingDBID = string.Empty;
             taskID = string.Empty;
             taskName = string.Empty;
 
@@ -59,11 +59,11 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             if (resInfo != null && resInfo.Count > 0)
             {
                 Hashtable curitem = resInfo[0] as Hashtable;
-                _workingDBID = clsArrayOpr.GetHashTableString(curitem, "DstDatabaseID");
+                workingDBID = clsArrayOpr.GetHashTableString(curitem, "DstDatabaseID");
                 taskID = clsArrayOpr.GetHashTableString(curitem, "TaskID");
                 taskName = clsArrayOpr.GetHashTableString(curitem, "TaskName");
             }
-            return _workingDBID;
+            return workingDBID;
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         /// <returns></returns>
         public string GetExecCaseWorkingDBID(string execCaseID)
         {
-            string _workingDBID = string.Empty;
+            string workingDBID = string.Empty;
             if (!string.IsNullOrWhiteSpace(execCaseID))
             {
                 //fetch the Database ID on current ExecTask
@@ -85,10 +85,10 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                 ArrayList resInfo = sqlDBContext.SearchIntoArrayList(sql_ExecWorkingDBID);
                 if (resInfo != null && resInfo.Count > 0)
                 {
-                    _workingDBID = clsArrayOpr.GetHashTableString(resInfo[0] as Hashtable, "ExecOnDatabaseID");
+                    workingDBID = clsArrayOpr.GetHashTableString(resInfo[0] as Hashtable, "ExecOnDatabaseID");
                 }
             }
-            return _workingDBID;
+            return workingDBID;
         }
 
         /// <summary>
