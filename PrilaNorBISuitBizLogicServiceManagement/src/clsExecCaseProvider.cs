@@ -108,7 +108,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             bool res = true;
             bizDate = string.Empty;
 
-            string mark = "#";
+            string mark = ConstServiceMarkDefinition.CONST_CustomizedParameter;
             if (string.IsNullOrEmpty(srcScript))
             {
                 dstScript = string.Empty;
@@ -229,9 +229,9 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             if (!string.IsNullOrEmpty(srcScript))
             {
                 //mark definiation and replacement
-                string beginMark = "({";
-                string endMark = "})";
-                string replacementMark = "(##SubQuery##)";
+                string beginMark = ConstServiceMarkDefinition.CONST_Script_SubSet_Begin;
+                string endMark = ConstServiceMarkDefinition.CONST_Script_SubSet_End;
+                string replacementMark = ConstServiceMarkDefinition.CONST_Script_SubSetReplace;
 
                 int beginMarkLength = beginMark.Length;
 
