@@ -503,11 +503,11 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             try
             {
                 dtBaseOpr dtOp = new dtBaseOpr(new dtEXECTaskList(new typLoginUserInfo()), _curDataProvider);
-                clsQuery selMapping = dtOp.mCurDataInfo.GetQuerySet();
-                selMapping.mWhereSet.AddItem("ExecTaskID", execTaskID);
-                selMapping.mWhereSet.AddItem("TaskDataVersion", Math.Abs(originalDataVersion));
-                selMapping.mWhereSet.AddItem("TaskStatus", enuSQLCompare.enuEqual, enuTaskStatusCategory.Processing.ToString());
-                if (dtOp.mDataAccessProvider.ExecuteCount(selMapping) == 0)
+                clsQuery selVersion = dtOp.mCurDataInfo.GetQuerySet();
+                selVersion.mWhereSet.AddItem("ExecTaskID", execTaskID);
+                selVersion.mWhereSet.AddItem("TaskDataVersion", Math.Abs(originalDataVersion));
+                selVersion.mWhereSet.AddItem("TaskStatus", enuSQLCompare.enuEqual, enuTaskStatusCategory.Processing.ToString());
+                if (dtOp.mDataAccessProvider.ExecuteCount(selVersion) == 0)
                 {
                     throw new clsException("VersionTracking", string.Format("Oringal version:{0}", originalDataVersion.ToString()),
                         "Data version or status has been changed.");
@@ -553,15 +553,15 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             if (!string.IsNullOrEmpty(execCaseID) && !string.IsNullOrEmpty(srcMark))
             {
                 dtBaseOpr sqlDBContext = new dtBaseOpr(new dtEXECParameterSet(new typLoginUserInfo()), _curDataProvider);
-                clsQuery sql_DBOnTaskID = sqlDBContext.mCurDataInfo.GetQuerySet();
-                sql_DBOnTaskID.mSelectSet.mTopNum = 1;
-                sql_DBOnTaskID.mSelectSet.AddSelItem("ParameterValue");
-                sql_DBOnTaskID.mSelectSet.AddSelItem("IsBizDate");
-                sql_DBOnTaskID.mWhereSet.AddItem("ParameterName", srcMark);
-                sql_DBOnTaskID.mWhereSet.AddItem("ExecCaseID", execCaseID);
-                sql_DBOnTaskID.mWhereSet.AddItem("IsDatabase", 0);
+                clsQuery sql_Parameter = sqlDBContext.mCurDataInfo.GetQuerySet();
+                sql_Parameter.mSelectSet.mTopNum = 1;
+                sql_Parameter.mSelectSet.AddSelItem("ParameterValue");
+                sql_Parameter.mSelectSet.AddSelItem("IsBizDate");
+                sql_Parameter.mWhereSet.AddItem("ParameterName", srcMark);
+                sql_Parameter.mWhereSet.AddItem("ExecCaseID", execCaseID);
+                sql_Parameter.mWhereSet.AddItem("IsDatabase", 0);
 
-                ArrayList resInfo = sqlDBContext.SearchIntoArrayList(sql_DBOnTaskID);
+                ArrayList resInfo = sqlDBContext.SearchIntoArrayList(sql_Parameter);
                 if (resInfo != null && resInfo.Count > 0)
                 {
                     Hashtable curItem = resInfo[0] as Hashtable;
