@@ -15,6 +15,7 @@ using PrilaNor.BISuit.DataAccess;
 using PrilaNor.BISuit.BizLogic.BizData;
 using PrilaNor.BISuit.Framework;
 using PrilaNor.BISuit.BizLogic.LogData;
+using PrilaNor.BISuit.Comm;
 
 namespace PrilaNor.BISuit.BizLogic.ServiceManagement
 {
@@ -76,7 +77,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                     {
                         // A missing "FE_BISuit_SupportDBConnectionSet" entry throws here, and the
                         // catch below reports it as a configuration error.
-                        _CurSupportDBConnectionString = ConfigurationManager.ConnectionStrings["FE_BISuit_SupportDBConnectionSet"].ConnectionString;
+                        _CurSupportDBConnectionString = ConfigurationManager.ConnectionStrings[myWebConfig.con_BISuit_SupportDB_ConnectionSet].ConnectionString;
                     }
                    _CurDataProvider = new clsMSSqlAccessOpr(_CurSupportDBConnectionString);
 
@@ -98,7 +99,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                     }
                     else
                     {
-                        _CurServiceOperationLogDBConnectionString = ConfigurationManager.ConnectionStrings["FE_BISuit_LogDBConnectionSet"].ConnectionString;
+                        _CurServiceOperationLogDBConnectionString = ConfigurationManager.ConnectionStrings[myWebConfig.con_BISuit_LogDB_ConnectionSet].ConnectionString;
                     }
                     this._ObjLogProvider = new clsServiceOpeartionLog(_CurServiceOperationLogDBConnectionString);
 
@@ -811,7 +812,7 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
                 {
                     // Used when not running inside an HTTP request or when the request gives an
                     // empty base.
-                    strActionRst = ConfigurationManager.AppSettings["LocalServiceHostName"];
+                    strActionRst = ConfigurationManager.AppSettings[myConstDefine.con_OneBEsPlus_WebConfig_URL_LocalServiceHostName];
                 }
             }
             catch
