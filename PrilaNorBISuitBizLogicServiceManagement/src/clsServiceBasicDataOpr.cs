@@ -683,14 +683,14 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
             {
                 mBase = ss.GetFrame(iFrame - 1).GetMethod();
             }
-            this.InitiSvsOpsServerInfo(dtItem);
+            this.InitSvcOpsServerInfo(dtItem);
             dtItem.mDLLCallMethodName = mBase.Name;
             dtItem.mDLLCalssName = mBase.ReflectedType.Name;
 
             _ObjLogProvider.RecordServiceOpeartionLog(dtItem);
         }
 
-        private void InitiSvsOpsServerInfo(dtLOGServiceOperation dtItem)
+        private void InitSvcOpsServerInfo(dtLOGServiceOperation dtItem)
         {
             string hostName = Dns.GetHostName();
 
