@@ -168,8 +168,6 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
 
             dtBaseOpr mTaskDispalyCheck = new dtBaseOpr(dt, this._CurDataProvider);
             clsQuery mTaskDispalyQuery = mTaskDispalyCheck.mCurDataInfo.GetQuerySet();
-            // The query set is requested a second time and the first result is discarded.
-            mTaskDispalyQuery = mTaskDispalyCheck.mCurDataInfo.GetQuerySet();
             mTaskDispalyQuery.mSelectSet.AddSelItem("TaskReturnData");
 
             mTaskDispalyQuery.mWhereSet.AddItem("ExecCaseID", execCaseID);
