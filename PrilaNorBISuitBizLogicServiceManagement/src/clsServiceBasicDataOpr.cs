@@ -416,13 +416,13 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         {
             enuTaskStatusCategory rtnStatus = enuTaskStatusCategory.NotDefined;
 
-            dtBaseOpr checklog = new dtBaseOpr(new dtEXECTaskList(new typLoginUserInfo()), this._CurDataProvider);
+            dtBaseOpr taskCheck = new dtBaseOpr(new dtEXECTaskList(new typLoginUserInfo()), this._CurDataProvider);
            
-            clsQuery taskQuery = checklog.mCurDataInfo.GetQuerySet();
+            clsQuery taskQuery = taskCheck.mCurDataInfo.GetQuerySet();
             taskQuery.mSelectSet.AddSelItem("TaskStatus");
             taskQuery.mWhereSet.AddItem("ExecTaskID", execTaskID);
 
-            object rtnQueryResult = checklog.SearchScalar(taskQuery);
+            object rtnQueryResult = taskCheck.SearchScalar(taskQuery);
             // Null, DBNull and blank text all mean "no status" and leave NotDefined.
             if (rtnQueryResult != null && rtnQueryResult != DBNull.Value && !string.IsNullOrWhiteSpace(rtnQueryResult.ToString()))
             {
