@@ -666,20 +666,20 @@ namespace PrilaNor.BISuit.BizLogic.ServiceManagement
         public void Record_SvcOpsLog(dtLOGServiceOperation dtItem)
         {
             //获得调用的方法名
-            StackTrace ss = new StackTrace();
+            StackTrace stackTrace = new StackTrace();
             // The frames of this method and the overloads that lead here are skipped, so the
             // logged caller is the public logging caller; when that frame has no reflected type,
             // the last logging overload is used instead.
             int iFrame = 1;
-            while (iFrame < ss.FrameCount - 1 && ss.GetFrame(iFrame).GetMethod().DeclaringType == typeof(clsServiceBasicDataOpr)
-                && ss.GetFrame(iFrame).GetMethod().Name.StartsWith("Record_SvcOps"))
+            while (iFrame < stackTrace.FrameCount - 1 && stackTrace.GetFrame(iFrame).GetMethod().DeclaringType == typeof(clsServiceBasicDataOpr)
+                && stackTrace.GetFrame(iFrame).GetMethod().Name.StartsWith("Record_SvcOps"))
             {
                 iFrame++;
             }
-            MethodBase mBase = ss.GetFrame(iFrame).GetMethod();
+            MethodBase mBase = stackTrace.GetFrame(iFrame).GetMethod();
             if (mBase.ReflectedType == null)
             {
-                mBase = ss.GetFrame(iFrame - 1).GetMethod();
+                mBase = stackTrace.GetFrame(iFrame - 1).GetMethod();
             }
             this.InitSvcOpsServerInfo(dtItem);
             dtItem.mDLLCallMethodName = mBase.Name;
