@@ -25,7 +25,7 @@ namespace PrilaNor.BISuit.Comm
             // A provider of any other type gives null here, and GetUserLoginInfo then fails with a
             // NullReferenceException on its first query.
             this._CurDataProvider = dataProvider as clsMSSqlAccessOpr;
-            this._CurDataInfo = new dtCOMMUserVw((typLoginUserInfo)null);
+            this._CurDataInfo = new dtCOMMUserVw(null);
         }
 
         /// <summary>
