@@ -109,14 +109,13 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         private string _TaskStatus = string.Empty;
 
         /// <summary>
-        /// Binds this record to table LOG.ServiceOperation with SvcLogID as its key. The values
-        /// match CurSysSchemanName, CurSysTableName and colSvcLogID.
+        /// Binds this record to table LOG.ServiceOperation with SvcLogID as its key.
         /// </summary>
         public dtLOGServiceOperation(typLoginUserInfo userInfo) : base(userInfo)
         {
-            base.mSchemaName = "LOG";
-            base.mTableName = "ServiceOperation";
-            base.mTableKeyField = "SvcLogID";
+            base.mSchemaName = CurSysSchemanName;
+            base.mTableName = CurSysTableName;
+            base.mTableKeyField = colSvcLogID;
         }
 
         /// <summary>
