@@ -298,9 +298,9 @@ namespace PrilaNor.BISuit.BizLogic.BizData
                     }
                     if (this.isChangedOnImpactedRecords)
                     {
-                        // The integer columns are passed as double, which appears to be the
-                        // numeric form the update set accepts. Example: 42 is sent as 42.0.
-                        query.mUpdateSet.AddItem("ImpactedRecords", (double) this.mImpactedRecords);
+                        // The integer columns go to the update set's only numeric overload, which
+                        // takes a double and writes it in the invariant culture.
+                        query.mUpdateSet.AddItem("ImpactedRecords", this.mImpactedRecords);
                     }
                     if (this.isChangedOnResultDescription)
                     {
@@ -312,7 +312,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
                     }
                     if (this.isChangedOnLogPriority)
                     {
-                        query.mUpdateSet.AddItem("LogPriority", (double) this.mLogPriority);
+                        query.mUpdateSet.AddItem("LogPriority", this.mLogPriority);
                     }
                     if (this.isChangedOnOpearatorName)
                     {
@@ -320,7 +320,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
                     }
                     if (this.isChangedOnDataVersion)
                     {
-                        query.mUpdateSet.AddItem("DataVersion", (double) this.mDataVersion);
+                        query.mUpdateSet.AddItem("DataVersion", this.mDataVersion);
                     }
                     break;
 
