@@ -38,7 +38,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         {
 
             this._procName = procName;
-            this._schemaName = "LOG";
+            this._schemaName = dtLOGTaskCategoryData.CurSysSchemanName;
 
         }
         #endregion

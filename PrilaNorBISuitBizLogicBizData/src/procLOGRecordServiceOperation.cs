@@ -97,7 +97,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         {
 
             this._procName = procName;
-            this._schemaName = "LOG";
+            this._schemaName = dtLOGServiceOperation.CurSysSchemanName;
 
         }
         #endregion

@@ -53,7 +53,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         {
 
             this._procName = procName;
-            this._schemaName = "LOG";
+            this._schemaName = dtLOGSystemOperation.CurSysSchemanName;
 
         }
         #endregion
