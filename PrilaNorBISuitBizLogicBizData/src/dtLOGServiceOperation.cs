@@ -124,7 +124,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         /// </summary>
         public override bool Clean()
         {
-            bool flag = base.Clean();
+            bool bRet = base.Clean();
             this.mDataVersion = 0;
             this.isChangedOnDataVersion = false;
             this.mLogPriority = 0;
@@ -183,7 +183,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
             // IsCurRecordChanged to true, even when it stores false, so moving this line earlier
             // would leave a freshly cleaned record reported as changed.
             this.IsCurRecordChanged = false;
-            return flag;
+            return bRet;
         }
 
         /// <summary>
@@ -573,14 +573,14 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         /// </summary>
         public override bool New()
         {
-            bool flag = base.New();
+            bool bRet = base.New();
             this.Clean();
             // The key is assigned after Clean because Clean empties mSvcLogID. Going through the
             // property sets isChangedOnSvcLogID, so the insert built by GetQuerySet carries the
             // new key.
             this.mSvcLogID = base.GetNewGUID();
             base.IsNewRecord = true;
-            return flag;
+            return bRet;
         }
 
         /// <summary>
@@ -597,12 +597,12 @@ namespace PrilaNor.BISuit.BizLogic.BizData
         /// </summary>
         public override string Validate()
         {
-            string str = base.Validate();
+            string strRet = base.Validate();
             if (string.IsNullOrEmpty(this.mSvcLogID))
             {
-                str = str + "SvcLogID can't be empty." + Environment.NewLine;
+                strRet = strRet + "SvcLogID can't be empty." + Environment.NewLine;
             }
-            return str;
+            return strRet;
         }
 
         /// <summary>
