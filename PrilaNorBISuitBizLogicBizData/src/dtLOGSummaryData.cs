@@ -199,7 +199,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 				throw new Exception("Invalid data raw.");
             }
 
-			// A key query loads only OperationDay. The counts keep their current values.
+			// A delete loads only OperationDay. The counts keep their current values.
 			if (opr != enuQueryOperate.enuDelete)
 			{
 				if (htRow.ContainsKey(colExecCaseQty))

@@ -372,7 +372,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 				throw new Exception("Invalid data raw.");
             }
 
-			// For a key query, only SysLogID is read from the table. The other fields keep what
+			// For a delete, only SysLogID is read from the table. The other fields keep what
 			// they held.
 			if (opr != enuQueryOperate.enuDelete)
 			{

@@ -176,7 +176,7 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 				throw new Exception("Invalid data raw.");
             }
 
-			// A key query reads only TaskCategory. OperationDay and the count keep their prior
+			// A delete reads only TaskCategory. OperationDay and the count keep their prior
 			// values.
 			if (opr != enuQueryOperate.enuDelete)
 			{
