@@ -13,8 +13,8 @@ namespace PrilaNor.BISuit.BizLogic.BizData
     public class dtLOGServiceOperation : dtBase
     {
         /// <summary>
-        /// Column names as used in the database. They must match the literals used in the load and
-        /// query methods below.
+        /// Column names as used in the database; the load and query methods below address the
+        /// columns by them.
         /// </summary>
         public const string colAction = "Action";
         public const string colActionData = "ActionData";
@@ -214,113 +214,113 @@ namespace PrilaNor.BISuit.BizLogic.BizData
                     // the key through the property, which raises this flag.
                     if (this.isChangedOnSvcLogID)
                     {
-                        query.mUpdateSet.AddItem("SvcLogID", this.mSvcLogID);
+                        query.mUpdateSet.AddItem(colSvcLogID, this.mSvcLogID);
                     }
                     if (this.isChangedOnOpearationDateTime)
                     {
-                        query.mUpdateSet.AddItem("OpearationDateTime", this.mOpearationDateTime);
+                        query.mUpdateSet.AddItem(colOpearationDateTime, this.mOpearationDateTime);
                     }
                     if (this.isChangedOnHostServerName)
                     {
-                        query.mUpdateSet.AddItem("HostServerName", this.mHostServerName);
+                        query.mUpdateSet.AddItem(colHostServerName, this.mHostServerName);
                     }
                     if (this.isChangedOnHostServerIP)
                     {
-                        query.mUpdateSet.AddItem("HostServerIP", this.mHostServerIP);
+                        query.mUpdateSet.AddItem(colHostServerIP, this.mHostServerIP);
                     }
                     if (this.isChangedOnServiceID)
                     {
-                        query.mUpdateSet.AddItem("ServiceID", this.mServiceID);
+                        query.mUpdateSet.AddItem(colServiceID, this.mServiceID);
                     }
                     if (this.isChangedOnServiceCategory)
                     {
-                        query.mUpdateSet.AddItem("ServiceCategory", this.mServiceCategory);
+                        query.mUpdateSet.AddItem(colServiceCategory, this.mServiceCategory);
                     }
                     if (this.isChangedOnServiceName)
                     {
-                        query.mUpdateSet.AddItem("ServiceName", this.mServiceName);
+                        query.mUpdateSet.AddItem(colServiceName, this.mServiceName);
                     }
                     if (this.isChangedOnAction)
                     {
-                        query.mUpdateSet.AddItem("Action", this.mAction);
+                        query.mUpdateSet.AddItem(colAction, this.mAction);
                     }
                     if (this.isChangedOnScheduleID)
                     {
-                        query.mUpdateSet.AddItem("ScheduleID", this.mScheduleID);
+                        query.mUpdateSet.AddItem(colScheduleID, this.mScheduleID);
                     }
                     if (this.isChangedOnExecCaseID)
                     {
-                        query.mUpdateSet.AddItem("ExecCaseID", this.mExecCaseID);
+                        query.mUpdateSet.AddItem(colExecCaseID, this.mExecCaseID);
                     }
                     if (this.isChangedOnExecTaskID)
                     {
-                        query.mUpdateSet.AddItem("ExecTaskID", this.mExecTaskID);
+                        query.mUpdateSet.AddItem(colExecTaskID, this.mExecTaskID);
                     }
                     if (this.isChangedOnTaskID)
                     {
-                        query.mUpdateSet.AddItem("TaskID", this.mTaskID);
+                        query.mUpdateSet.AddItem(colTaskID, this.mTaskID);
                     }
                     if (this.isChangedOnTaskCategory)
                     {
-                        query.mUpdateSet.AddItem("TaskCategory", this.mTaskCategory);
+                        query.mUpdateSet.AddItem(colTaskCategory, this.mTaskCategory);
                     }
                     if (this.isChangedOnTaskStatus)
                     {
-                        query.mUpdateSet.AddItem("TaskStatus", this.mTaskStatus);
+                        query.mUpdateSet.AddItem(colTaskStatus, this.mTaskStatus);
                     }
                     if (this.isChangedOnOpearatorID)
                     {
-                        query.mUpdateSet.AddItem("OpearatorID", this.mOpearatorID);
+                        query.mUpdateSet.AddItem(colOpearatorID, this.mOpearatorID);
                     }
                     if (this.isChangedOnOpearatorEmail)
                     {
-                        query.mUpdateSet.AddItem("OpearatorEmail", this.mOpearatorEmail);
+                        query.mUpdateSet.AddItem(colOpearatorEmail, this.mOpearatorEmail);
                     }
                     if (this.isChangedOnServiceURL)
                     {
-                        query.mUpdateSet.AddItem("ServiceURL", this.mServiceURL);
+                        query.mUpdateSet.AddItem(colServiceURL, this.mServiceURL);
                     }
                     if (this.isChangedOnDLLCalssName)
                     {
-                        query.mUpdateSet.AddItem("DLLCalssName", this.mDLLCalssName);
+                        query.mUpdateSet.AddItem(colDLLCalssName, this.mDLLCalssName);
                     }
                     if (this.isChangedOnDLLCallMethodName)
                     {
-                        query.mUpdateSet.AddItem("DLLCallMethodName", this.mDLLCallMethodName);
+                        query.mUpdateSet.AddItem(colDLLCallMethodName, this.mDLLCallMethodName);
                     }
                     if (this.isChangedOnActionData)
                     {
-                        query.mUpdateSet.AddItem("ActionData", this.mActionData);
+                        query.mUpdateSet.AddItem(colActionData, this.mActionData);
                     }
                     if (this.isChangedOnTaskName)
                     {
-                        query.mUpdateSet.AddItem("TaskName", this.mTaskName);
+                        query.mUpdateSet.AddItem(colTaskName, this.mTaskName);
                     }
                     if (this.isChangedOnImpactedRecords)
                     {
                         // The integer columns go to the update set's only numeric overload, which
                         // takes a double and writes it in the invariant culture.
-                        query.mUpdateSet.AddItem("ImpactedRecords", this.mImpactedRecords);
+                        query.mUpdateSet.AddItem(colImpactedRecords, this.mImpactedRecords);
                     }
                     if (this.isChangedOnResultDescription)
                     {
-                        query.mUpdateSet.AddItem("ResultDescription", this.mResultDescription);
+                        query.mUpdateSet.AddItem(colResultDescription, this.mResultDescription);
                     }
                     if (this.isChangedOnResultData)
                     {
-                        query.mUpdateSet.AddItem("ResultData", this.mResultData);
+                        query.mUpdateSet.AddItem(colResultData, this.mResultData);
                     }
                     if (this.isChangedOnLogPriority)
                     {
-                        query.mUpdateSet.AddItem("LogPriority", this.mLogPriority);
+                        query.mUpdateSet.AddItem(colLogPriority, this.mLogPriority);
                     }
                     if (this.isChangedOnOpearatorName)
                     {
-                        query.mUpdateSet.AddItem("OpearatorName", this.mOpearatorName);
+                        query.mUpdateSet.AddItem(colOpearatorName, this.mOpearatorName);
                     }
                     if (this.isChangedOnDataVersion)
                     {
-                        query.mUpdateSet.AddItem("DataVersion", this.mDataVersion);
+                        query.mUpdateSet.AddItem(colDataVersion, this.mDataVersion);
                     }
                     break;
 
@@ -345,33 +345,33 @@ namespace PrilaNor.BISuit.BizLogic.BizData
             }
             // DBNull maps to 0 for integer columns and to an empty string for text columns, so the
             // fields never hold null after a load.
-            this.mDataVersion = (dr["DataVersion"] != DBNull.Value) ? Convert.ToInt32(dr["DataVersion"]) : 0;
-            this.mLogPriority = (dr["LogPriority"] != DBNull.Value) ? Convert.ToInt32(dr["LogPriority"]) : 0;
-            this.mImpactedRecords = (dr["ImpactedRecords"] != DBNull.Value) ? Convert.ToInt32(dr["ImpactedRecords"]) : 0;
-            this.mOpearationDateTime = (dr["OpearationDateTime"] != DBNull.Value) ? dr["OpearationDateTime"].ToString() : string.Empty;
-            this.mHostServerName = (dr["HostServerName"] != DBNull.Value) ? dr["HostServerName"].ToString() : string.Empty;
-            this.mHostServerIP = (dr["HostServerIP"] != DBNull.Value) ? dr["HostServerIP"].ToString() : string.Empty;
-            this.mServiceCategory = (dr["ServiceCategory"] != DBNull.Value) ? dr["ServiceCategory"].ToString() : string.Empty;
-            this.mServiceName = (dr["ServiceName"] != DBNull.Value) ? dr["ServiceName"].ToString() : string.Empty;
-            this.mAction = (dr["Action"] != DBNull.Value) ? dr["Action"].ToString() : string.Empty;
-            this.mTaskCategory = (dr["TaskCategory"] != DBNull.Value) ? dr["TaskCategory"].ToString() : string.Empty;
-            this.mTaskStatus = (dr["TaskStatus"] != DBNull.Value) ? dr["TaskStatus"].ToString() : string.Empty;
-            this.mOpearatorEmail = (dr["OpearatorEmail"] != DBNull.Value) ? dr["OpearatorEmail"].ToString() : string.Empty;
-            this.mDLLCalssName = (dr["DLLCalssName"] != DBNull.Value) ? dr["DLLCalssName"].ToString() : string.Empty;
-            this.mDLLCallMethodName = (dr["DLLCallMethodName"] != DBNull.Value) ? dr["DLLCallMethodName"].ToString() : string.Empty;
-            this.mSvcLogID = (dr["SvcLogID"] != DBNull.Value) ? dr["SvcLogID"].ToString() : string.Empty;
-            this.mServiceID = (dr["ServiceID"] != DBNull.Value) ? dr["ServiceID"].ToString() : string.Empty;
-            this.mScheduleID = (dr["ScheduleID"] != DBNull.Value) ? dr["ScheduleID"].ToString() : string.Empty;
-            this.mExecCaseID = (dr["ExecCaseID"] != DBNull.Value) ? dr["ExecCaseID"].ToString() : string.Empty;
-            this.mExecTaskID = (dr["ExecTaskID"] != DBNull.Value) ? dr["ExecTaskID"].ToString() : string.Empty;
-            this.mTaskID = (dr["TaskID"] != DBNull.Value) ? dr["TaskID"].ToString() : string.Empty;
-            this.mOpearatorID = (dr["OpearatorID"] != DBNull.Value) ? dr["OpearatorID"].ToString() : string.Empty;
-            this.mServiceURL = (dr["ServiceURL"] != DBNull.Value) ? dr["ServiceURL"].ToString() : string.Empty;
-            this.mActionData = (dr["ActionData"] != DBNull.Value) ? dr["ActionData"].ToString() : string.Empty;
-            this.mTaskName = (dr["TaskName"] != DBNull.Value) ? dr["TaskName"].ToString() : string.Empty;
-            this.mResultDescription = (dr["ResultDescription"] != DBNull.Value) ? dr["ResultDescription"].ToString() : string.Empty;
-            this.mResultData = (dr["ResultData"] != DBNull.Value) ? dr["ResultData"].ToString() : string.Empty;
-            this.mOpearatorName = (dr["OpearatorName"] != DBNull.Value) ? dr["OpearatorName"].ToString() : string.Empty;
+            this.mDataVersion = (dr[colDataVersion] != DBNull.Value) ? Convert.ToInt32(dr[colDataVersion]) : 0;
+            this.mLogPriority = (dr[colLogPriority] != DBNull.Value) ? Convert.ToInt32(dr[colLogPriority]) : 0;
+            this.mImpactedRecords = (dr[colImpactedRecords] != DBNull.Value) ? Convert.ToInt32(dr[colImpactedRecords]) : 0;
+            this.mOpearationDateTime = (dr[colOpearationDateTime] != DBNull.Value) ? dr[colOpearationDateTime].ToString() : string.Empty;
+            this.mHostServerName = (dr[colHostServerName] != DBNull.Value) ? dr[colHostServerName].ToString() : string.Empty;
+            this.mHostServerIP = (dr[colHostServerIP] != DBNull.Value) ? dr[colHostServerIP].ToString() : string.Empty;
+            this.mServiceCategory = (dr[colServiceCategory] != DBNull.Value) ? dr[colServiceCategory].ToString() : string.Empty;
+            this.mServiceName = (dr[colServiceName] != DBNull.Value) ? dr[colServiceName].ToString() : string.Empty;
+            this.mAction = (dr[colAction] != DBNull.Value) ? dr[colAction].ToString() : string.Empty;
+            this.mTaskCategory = (dr[colTaskCategory] != DBNull.Value) ? dr[colTaskCategory].ToString() : string.Empty;
+            this.mTaskStatus = (dr[colTaskStatus] != DBNull.Value) ? dr[colTaskStatus].ToString() : string.Empty;
+            this.mOpearatorEmail = (dr[colOpearatorEmail] != DBNull.Value) ? dr[colOpearatorEmail].ToString() : string.Empty;
+            this.mDLLCalssName = (dr[colDLLCalssName] != DBNull.Value) ? dr[colDLLCalssName].ToString() : string.Empty;
+            this.mDLLCallMethodName = (dr[colDLLCallMethodName] != DBNull.Value) ? dr[colDLLCallMethodName].ToString() : string.Empty;
+            this.mSvcLogID = (dr[colSvcLogID] != DBNull.Value) ? dr[colSvcLogID].ToString() : string.Empty;
+            this.mServiceID = (dr[colServiceID] != DBNull.Value) ? dr[colServiceID].ToString() : string.Empty;
+            this.mScheduleID = (dr[colScheduleID] != DBNull.Value) ? dr[colScheduleID].ToString() : string.Empty;
+            this.mExecCaseID = (dr[colExecCaseID] != DBNull.Value) ? dr[colExecCaseID].ToString() : string.Empty;
+            this.mExecTaskID = (dr[colExecTaskID] != DBNull.Value) ? dr[colExecTaskID].ToString() : string.Empty;
+            this.mTaskID = (dr[colTaskID] != DBNull.Value) ? dr[colTaskID].ToString() : string.Empty;
+            this.mOpearatorID = (dr[colOpearatorID] != DBNull.Value) ? dr[colOpearatorID].ToString() : string.Empty;
+            this.mServiceURL = (dr[colServiceURL] != DBNull.Value) ? dr[colServiceURL].ToString() : string.Empty;
+            this.mActionData = (dr[colActionData] != DBNull.Value) ? dr[colActionData].ToString() : string.Empty;
+            this.mTaskName = (dr[colTaskName] != DBNull.Value) ? dr[colTaskName].ToString() : string.Empty;
+            this.mResultDescription = (dr[colResultDescription] != DBNull.Value) ? dr[colResultDescription].ToString() : string.Empty;
+            this.mResultData = (dr[colResultData] != DBNull.Value) ? dr[colResultData].ToString() : string.Empty;
+            this.mOpearatorName = (dr[colOpearatorName] != DBNull.Value) ? dr[colOpearatorName].ToString() : string.Empty;
             return true;
         }
 
@@ -391,121 +391,121 @@ namespace PrilaNor.BISuit.BizLogic.BizData
             // For Delete only the key matters, so every other column keeps its current value.
             if (opr != enuQueryOperate.enuDelete)
             {
-                if (htRow.ContainsKey("DataVersion"))
+                if (htRow.ContainsKey(colDataVersion))
                 {
                     // A null or empty entry becomes 0 instead of reaching Convert.ToInt32. Any
                     // other text that is not an integer throws FormatException. Example: "7" gives
                     // 7, "" gives 0.
-                    this.mDataVersion = ((htRow["DataVersion"] != null) && !string.IsNullOrEmpty(htRow["DataVersion"].ToString())) ? Convert.ToInt32(htRow["DataVersion"]) : 0;
+                    this.mDataVersion = ((htRow[colDataVersion] != null) && !string.IsNullOrEmpty(htRow[colDataVersion].ToString())) ? Convert.ToInt32(htRow[colDataVersion]) : 0;
                 }
-                if (htRow.ContainsKey("LogPriority"))
+                if (htRow.ContainsKey(colLogPriority))
                 {
-                    this.mLogPriority = ((htRow["LogPriority"] != null) && !string.IsNullOrEmpty(htRow["LogPriority"].ToString())) ? Convert.ToInt32(htRow["LogPriority"]) : 0;
+                    this.mLogPriority = ((htRow[colLogPriority] != null) && !string.IsNullOrEmpty(htRow[colLogPriority].ToString())) ? Convert.ToInt32(htRow[colLogPriority]) : 0;
                 }
-                if (htRow.ContainsKey("ImpactedRecords"))
+                if (htRow.ContainsKey(colImpactedRecords))
                 {
-                    this.mImpactedRecords = ((htRow["ImpactedRecords"] != null) && !string.IsNullOrEmpty(htRow["ImpactedRecords"].ToString())) ? Convert.ToInt32(htRow["ImpactedRecords"]) : 0;
+                    this.mImpactedRecords = ((htRow[colImpactedRecords] != null) && !string.IsNullOrEmpty(htRow[colImpactedRecords].ToString())) ? Convert.ToInt32(htRow[colImpactedRecords]) : 0;
                 }
-                if (htRow.ContainsKey("OpearationDateTime"))
+                if (htRow.ContainsKey(colOpearationDateTime))
                 {
                     // A null value becomes an empty string, which keeps the string fields
                     // non-null. Non-string values are stored through ToString.
-                    this.mOpearationDateTime = (htRow["OpearationDateTime"] != null) ? htRow["OpearationDateTime"].ToString() : string.Empty;
+                    this.mOpearationDateTime = (htRow[colOpearationDateTime] != null) ? htRow[colOpearationDateTime].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("HostServerName"))
+                if (htRow.ContainsKey(colHostServerName))
                 {
-                    this.mHostServerName = (htRow["HostServerName"] != null) ? htRow["HostServerName"].ToString() : string.Empty;
+                    this.mHostServerName = (htRow[colHostServerName] != null) ? htRow[colHostServerName].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("HostServerIP"))
+                if (htRow.ContainsKey(colHostServerIP))
                 {
-                    this.mHostServerIP = (htRow["HostServerIP"] != null) ? htRow["HostServerIP"].ToString() : string.Empty;
+                    this.mHostServerIP = (htRow[colHostServerIP] != null) ? htRow[colHostServerIP].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ServiceCategory"))
+                if (htRow.ContainsKey(colServiceCategory))
                 {
-                    this.mServiceCategory = (htRow["ServiceCategory"] != null) ? htRow["ServiceCategory"].ToString() : string.Empty;
+                    this.mServiceCategory = (htRow[colServiceCategory] != null) ? htRow[colServiceCategory].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ServiceName"))
+                if (htRow.ContainsKey(colServiceName))
                 {
-                    this.mServiceName = (htRow["ServiceName"] != null) ? htRow["ServiceName"].ToString() : string.Empty;
+                    this.mServiceName = (htRow[colServiceName] != null) ? htRow[colServiceName].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("Action"))
+                if (htRow.ContainsKey(colAction))
                 {
-                    this.mAction = (htRow["Action"] != null) ? htRow["Action"].ToString() : string.Empty;
+                    this.mAction = (htRow[colAction] != null) ? htRow[colAction].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("TaskCategory"))
+                if (htRow.ContainsKey(colTaskCategory))
                 {
-                    this.mTaskCategory = (htRow["TaskCategory"] != null) ? htRow["TaskCategory"].ToString() : string.Empty;
+                    this.mTaskCategory = (htRow[colTaskCategory] != null) ? htRow[colTaskCategory].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("TaskStatus"))
+                if (htRow.ContainsKey(colTaskStatus))
                 {
-                    this.mTaskStatus = (htRow["TaskStatus"] != null) ? htRow["TaskStatus"].ToString() : string.Empty;
+                    this.mTaskStatus = (htRow[colTaskStatus] != null) ? htRow[colTaskStatus].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("OpearatorEmail"))
+                if (htRow.ContainsKey(colOpearatorEmail))
                 {
-                    this.mOpearatorEmail = (htRow["OpearatorEmail"] != null) ? htRow["OpearatorEmail"].ToString() : string.Empty;
+                    this.mOpearatorEmail = (htRow[colOpearatorEmail] != null) ? htRow[colOpearatorEmail].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("DLLCalssName"))
+                if (htRow.ContainsKey(colDLLCalssName))
                 {
-                    this.mDLLCalssName = (htRow["DLLCalssName"] != null) ? htRow["DLLCalssName"].ToString() : string.Empty;
+                    this.mDLLCalssName = (htRow[colDLLCalssName] != null) ? htRow[colDLLCalssName].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("DLLCallMethodName"))
+                if (htRow.ContainsKey(colDLLCallMethodName))
                 {
-                    this.mDLLCallMethodName = (htRow["DLLCallMethodName"] != null) ? htRow["DLLCallMethodName"].ToString() : string.Empty;
+                    this.mDLLCallMethodName = (htRow[colDLLCallMethodName] != null) ? htRow[colDLLCallMethodName].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ServiceID"))
+                if (htRow.ContainsKey(colServiceID))
                 {
-                    this.mServiceID = (htRow["ServiceID"] != null) ? htRow["ServiceID"].ToString() : string.Empty;
+                    this.mServiceID = (htRow[colServiceID] != null) ? htRow[colServiceID].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ScheduleID"))
+                if (htRow.ContainsKey(colScheduleID))
                 {
-                    this.mScheduleID = (htRow["ScheduleID"] != null) ? htRow["ScheduleID"].ToString() : string.Empty;
+                    this.mScheduleID = (htRow[colScheduleID] != null) ? htRow[colScheduleID].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ExecCaseID"))
+                if (htRow.ContainsKey(colExecCaseID))
                 {
-                    this.mExecCaseID = (htRow["ExecCaseID"] != null) ? htRow["ExecCaseID"].ToString() : string.Empty;
+                    this.mExecCaseID = (htRow[colExecCaseID] != null) ? htRow[colExecCaseID].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ExecTaskID"))
+                if (htRow.ContainsKey(colExecTaskID))
                 {
-                    this.mExecTaskID = (htRow["ExecTaskID"] != null) ? htRow["ExecTaskID"].ToString() : string.Empty;
+                    this.mExecTaskID = (htRow[colExecTaskID] != null) ? htRow[colExecTaskID].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("TaskID"))
+                if (htRow.ContainsKey(colTaskID))
                 {
-                    this.mTaskID = (htRow["TaskID"] != null) ? htRow["TaskID"].ToString() : string.Empty;
+                    this.mTaskID = (htRow[colTaskID] != null) ? htRow[colTaskID].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("OpearatorID"))
+                if (htRow.ContainsKey(colOpearatorID))
                 {
-                    this.mOpearatorID = (htRow["OpearatorID"] != null) ? htRow["OpearatorID"].ToString() : string.Empty;
+                    this.mOpearatorID = (htRow[colOpearatorID] != null) ? htRow[colOpearatorID].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ServiceURL"))
+                if (htRow.ContainsKey(colServiceURL))
                 {
-                    this.mServiceURL = (htRow["ServiceURL"] != null) ? htRow["ServiceURL"].ToString() : string.Empty;
+                    this.mServiceURL = (htRow[colServiceURL] != null) ? htRow[colServiceURL].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ActionData"))
+                if (htRow.ContainsKey(colActionData))
                 {
-                    this.mActionData = (htRow["ActionData"] != null) ? htRow["ActionData"].ToString() : string.Empty;
+                    this.mActionData = (htRow[colActionData] != null) ? htRow[colActionData].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("TaskName"))
+                if (htRow.ContainsKey(colTaskName))
                 {
-                    this.mTaskName = (htRow["TaskName"] != null) ? htRow["TaskName"].ToString() : string.Empty;
+                    this.mTaskName = (htRow[colTaskName] != null) ? htRow[colTaskName].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ResultDescription"))
+                if (htRow.ContainsKey(colResultDescription))
                 {
-                    this.mResultDescription = (htRow["ResultDescription"] != null) ? htRow["ResultDescription"].ToString() : string.Empty;
+                    this.mResultDescription = (htRow[colResultDescription] != null) ? htRow[colResultDescription].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("ResultData"))
+                if (htRow.ContainsKey(colResultData))
                 {
-                    this.mResultData = (htRow["ResultData"] != null) ? htRow["ResultData"].ToString() : string.Empty;
+                    this.mResultData = (htRow[colResultData] != null) ? htRow[colResultData].ToString() : string.Empty;
                 }
-                if (htRow.ContainsKey("OpearatorName"))
+                if (htRow.ContainsKey(colOpearatorName))
                 {
-                    this.mOpearatorName = (htRow["OpearatorName"] != null) ? htRow["OpearatorName"].ToString() : string.Empty;
+                    this.mOpearatorName = (htRow[colOpearatorName] != null) ? htRow[colOpearatorName].ToString() : string.Empty;
                 }
             }
             // The key is read for every operation, including Delete, so a delete can still locate
             // its row.
-            if (htRow.ContainsKey("SvcLogID"))
+            if (htRow.ContainsKey(colSvcLogID))
             {
-                this.mSvcLogID = (htRow["SvcLogID"] != null) ? htRow["SvcLogID"].ToString() : string.Empty;
+                this.mSvcLogID = (htRow[colSvcLogID] != null) ? htRow[colSvcLogID].ToString() : string.Empty;
             }
             // An empty key, whether absent from the table, null, or an empty string, is taken to
             // mean a new row. A GUID is generated and the record is flagged new. Any non-empty key
