@@ -1887,29 +1887,28 @@ namespace PrilaNor.BISuit.Portal.Data
             string sAttachPath = string.Empty;
             string sLoginName = string.Empty;
             string sLoginPass = string.Empty;
-            string strDomain = string.Empty;
-            string sIPAddress = string.Empty;
-            string sMachineName = string.Empty;
-            int iIntegratedSecurity = 0;
+            string sDomain = string.Empty;
+            string sFolder = string.Empty;
+            int iIsSameWithServer = 0;
 
             string ErrMsg = _objBizOpr.Download_Generate_Excel(ExecTaskID, out sAttachPath, out sAttachName,
-                out sMachineName, out sLoginPass, out sLoginName, out strDomain, out iIntegratedSecurity);
+                out sFolder, out sDomain, out sLoginName, out sLoginPass, out iIsSameWithServer);
 
             if (string.IsNullOrWhiteSpace(ErrMsg))
             {
                 try
                 {
-                    using (clsSecurityManagerExt objSecuirityManger = new clsSecurityManagerExt(sLoginName, sLoginPass, strDomain))
+                    using (clsSecurityManagerExt objSecurityManager = new clsSecurityManagerExt(sLoginName, sDomain, sLoginPass))
                     {
-                        if (iIntegratedSecurity == 1)
+                        if (iIsSameWithServer == 1)
                         {
                             //Remote Server's Account
-                            objSecuirityManger.ImpersonateRemoteServerLocalAccount();
+                            objSecurityManager.ImpersonateRemoteServerLocalAccount();
                         }
                         else
                         {
                             //Clinet Server ( Domain Account)
-                            objSecuirityManger.ImpersonateDomainAccount();
+                            objSecurityManager.ImpersonateDomainAccount();
                         }
                             
                         FileInfo file = new FileInfo(sAttachPath);
