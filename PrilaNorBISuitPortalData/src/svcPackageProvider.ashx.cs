@@ -1015,12 +1015,12 @@ namespace PrilaNor.BISuit.Portal.Data
         public void Set_Package_Task_FileCopySrcItem_Update()
         {
             //Data Process
-            Hashtable OptrSrcItem = clsJSON.Decode(Request["FileCopyItem"]) as Hashtable;
+            Hashtable FileCopyItem = clsJSON.Decode(Request["FileCopyItem"]) as Hashtable;
 
             ArrayList jaData = new ArrayList();
-            if (OptrSrcItem != null && OptrSrcItem.Count > 0)
+            if (FileCopyItem != null && FileCopyItem.Count > 0)
             {
-                jaData = _objBizOpr.Set_Package_Task_FileCopySrcItem_Update(OptrSrcItem);
+                jaData = _objBizOpr.Set_Package_Task_FileCopySrcItem_Update(FileCopyItem);
             }
             Response.Write(clsJSON.Encode(jaData));
         }
@@ -1637,12 +1637,12 @@ namespace PrilaNor.BISuit.Portal.Data
 
             if (!string.IsNullOrEmpty(TaskID))
             {
-                ArrayList jaPackageLst = _objBizOpr.Get_Package_Task_Approvers_List(TaskID);
+                ArrayList jaApproverLst = _objBizOpr.Get_Package_Task_Approvers_List(TaskID);
 
                 Hashtable jaSource = new Hashtable();
                 jaSource["code"] = 0;
-                jaSource["data"] = jaPackageLst;
-                jaSource["count"] = jaPackageLst.Count;       //记录总数 
+                jaSource["data"] = jaApproverLst;
+                jaSource["count"] = jaApproverLst.Count;       //记录总数 
                 jaSource["msg"] = string.Empty;  // 错误信息 
 
                 Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(jaSource));
