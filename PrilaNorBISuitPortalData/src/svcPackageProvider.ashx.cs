@@ -1864,7 +1864,7 @@ namespace PrilaNor.BISuit.Portal.Data
             ArrayList IDs = clsJSON.Decode(Request["IDs"]) as ArrayList;
 
             string TextInfo;
-            bool Count = _objBizOpr.Set_ExecutionCase_LogicDelete(IDs, out TextInfo);
+            _objBizOpr.Set_ExecutionCase_LogicDelete(IDs, out TextInfo);
 
             Hashtable jaData = new Hashtable();
             jaData["code"] = 0;
