@@ -1937,7 +1937,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public void ExecCase_Rerun()
         {
-            // The same job as svcSchedulerProvider's Activity_ExecCase_Rerun.
+            // Does what svcSchedulerProvider's Activity_ExecCase_Rerun does.
             clsSchedulerProvider scheduler = new clsSchedulerProvider();
             scheduler.ResetUserInfo(Session["CurrentUserInfo"]);
             string errMsg;
