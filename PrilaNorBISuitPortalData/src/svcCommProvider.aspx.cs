@@ -109,11 +109,11 @@ namespace PrilaNor.BISuit.Portal.Data
         public void Get_ParamCategoryAndServeObjList()
         {
             string jsonStringOfSOCategory = _objBizOpr.Get_ParamServeObjCategoryList();
-            string jsonStringOfDATCategory = _objBizOpr.Get_ParamCategoryList();
+            string jsonStringOfParamCategory = _objBizOpr.Get_ParamCategoryList();
 
             Hashtable rtnObj = new Hashtable();
             rtnObj.Add("serveobjcategory", jsonStringOfSOCategory);
-            rtnObj.Add("paramcategory", jsonStringOfDATCategory);
+            rtnObj.Add("paramcategory", jsonStringOfParamCategory);
             Response.Write(clsJSON.Encode(rtnObj));
         }
         public void Get_FrequencyList()
@@ -324,11 +324,11 @@ namespace PrilaNor.BISuit.Portal.Data
             string keyword = Request["keyword"];
 
             string showWorkingTable = Request["WorkingTable"];
-            bool showTableOnly = (!string.IsNullOrEmpty(showWorkingTable) && showWorkingTable.Equals("true")) ? true : false;
+            bool hasWorkingTable = (!string.IsNullOrEmpty(showWorkingTable) && showWorkingTable.Equals("true")) ? true : false;
 
             int totalCount = 0;
             // 访问业务模型获取数据
-            ArrayList al = _objBizOpr.Get_DataTableList(dsCategory, strDbId, keyword, showTableOnly, pageIndex - 1, pageSize, out totalCount);
+            ArrayList al = _objBizOpr.Get_DataTableList(dsCategory, strDbId, keyword, hasWorkingTable, pageIndex - 1, pageSize, out totalCount);
 
             System.Collections.Hashtable rtnObj = new System.Collections.Hashtable();
             rtnObj["code"] = 0;
@@ -417,12 +417,12 @@ namespace PrilaNor.BISuit.Portal.Data
             int pageIndex = Convert.ToInt32(Request["page"]);
             int pageSize = Convert.ToInt32(Request["limit"]);
             string dsCategory = Request["DataSourceCategory"];
-            string dataSourceName = Request["database"];
+            string databaseName = Request["database"];
             string keyword = Request["keyword"];
 
             int totalCount = 0;
             // 访问业务模型获取数据
-            ArrayList al = _objBizOpr.Get_DataBaseAccountList(dsCategory, dataSourceName, keyword, pageIndex - 1, pageSize, out totalCount);
+            ArrayList al = _objBizOpr.Get_DataBaseAccountList(dsCategory, databaseName, keyword, pageIndex - 1, pageSize, out totalCount);
 
             Hashtable rtnObj = new Hashtable();
             rtnObj["code"] = 0;
@@ -714,10 +714,10 @@ namespace PrilaNor.BISuit.Portal.Data
 
             string keyword = Request["keyword"];
             string showWorkingSource = Request["WorkingSource"];
-            bool showSourceOnly = (!string.IsNullOrEmpty(showWorkingSource) && showWorkingSource.Equals("true")) ? true : false;
+            bool hasWorkingSource = (!string.IsNullOrEmpty(showWorkingSource) && showWorkingSource.Equals("true")) ? true : false;
             int totalCount = 0;
             // 访问业务模型获取数据
-            ArrayList al = _objBizOpr.Get_Shared_DataSourceList(dsCategory, keyword, showSourceOnly, pageIndex - 1, pageSize, out totalCount);
+            ArrayList al = _objBizOpr.Get_Shared_DataSourceList(dsCategory, keyword, hasWorkingSource, pageIndex - 1, pageSize, out totalCount);
 
             System.Collections.Hashtable rtnObj = new System.Collections.Hashtable();
             rtnObj["code"] = 0;
@@ -735,11 +735,11 @@ namespace PrilaNor.BISuit.Portal.Data
             string keyword = Request["keyword"];
 
             string showWorkingDatabase = Request["WorkingDatabase"];
-            bool showDbOnly = (!string.IsNullOrEmpty(showWorkingDatabase) && showWorkingDatabase.Equals("true")) ? true : false;
+            bool hasWorkingDB = (!string.IsNullOrEmpty(showWorkingDatabase) && showWorkingDatabase.Equals("true")) ? true : false;
 
             int totalCount = 0;
             // 访问业务模型获取数据
-            ArrayList al = _objBizOpr.Get_Shared_DataBaseList(dsCategory, keyword, showDbOnly, pageIndex - 1, pageSize, out totalCount);
+            ArrayList al = _objBizOpr.Get_Shared_DataBaseList(dsCategory, keyword, hasWorkingDB, pageIndex - 1, pageSize, out totalCount);
 
             System.Collections.Hashtable rtnObj = new System.Collections.Hashtable();
             rtnObj["code"] = 0;
@@ -754,15 +754,15 @@ namespace PrilaNor.BISuit.Portal.Data
             int pageIndex = Convert.ToInt32(Request["page"]);
             int pageSize = Convert.ToInt32(Request["limit"]);
 
-            string dcCategory = Request["DataSourceCategory"];
+            string dsCategory = Request["DataSourceCategory"];
             string packageID = Request["PackageID"];
             string database = Request["DBName"];
-            string schema = Request["TblName"];
+            string tableName = Request["TblName"];
             string keyword = Request["Keyword"];
             string taskGroupID = Request["TaskGroupID"];
             int totalCount = 0;
             // 访问业务模型获取数据
-            ArrayList al = _objBizOpr.Get_Shared_DataTableList(packageID, dcCategory, database, schema, keyword, taskGroupID, pageIndex - 1, pageSize, out totalCount);
+            ArrayList al = _objBizOpr.Get_Shared_DataTableList(packageID, dsCategory, database, tableName, keyword, taskGroupID, pageIndex - 1, pageSize, out totalCount);
 
             System.Collections.Hashtable rtnObj = new System.Collections.Hashtable();
             rtnObj["code"] = 0;
