@@ -818,8 +818,8 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public void Get_Shared_DeptSpecialRoleList()
         {
-            ArrayList companyList = _objBizOpr.Get_Shared_DeptSpecialRoleList();
-            Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(companyList));
+            ArrayList deptSpecialRoleList = _objBizOpr.Get_Shared_DeptSpecialRoleList();
+            Response.Write(Newtonsoft.Json.JsonConvert.SerializeObject(deptSpecialRoleList));
         }
 
         public void Get_Shared_EmployeeCategory()
@@ -1006,12 +1006,12 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public void Set_ApproverGroup_Update()
         {
-            Hashtable kvItem = clsJSON.Decode(Request["ApproverGroupItem"]) as Hashtable;
+            Hashtable approverGroupItem = clsJSON.Decode(Request["ApproverGroupItem"]) as Hashtable;
 
             ArrayList rtnObj = new ArrayList();
-            if ((kvItem != null) && (kvItem.Count > 0))
+            if ((approverGroupItem != null) && (approverGroupItem.Count > 0))
             {
-                rtnObj = _objBizOpr.Set_ApproverGroup_Update(kvItem);
+                rtnObj = _objBizOpr.Set_ApproverGroup_Update(approverGroupItem);
             }
 
             Response.Write(clsJSON.Encode(rtnObj));
@@ -1045,8 +1045,8 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public void Get_ApproverGroupItem_List()
         {
-            string deptID = Request["ApproverGroupID"];
-            ArrayList al = _objBizOpr.Get_ApproverGroupItem_List(deptID);
+            string approverGroupID = Request["ApproverGroupID"];
+            ArrayList al = _objBizOpr.Get_ApproverGroupItem_List(approverGroupID);
             Hashtable rtnObj = new Hashtable();
             rtnObj["code"] = 0;
             rtnObj["data"] = al;
