@@ -69,10 +69,10 @@ namespace PrilaNor.BISuit.Portal.Data
         {
             // The form arrives as JSON in the ApproveFormData field and is deserialised straight
             // into clsApproveForm.
-            clsApproveForm iBizOpr = JsonConvert.DeserializeObject<clsApproveForm>(Request["ApproveFormData"]);
+            clsApproveForm formData = JsonConvert.DeserializeObject<clsApproveForm>(Request["ApproveFormData"]);
             string errMsg = string.Empty;
             
-            string newApplicationFormID = _objBizOpr.Set_ApproveFormData(iBizOpr, out errMsg);
+            string newApplicationFormID = _objBizOpr.Set_ApproveFormData(formData, out errMsg);
        
             
         
