@@ -30,16 +30,16 @@ namespace PrilaNor.BISuit.Portal.Data
                 }
 
                 _methodName = Request["method"] ?? string.Empty;
-                MethodInfo ActionType = this.GetType().GetMethod(_methodName);
+                MethodInfo selectedMethod = this.GetType().GetMethod(_methodName);
                 try
                 {
-                    if (ActionType == null)
+                    if (selectedMethod == null)
                     {
                         throw new Exception("Invoid method call");
                     }
                     if (_InitateBasicInfor())
                     {
-                        ActionType.Invoke(this, null);
+                        selectedMethod.Invoke(this, null);
                     }
                 }
                 catch (Exception objEx)
