@@ -492,8 +492,8 @@ namespace PrilaNor.BISuit.Portal.Data
             string operationIDList = Request["OprIDs"];
             if (!string.IsNullOrEmpty(operationIDList))
             {
-                ArrayList retureRows = _objBizOpr.Get_SysFunctionOprItems_ForTree(operationIDList);
-                Response.Write(clsJSON.Encode(retureRows));
+                ArrayList returnRows = _objBizOpr.Get_SysFunctionOprItems_ForTree(operationIDList);
+                Response.Write(clsJSON.Encode(returnRows));
             }
         }
 
