@@ -481,7 +481,7 @@ namespace PrilaNor.BISuit.Portal.Data
         {
             ArrayList functionRows = _objBizOpr.Get_SysFunctionList_ForTree();
             string jsonText = clsJSON.Encode(functionRows);
-            Response.Write(string.Format("{0}", jsonText));
+            Response.Write(jsonText);
         }
 
         /// <summary>
