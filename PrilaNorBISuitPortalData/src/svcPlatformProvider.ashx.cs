@@ -204,10 +204,10 @@ namespace PrilaNor.BISuit.Portal.Data
         public void Get_Reporting_ExecutionSummary()
         {
             string startDay = Request["StartDay"];
-            string EndDay = Request["EndDay"];
+            string endDay = Request["EndDay"];
 
 
-            ArrayList returnList = _objBizOpr.Get_Reporting_ExecutionSummary(startDay, EndDay);
+            ArrayList returnList = _objBizOpr.Get_Reporting_ExecutionSummary(startDay, endDay);
             Response.Write(clsJSON.Encode(returnList));
         }
 
@@ -217,10 +217,10 @@ namespace PrilaNor.BISuit.Portal.Data
         public void Get_Reporting_TaskSummary()
         {
             string startDay = Request["StartDay"];
-            string EndDay = Request["EndDay"];
+            string endDay = Request["EndDay"];
 
 
-            ArrayList returnList = _objBizOpr.Get_Reporting_TaskSummary(startDay, EndDay);
+            ArrayList returnList = _objBizOpr.Get_Reporting_TaskSummary(startDay, endDay);
             Response.Write(clsJSON.Encode(returnList));
         }
     }
