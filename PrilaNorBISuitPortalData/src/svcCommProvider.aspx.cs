@@ -360,10 +360,10 @@ namespace PrilaNor.BISuit.Portal.Data
         public void Set_DataTable_Update()
         {
             string strDTInfo = Request["DataTableItem"];
-            string strFiledList = Request["FieldList"];
+            string strFieldList = Request["FieldList"];
 
             Hashtable dtItem = clsJSON.Decode(strDTInfo) as Hashtable;
-            ArrayList fieldList = clsJSON.Decode(strFiledList) as ArrayList;
+            ArrayList fieldList = clsJSON.Decode(strFieldList) as ArrayList;
 
             ArrayList rtnObj = new ArrayList();
             if ((dtItem != null) && (dtItem.Count > 0))
