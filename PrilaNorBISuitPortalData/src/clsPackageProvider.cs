@@ -406,11 +406,11 @@ namespace PrilaNor.BISuit.Portal.Data
             return LSOperate.SearchIntoArrayList(query);
         }
 
-        public Hashtable Get_Package_LinkedServerItem(string tkgID)
+        public Hashtable Get_Package_LinkedServerItem(string svrID)
         {
-            tkgID = clsString.GetSafeString(tkgID);
+            svrID = clsString.GetSafeString(svrID);
             dtBaseOpr optrSvr = new dtBaseOpr(new dtPKGLinkedServerVw(_CurUserInfo), _CurDataProvider);
-            return optrSvr.SearchByIDIntoHashTable(tkgID);
+            return optrSvr.SearchByIDIntoHashTable(svrID);
         }
 
         public ArrayList Set_Package_LinkedServer_Update(Hashtable htItem)
@@ -1063,11 +1063,11 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsWhereSet subWhereSet = new clsWhereSet(false);
                 foreach (Hashtable hstItem in arrList)
                 {
-                    string tskID = clsArrayOpr.GetHashTableString(hstItem, "SheetID");
+                    string sheetID = clsArrayOpr.GetHashTableString(hstItem, "SheetID");
                     // Unlike the soft deletes, empty IDs are not skipped here, and no
                     // SYS_UpdatedKey is matched.
-                    whereSet.AddItem("SheetID", tskID);
-                    subWhereSet.AddItem("SheetID", tskID);
+                    whereSet.AddItem("SheetID", sheetID);
+                    subWhereSet.AddItem("SheetID", sheetID);
                 }
                 query.mWhereSet.AddItem(whereSet);
                 
@@ -1222,8 +1222,8 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsWhereSet whereSet = new clsWhereSet(false);
                 foreach (Hashtable hstItem in arrList)
                 {
-                    string tskID = clsArrayOpr.GetHashTableString(hstItem, "ColumnFormatID");
-                    whereSet.AddItem("ColumnFormatID", tskID);
+                    string columnFormatID = clsArrayOpr.GetHashTableString(hstItem, "ColumnFormatID");
+                    whereSet.AddItem("ColumnFormatID", columnFormatID);
                 }
                 query.mWhereSet.AddItem(whereSet);
                 result = optrSheetFormat.Delete(query);
@@ -1252,8 +1252,8 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsWhereSet whereSet = new clsWhereSet(false);
                 foreach (Hashtable hstItem in arrList)
                 {
-                    string tskID = clsArrayOpr.GetHashTableString(hstItem, "AttachmentID");
-                    whereSet.AddItem("AttachmentID", tskID);
+                    string attachmentID = clsArrayOpr.GetHashTableString(hstItem, "AttachmentID");
+                    whereSet.AddItem("AttachmentID", attachmentID);
                 }
                 query.mWhereSet.AddItem(whereSet);
                 result = optrFile.Delete(query);
@@ -1279,8 +1279,8 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsWhereSet whereSet = new clsWhereSet(false);
                 foreach (Hashtable hstItem in arrList)
                 {
-                    string tskID = clsArrayOpr.GetHashTableString(hstItem, "ImgID");
-                    whereSet.AddItem("ImgID", tskID);
+                    string imgID = clsArrayOpr.GetHashTableString(hstItem, "ImgID");
+                    whereSet.AddItem("ImgID", imgID);
                 }
                 query.mWhereSet.AddItem(whereSet);
                 result = optrFile.Delete(query);
@@ -1503,12 +1503,12 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsWhereSet whereSet = new clsWhereSet(false);
                 foreach (Hashtable hstItem in arrList)
                 {
-                    string tskID = clsArrayOpr.GetHashTableString(hstItem, "ConditionItemID");
+                    string conditionItemID = clsArrayOpr.GetHashTableString(hstItem, "ConditionItemID");
                     string sysUpdatedKey = clsArrayOpr.GetHashTableString(hstItem, "SYS_UpdatedKey");
-                    if (!string.IsNullOrEmpty(tskID))
+                    if (!string.IsNullOrEmpty(conditionItemID))
                     {
                         clsWhereSet whereItem = new clsWhereSet(true);
-                        whereItem.AddItem("ConditionItemID", tskID);
+                        whereItem.AddItem("ConditionItemID", conditionItemID);
                         whereItem.AddItem("SYS_UpdatedKey", sysUpdatedKey);
                         whereSet.AddItem(whereItem);
                     }
@@ -1573,12 +1573,12 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsWhereSet whereSet = new clsWhereSet(false);
                 foreach (Hashtable hstItem in arrList)
                 {
-                    string tskID = clsArrayOpr.GetHashTableString(hstItem, "SwitchID");
+                    string switchID = clsArrayOpr.GetHashTableString(hstItem, "SwitchID");
                     string sysUpdatedKey = clsArrayOpr.GetHashTableString(hstItem, "SYS_UpdatedKey");
-                    if (!string.IsNullOrEmpty(tskID))
+                    if (!string.IsNullOrEmpty(switchID))
                     {
                         clsWhereSet whereItem = new clsWhereSet(true);
-                        whereItem.AddItem("SwitchID", tskID);
+                        whereItem.AddItem("SwitchID", switchID);
                         whereItem.AddItem("SYS_UpdatedKey", sysUpdatedKey);
                         whereSet.AddItem(whereItem);
                     }
