@@ -632,9 +632,9 @@ namespace PrilaNor.BISuit.Portal.Data
         public Hashtable Get_Package_SchedulerItem(string schID)
         {
             schID = clsString.GetSafeString(schID);
-            dtBaseOpr parOpt = new dtBaseOpr(new dtPKGScheduleVw(_CurUserInfo), _CurDataProvider);
+            dtBaseOpr schOpt = new dtBaseOpr(new dtPKGScheduleVw(_CurUserInfo), _CurDataProvider);
             // An unknown schedule gives null.
-            Hashtable result = parOpt.SearchByIDIntoHashTable(schID);
+            Hashtable result = schOpt.SearchByIDIntoHashTable(schID);
             if (result == null) { return null; }
             result["CronStartDate"] = clsDateTimeOpr.FormatDateObject(result["CronStartDate"], "yyyy-MM-dd");
             result["CronEndDate"] = clsDateTimeOpr.FormatDateObject(result["CronEndDate"], "yyyy-MM-dd");
@@ -1026,8 +1026,8 @@ namespace PrilaNor.BISuit.Portal.Data
         public ArrayList Set_Package_Task_Email_Update(Hashtable ht)
         {
             ArrayList arrSQLs = new ArrayList();
-            dtBaseOpr optrMapping = new dtBaseOpr(new dtPKGTaskEMailAttachments(_CurUserInfo), _CurDataProvider);
-            if (!optrMapping.FulfillUserOperate(ht, arrSQLs))
+            dtBaseOpr optrAttachment = new dtBaseOpr(new dtPKGTaskEMailAttachments(_CurUserInfo), _CurDataProvider);
+            if (!optrAttachment.FulfillUserOperate(ht, arrSQLs))
             {
                 return null;
             }
@@ -1085,10 +1085,10 @@ namespace PrilaNor.BISuit.Portal.Data
         #region Generator FileCopy
         public Hashtable Get_Package_Task_FileCopyInfo(string taskID)
         {
-            dtBaseOpr srcdir = new dtBaseOpr(new dtPKGTaskFileCopy(_CurUserInfo), _CurDataProvider);
-            clsQuery query = srcdir.mCurDataInfo.GetQuerySet();
+            dtBaseOpr optrFileCopy = new dtBaseOpr(new dtPKGTaskFileCopy(_CurUserInfo), _CurDataProvider);
+            clsQuery query = optrFileCopy.mCurDataInfo.GetQuerySet();
             query.mWhereSet.AddItem("TaskID", taskID);
-            ArrayList arrInfo = srcdir.SearchIntoArrayList(query);
+            ArrayList arrInfo = optrFileCopy.SearchIntoArrayList(query);
             if (arrInfo != null && arrInfo.Count > 0)
             {
                 return arrInfo[0] as Hashtable;
@@ -1142,8 +1142,8 @@ namespace PrilaNor.BISuit.Portal.Data
         public ArrayList Set_Package_Task_FileCopySrcItem_Update(Hashtable ht)
         {
             ArrayList arrSQLs = new ArrayList();
-            dtBaseOpr optrMapping = new dtBaseOpr(new dtPKGTaskFileCopySrcItems(_CurUserInfo), _CurDataProvider);
-            if (!optrMapping.FulfillUserOperate(ht, arrSQLs))
+            dtBaseOpr optrSrcItem = new dtBaseOpr(new dtPKGTaskFileCopySrcItems(_CurUserInfo), _CurDataProvider);
+            if (!optrSrcItem.FulfillUserOperate(ht, arrSQLs))
             {
                 return null;
             }
@@ -1404,11 +1404,11 @@ namespace PrilaNor.BISuit.Portal.Data
                 query.mWhereSet.AddItem("IsDeleted", 0);
                 ArrayList arrResult = optrPreConditionItem.SearchIntoArrayList(query);
 
-                dtBaseOpr dto = new dtBaseOpr(new dtPKGTask(new typLoginUserInfo()), _CurDataProvider);
-                query = dto.mCurDataInfo.GetQuerySet();
+                dtBaseOpr optrTask = new dtBaseOpr(new dtPKGTask(new typLoginUserInfo()), _CurDataProvider);
+                query = optrTask.mCurDataInfo.GetQuerySet();
                 query.mUpdateSet.AddItem("hasPreCondition", (arrResult != null && arrResult.Count > 0) ? 1d : 0d);
                 query.mWhereSet.AddItem("TaskID", taskID);
-                dto.Update(query.ToString(enuQueryOperate.enuUpdate));
+                optrTask.Update(query.ToString(enuQueryOperate.enuUpdate));
             }
         }
 
@@ -1432,8 +1432,8 @@ namespace PrilaNor.BISuit.Portal.Data
         public ArrayList Set_Package_Task_ConditionItem_Update(Hashtable htItem)
         {
             ArrayList arrSQLs = new ArrayList();
-            dtBaseOpr optrMapping = new dtBaseOpr(new dtPKGTaskConditionItems(_CurUserInfo), _CurDataProvider);
-            if (!optrMapping.FulfillUserOperate(htItem, arrSQLs))
+            dtBaseOpr optrConditionItem = new dtBaseOpr(new dtPKGTaskConditionItems(_CurUserInfo), _CurDataProvider);
+            if (!optrConditionItem.FulfillUserOperate(htItem, arrSQLs))
             {
                 return null;
             }
@@ -1475,10 +1475,10 @@ namespace PrilaNor.BISuit.Portal.Data
                 }
 
                 dtBaseOpr operate = new dtBaseOpr(new dtPKGTaskConditionItems(_CurUserInfo), _CurDataProvider);
-                clsQuery selectSet = operate.mCurDataInfo.GetQuerySet();
-                selectSet.mUpdateSet.AddItem("ConditionItemStructurePath", parentConItemStructurePath);
-                selectSet.mWhereSet.AddItem("ConditionItemID", conditionItemID);
-                operate.Update(selectSet);
+                clsQuery updateQuery = operate.mCurDataInfo.GetQuerySet();
+                updateQuery.mUpdateSet.AddItem("ConditionItemStructurePath", parentConItemStructurePath);
+                updateQuery.mWhereSet.AddItem("ConditionItemID", conditionItemID);
+                operate.Update(updateQuery);
             }
         }
 
@@ -1596,15 +1596,15 @@ namespace PrilaNor.BISuit.Portal.Data
         public Hashtable Get_Package_Task_ConditionSwitchItem(string switchID)
         {
             switchID = clsString.GetSafeString(switchID);
-            dtBaseOpr sel = new dtBaseOpr(new dtPKGTaskConditionSwitchVw(_CurUserInfo), _CurDataProvider);
-            return sel.SearchByIDIntoHashTable(switchID);
+            dtBaseOpr switchOpt = new dtBaseOpr(new dtPKGTaskConditionSwitchVw(_CurUserInfo), _CurDataProvider);
+            return switchOpt.SearchByIDIntoHashTable(switchID);
         }
 
         public ArrayList Set_Package_Task_ConditionSwitch_Update(Hashtable htItem)
         {
             ArrayList arrSQLs = new ArrayList();
-            dtBaseOpr optrSel = new dtBaseOpr(new dtPKGTaskConditionSwitch(_CurUserInfo), _CurDataProvider);
-            if (!optrSel.FulfillUserOperate(htItem, arrSQLs))
+            dtBaseOpr optrSwitch = new dtBaseOpr(new dtPKGTaskConditionSwitch(_CurUserInfo), _CurDataProvider);
+            if (!optrSwitch.FulfillUserOperate(htItem, arrSQLs))
             {
                 return null;
             }
@@ -2014,8 +2014,8 @@ namespace PrilaNor.BISuit.Portal.Data
             isSameWithServer = 1;
             try
             {
-                dtBaseOpr optrExecCase = new dtBaseOpr(new dtEXECTaskListVw(new typLoginUserInfo()), _CurDataProvider);
-                dtEXECTaskList dt = optrExecCase.SearchByID(execTaskID) as dtEXECTaskListVw;
+                dtBaseOpr optrExecTask = new dtBaseOpr(new dtEXECTaskListVw(new typLoginUserInfo()), _CurDataProvider);
+                dtEXECTaskList dt = optrExecTask.SearchByID(execTaskID) as dtEXECTaskListVw;
                 // The generated file's folder and name come from the JSON the task stored as its
                 // return data.
                 Hashtable htdt = clsJSON.Decode(dt.mTaskReturnData) as Hashtable;
