@@ -78,7 +78,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 //Package
                 dtBaseOpr optrPkg = new dtBaseOpr(new dtPKGPackage(_CurUserInfo), _CurDataProvider);
                 clsQuery queryPkg = optrPkg.mCurDataInfo.GetQuerySet();
-                queryPkg.mUpdateSet.AddItem("IsDeleted", 1d);
+                queryPkg.mUpdateSet.AddItem("IsDeleted", 1);
                 queryPkg.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 queryPkg.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -175,7 +175,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrTaskGroup = new dtBaseOpr(new dtPKGTaskGroup(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrTaskGroup.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -271,7 +271,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrDBScript = new dtBaseOpr(new dtPKGDBScript(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrDBScript.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -351,7 +351,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrDBTable = new dtBaseOpr(new dtCOMMDataTable(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrDBTable.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -435,7 +435,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrSvr = new dtBaseOpr(new dtPKGLinkedServer(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrSvr.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -557,7 +557,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrParameter = new dtBaseOpr(new dtPKGParameterSet(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrParameter.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -671,7 +671,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrSch = new dtBaseOpr(new dtPKGSchedule(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrSch.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -851,7 +851,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrPkgTask = new dtBaseOpr(new dtPKGTaskVw(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrPkgTask.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -1406,7 +1406,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                 dtBaseOpr optrTask = new dtBaseOpr(new dtPKGTask(new typLoginUserInfo()), _CurDataProvider);
                 query = optrTask.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("hasPreCondition", (arrResult != null && arrResult.Count > 0) ? 1d : 0d);
+                query.mUpdateSet.AddItem("hasPreCondition", (arrResult != null && arrResult.Count > 0) ? 1 : 0);
                 query.mWhereSet.AddItem("TaskID", taskID);
                 optrTask.Update(query.ToString(enuQueryOperate.enuUpdate));
             }
@@ -1497,7 +1497,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrCondition = new dtBaseOpr(new dtPKGTaskConditionItems(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrCondition.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -1566,7 +1566,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 dtBaseOpr optrCondition = new dtBaseOpr(new dtPKGTaskConditionSwitch(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrCondition.mCurDataInfo.GetQuerySet();
                 //incase of referred by other conditions
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
 
@@ -1786,7 +1786,7 @@ namespace PrilaNor.BISuit.Portal.Data
             {
                 dtBaseOpr optrUser = new dtBaseOpr(new dtPKGUser(_CurUserInfo), _CurDataProvider);
                 clsQuery query = optrUser.mCurDataInfo.GetQuerySet();
-                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                query.mUpdateSet.AddItem("IsDeleted", 1);
                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                 clsWhereSet whereSet = new clsWhereSet(false);
@@ -1972,7 +1972,7 @@ namespace PrilaNor.BISuit.Portal.Data
                             {
                                 dtBaseOpr optrExec = new dtBaseOpr(new dtEXECExecution(_CurUserInfo), _CurDataProvider);
                                 clsQuery query = optrExec.mCurDataInfo.GetQuerySet();
-                                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                                query.mUpdateSet.AddItem("IsDeleted", 1);
                                 query.mUpdateSet.AddItem("DeletedByID", _CurUserInfo.mUserID);
                                 query.mUpdateSet.AddItem("DeletedDate", clsDateTimeOpr.GetFullDateTime());
                                 query.mWhereSet.AddItem("ExecCaseID", execCaseID);
@@ -1980,7 +1980,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                                 dtBaseOpr optrDB = new dtBaseOpr(new dtCOMMDatabase(_CurUserInfo), _CurDataProvider);
                                 query = optrDB.mCurDataInfo.GetQuerySet();
-                                query.mUpdateSet.AddItem("IsDeleted", 1d);
+                                query.mUpdateSet.AddItem("IsDeleted", 1);
                                 query.mUpdateSet.AddItem("SYS_UpdatedBy", _CurUserInfo.mUserID);
                                 query.mUpdateSet.AddItem("SYS_UpdatedTime", clsDateTimeOpr.GetFullDateTime());
                                 query.mWhereSet.AddItem("DatabaseID", dtExecCase.mExecOnDatabaseID);
