@@ -1587,9 +1587,6 @@ namespace PrilaNor.BISuit.Portal.Data
         /// <returns></returns>
         public ArrayList Get_Shared_DataBaseList(string dsCategory, string key, bool hasWorkingDB, int startPage, int pageSize, out int iCount)
         {
-            string strCate = clsString.GetSafeString(dsCategory);
-            string strKey = clsString.GetSafeString(key);
-
             // Rows come from a stored procedure scoped to the current account's data role. The
             // filters are passed only when they contain non-whitespace text.
             procPKGQueryDatabaseByDataRole proc = new procPKGQueryDatabaseByDataRole(_CurDataProvider);
@@ -1639,10 +1636,6 @@ namespace PrilaNor.BISuit.Portal.Data
         /// <returns></returns>
         public ArrayList Get_Shared_DataTableList(string packageID, string dsCategory, string dbName, string tblName, string keyword, string taskGroupID, int startPage, int pageSize, out int iCount)
         {
-            string strDbName = clsString.GetSafeString(dbName);
-            string strTblName = clsString.GetSafeString(tblName);
-            string strKeyword = clsString.GetSafeString(keyword);
-
             procPKGQueryDataTableByDataRole proc = new procPKGQueryDataTableByDataRole(_CurDataProvider);
             // As with databases, the procedure limits rows to the current account's data role.
             // Blank filters are left unset.

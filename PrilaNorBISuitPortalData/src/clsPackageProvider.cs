@@ -24,8 +24,6 @@ namespace PrilaNor.BISuit.Portal.Data
         /// </summary>
         public ArrayList Get_PackageList(string packageCategory, string key, out int iCount)
         {
-            clsString.GetSafeString(key);
-            clsString.GetSafeString(packageCategory);
             //用存储过程实现查询
             procPKGQueryPackageByDateRole procQuery = new procPKGQueryPackageByDateRole(_CurDataProvider);
             procQuery.mUserAccountID = _CurUserInfo.mAccountID;
@@ -1851,8 +1849,6 @@ namespace PrilaNor.BISuit.Portal.Data
         /// </summary>
         public ArrayList Get_Activity_SchedulerList(string frequency, string key,out int iCount)
         {
-            clsString.CleanNewLineEnterTab(clsString.GetSafeString(key));
-
             //用存储过程实现查询
             procPKGQueryScheduleByDateRole procQuery = new procPKGQueryScheduleByDateRole(_CurDataProvider);
             procQuery.mUserAccountID = _CurUserInfo.mAccountID;
@@ -1874,8 +1870,6 @@ namespace PrilaNor.BISuit.Portal.Data
         /// </summary>
         public ArrayList Get_Activity_ExecCaseList(string taskStatusCategory, string key, out int iCount)
         {
-            clsString.GetSafeString(key);
-
             //用存储过程实现查询
             procEXECQueryExecutionByDataRole procQuery = new procEXECQueryExecutionByDataRole(_CurDataProvider);
             procQuery.mUserAccountID = _CurUserInfo.mAccountID;

@@ -155,7 +155,6 @@ namespace PrilaNor.BISuit.Portal.Data
         public bool Activity_ExecCase_Rerun(string execCaseID, out string errMsg)
         {
             string masterEndPointURL = string.Empty;
-            string execUserID = string.Empty;
 
             bool isSucc =true;
             errMsg = string.Empty;
@@ -215,9 +214,6 @@ namespace PrilaNor.BISuit.Portal.Data
         /// </summary>
         public bool Activity_ExecCase_Cancel(string execCaseID, out string errMsg)
         {
-            string masterEndPointURL = string.Empty;
-            string execUserID = string.Empty;
-
             bool isSucc = true;
             errMsg = string.Empty;
             if (!string.IsNullOrEmpty(execCaseID))
