@@ -1266,14 +1266,14 @@ namespace PrilaNor.BISuit.Portal.Data
                     strStruturePath = strStruturePath + dptID;
                 }
 
-                dtBaseOpr obz = new dtBaseOpr(new dtCOMMDepartment(_CurUserInfo), _CurDataProvider);
-                clsQuery czl = obz.mCurDataInfo.GetQuerySet();
-                czl.mUpdateSet.AddItem(dtCOMMDepartment.mstrDepartmentStructurePath, strStruturePath);
-                czl.mWhereSet.AddItem(dtCOMMDepartment.mstrDepartmentKey, dptID);
+                dtBaseOpr objDepartment = new dtBaseOpr(new dtCOMMDepartment(_CurUserInfo), _CurDataProvider);
+                clsQuery cqPath = objDepartment.mCurDataInfo.GetQuerySet();
+                cqPath.mUpdateSet.AddItem(dtCOMMDepartment.mstrDepartmentStructurePath, strStruturePath);
+                cqPath.mWhereSet.AddItem(dtCOMMDepartment.mstrDepartmentKey, dptID);
 
                 // Only this department's path is rewritten. Paths already stored on its children
                 // are not recomputed here.
-                obz.Update(czl);
+                objDepartment.Update(cqPath);
             }
         }
         #endregion
@@ -2217,11 +2217,10 @@ namespace PrilaNor.BISuit.Portal.Data
                 clsQuery cq = obj.mCurDataInfo.GetQuerySet();
                 clsWhereSet ws = new clsWhereSet(false);
 
-                foreach (object obj1 in arrList)
+                foreach (Hashtable ht in arrList)
                 {
-                    // Every list element must be a Hashtable. Any other type throws here, and the
-                    // exception ends up in errMsg with 0 returned.
-                    Hashtable ht = (Hashtable)obj1;
+                    // Every list element must be a Hashtable. Any other type throws as the loop
+                    // reads it, and the exception ends up in errMsg with 0 returned.
                     string strID = clsArrayOpr.GetHashTableString(ht, dtCOMMApproverGroupMembers.mstrApproverGroupMemberKey);
 
                     ws.AddItem(dtCOMMApproverGroupMembers.mstrApproverGroupMemberKey, strID);
