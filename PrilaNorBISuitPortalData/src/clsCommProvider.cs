@@ -1255,7 +1255,6 @@ namespace PrilaNor.BISuit.Portal.Data
             if (arrList != null && arrList.Count > 0)
             {
                 string strStruturePath = clsArrayOpr.GetHashTableString(arrList[0] as Hashtable, dtCOMMDepartmentVw.mstrParentDepartmentStruturePath);
-                string strParentDepartmentId = clsArrayOpr.GetHashTableString(arrList[0] as Hashtable, dtCOMMDepartmentVw.mstrParentDepartmentID);
 
                 if (string.IsNullOrEmpty(strStruturePath))
                 {

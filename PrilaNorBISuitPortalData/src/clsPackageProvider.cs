@@ -1462,7 +1462,6 @@ namespace PrilaNor.BISuit.Portal.Data
             if (arrResult != null && arrResult.Count > 0)
             {
                 string parentConItemStructurePath = clsArrayOpr.GetHashTableString(arrResult[0] as Hashtable, "ParentConditionItemStructurePath");
-                string parentConItemID = clsArrayOpr.GetHashTableString(arrResult[0] as Hashtable, "ParentConditionItemID");
                 if (string.IsNullOrWhiteSpace(parentConItemStructurePath))
                 {
                     parentConItemStructurePath = conditionItemID;

@@ -69,13 +69,11 @@ namespace PrilaNor.BISuit.Portal.Data
                     string funID = clsArrayOpr.GetHashTableString(menuItem, AllField.FunID);
                     string funKey = clsArrayOpr.GetHashTableString(menuItem, AllField.FunKey);
                     string funTitle = clsArrayOpr.GetHashTableString(menuItem, AllField.FunTitle);
-                    string parentFunID = clsArrayOpr.GetHashTableString(menuItem, AllField.ParentFunID);
                     string funURL = clsArrayOpr.GetHashTableString(menuItem, AllField.FunURL);
                     int isPopup = clsArrayOpr.GetHashTableInt(menuItem, AllField.IsPopup);
                     int isSplit = clsArrayOpr.GetHashTableInt(menuItem, AllField.IsSplit);
                     string icon = clsArrayOpr.GetHashTableString(menuItem, AllField.IconKey);
                     int menuType = clsArrayOpr.GetHashTableInt(menuItem, AllField.MenuType);
-                    string funDesc = clsArrayOpr.GetHashTableString(menuItem, AllField.FunDesc);
 
                     // Replace runs before the empty-URL checks below, so a URL holding only the
                     // placeholder still counts as non-empty.
