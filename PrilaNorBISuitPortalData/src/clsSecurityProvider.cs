@@ -26,11 +26,11 @@ namespace PrilaNor.BISuit.Portal.Data
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECAccountVw(this._CurUserInfo), this._CurDataProvider);
 			clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
 			// A negative startPage or pageSize leaves the query set's own paging default in place.
-			if ((startPage > -1))
+			if (startPage > -1)
 			{
 				spInfo.mStartPage = startPage;
 			}
-			if ((pageSize > -1))
+			if (pageSize > -1)
 			{
 				spInfo.mPageSize = pageSize;
 			}
@@ -45,7 +45,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			spInfo.mSelectSet.AddSelItem(dtSECAccount.FLD_NAME_SYS_UpdatedKey);
 			// The key is matched with LIKE against account name, employee name or department
 			// manager name, OR'd together; the IsDeleted filter outside that group is AND'd.
-			if ((string.IsNullOrEmpty(key) == false))
+			if (!string.IsNullOrEmpty(key))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
 				condSet.AddItem(dtSECAccount.FLD_NAME_AccountName, enuSQLCompare.enuLikeAll, key);
@@ -102,16 +102,15 @@ namespace PrilaNor.BISuit.Portal.Data
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECAccount(this._CurUserInfo), this._CurDataProvider);
 			// A failed save returns null so callers can tell it apart from a save that returned no
 			// rows.
-			if ((dataOpr.FulfillUserOperate(htItem, refValList) == false))
+			if (!dataOpr.FulfillUserOperate(htItem, refValList))
 			{
 				return null;
 			}
 			// The links are only rewritten when the save returned a row, since the account ID is
 			// read from that row.
-			if (((refValList != null) 
-						&& (refValList.Count > 0)))
+			if (refValList != null && refValList.Count > 0)
 			{
-				string accID = clsArrayOpr.GetHashTableString((refValList[0] as Hashtable), dtSECAccount.FLD_NAME_AccountID);
+				string accID = clsArrayOpr.GetHashTableString(refValList[0] as Hashtable, dtSECAccount.FLD_NAME_AccountID);
 				// 删除相应的既有管控角色
 				dataOpr = new dtBaseOpr(new dtSECAccountRoles(this._CurUserInfo), this._CurDataProvider);
 				// Existing role links are removed before the new ones are inserted, so the lists
@@ -169,7 +168,7 @@ namespace PrilaNor.BISuit.Portal.Data
 					string skey = clsArrayOpr.GetHashTableString(item, dtSECAccount.FLD_NAME_SYS_UpdatedKey);
 					// Items without an ID are skipped. If none remain, the OR set is empty and
 					// what the update then matches is decided by the query layer.
-					if ((string.IsNullOrEmpty(id) == false))
+					if (!string.IsNullOrEmpty(id))
 					{
 						clsWhereSet idSet = new clsWhereSet(true);
 						idSet.AddItem(dtSECAccount.FLD_NAME_AccountID, id);
@@ -201,15 +200,15 @@ namespace PrilaNor.BISuit.Portal.Data
 			key = clsString.GetSafeString(key);
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECRole(this._CurUserInfo), this._CurDataProvider);
 			clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
-			if ((startPage > -1))
+			if (startPage > -1)
 			{
 				spInfo.mStartPage = startPage;
 			}
-			if ((pageSize > -1))
+			if (pageSize > -1)
 			{
 				spInfo.mPageSize = pageSize;
 			}
-			if ((string.IsNullOrEmpty(key) == false))
+			if (!string.IsNullOrEmpty(key))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
 				condSet.AddItem(dtSECRole.FLD_NAME_RoleTitle, enuSQLCompare.enuLikeAll, key);
@@ -286,7 +285,7 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			ArrayList refValList = new ArrayList();
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECRole(this._CurUserInfo), this._CurDataProvider);
-			if ((dataOpr.FulfillUserOperate(htItem, refValList) == false))
+			if (!dataOpr.FulfillUserOperate(htItem, refValList))
 			{
 				return null;
 			}
@@ -296,7 +295,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			{
 				return refValList;
 			}
-			string roleID = clsArrayOpr.GetHashTableString((refValList[0] as Hashtable), dtSECRole.FLD_NAME_RoleID);
+			string roleID = clsArrayOpr.GetHashTableString(refValList[0] as Hashtable, dtSECRole.FLD_NAME_RoleID);
 			// 删除原有功能操作
 			dataOpr = new dtBaseOpr(new dtSECRoleFunctions(this._CurUserInfo), this._CurDataProvider);
 			clsQuery spDel = dataOpr.mCurDataInfo.GetQuerySet();
@@ -340,7 +339,7 @@ namespace PrilaNor.BISuit.Portal.Data
 				{
 					string id = clsArrayOpr.GetHashTableString(item, dtSECRole.FLD_NAME_RoleID);
 					string skey = clsArrayOpr.GetHashTableString(item, dtSECRole.FLD_NAME_SYS_UpdatedKey);
-					if ((string.IsNullOrEmpty(id) == false))
+					if (!string.IsNullOrEmpty(id))
 					{
 						clsWhereSet idSet = new clsWhereSet(true);
 						idSet.AddItem(dtSECRole.FLD_NAME_RoleID, id);
@@ -372,15 +371,15 @@ namespace PrilaNor.BISuit.Portal.Data
 			key = clsString.GetSafeString(key);
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECDataRole(this._CurUserInfo), this._CurDataProvider);
 			clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
-			if ((startPage > -1))
+			if (startPage > -1)
 			{
 				spInfo.mStartPage = startPage;
 			}
-			if ((pageSize > -1))
+			if (pageSize > -1)
 			{
 				spInfo.mPageSize = pageSize;
 			}
-			if ((string.IsNullOrEmpty(key) == false))
+			if (!string.IsNullOrEmpty(key))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
 				condSet.AddItem(dtSECDataRole.FLD_NAME_RoleTitle, enuSQLCompare.enuLikeAll, key);
@@ -418,7 +417,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			ArrayList refValList = new ArrayList();
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECDataRole(this._CurUserInfo), this._CurDataProvider);
 			// A failed save returns null, as the other Set_*_Update methods do.
-			if (dataOpr.FulfillUserOperate(htItem, refValList) == false)
+			if (!dataOpr.FulfillUserOperate(htItem, refValList))
 			{
 				return null;
 			}
@@ -447,7 +446,7 @@ namespace PrilaNor.BISuit.Portal.Data
 				{
 					string id = clsArrayOpr.GetHashTableString(item, dtSECDataRole.FLD_NAME_DataRoleID);
 					string skey = clsArrayOpr.GetHashTableString(item, dtSECDataRole.FLD_NAME_SYS_UpdatedKey);
-					if ((string.IsNullOrEmpty(id) == false))
+					if (!string.IsNullOrEmpty(id))
 					{
 						clsWhereSet idSet = new clsWhereSet(true);
 						idSet.AddItem(dtSECDataRole.FLD_NAME_DataRoleID, id);
@@ -484,7 +483,7 @@ namespace PrilaNor.BISuit.Portal.Data
                 foreach (Hashtable item in arrList)
                 {
                     string id = clsArrayOpr.GetHashTableString(item, dtSECDataRoleItems.FLD_NAME_DataRoleItemID);
-                    if ((string.IsNullOrEmpty(id) == false))
+                    if (!string.IsNullOrEmpty(id))
                     {
                         condSet.AddItem(dtSECDataRoleItems.FLD_NAME_DataRoleItemID, id);
                     }
@@ -510,11 +509,11 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECDataRoleItemsVw(this._CurUserInfo), this._CurDataProvider);
 			clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
-			if ((startPage > -1))
+			if (startPage > -1)
 			{
 				spInfo.mStartPage = startPage;
 			}
-			if ((pageSize > -1))
+			if (pageSize > -1)
 			{
 				spInfo.mPageSize = pageSize;
 			}
@@ -543,7 +542,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
 			spInfo.mWhereSet.AddItem(dtSECDataRoleItems.FLD_NAME_AccountID, accID);
 			spInfo.mWhereSet.AddItem(dtSECDataRoleItems.FLD_NAME_DataRoleID, dataRoleID);
-			if ((this._CurDataProvider.ExecuteCount(spInfo) < 1))
+			if (this._CurDataProvider.ExecuteCount(spInfo) < 1)
 			{
 				dataOpr.FulfillUserOperate(htItem, refValList);
 			}
@@ -564,15 +563,15 @@ namespace PrilaNor.BISuit.Portal.Data
 			key = clsString.GetSafeString(key);
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECSysOperation(this._CurUserInfo), this._CurDataProvider);
 			clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
-			if ((startPage > -1))
+			if (startPage > -1)
 			{
 				spInfo.mStartPage = startPage;
 			}
-			if ((pageSize > -1))
+			if (pageSize > -1)
 			{
 				spInfo.mPageSize = pageSize;
 			}
-			if ((string.IsNullOrEmpty(key) == false))
+			if (!string.IsNullOrEmpty(key))
 			{
 				clsWhereSet condSet = new clsWhereSet(false);
 				condSet.AddItem(dtSECSysOperation.FLD_NAME_OprTitle, enuSQLCompare.enuLikeAll, key);
@@ -613,7 +612,7 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			ArrayList refValList = new ArrayList();
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECSysOperation(this._CurUserInfo), this._CurDataProvider);
-			if ((dataOpr.FulfillUserOperate(htItem, refValList) == false))
+			if (!dataOpr.FulfillUserOperate(htItem, refValList))
 			{
 				return null;
 			}
@@ -642,7 +641,7 @@ namespace PrilaNor.BISuit.Portal.Data
 				{
 					string id = clsArrayOpr.GetHashTableString(item, dtSECSysOperation.FLD_NAME_OprID);
 					string skey = clsArrayOpr.GetHashTableString(item, dtSECSysOperation.FLD_NAME_SYS_UpdatedKey);
-					if ((string.IsNullOrEmpty(id) == false))
+					if (!string.IsNullOrEmpty(id))
 					{
 						clsWhereSet idSet = new clsWhereSet(true);
 						idSet.AddItem(dtSECSysOperation.FLD_NAME_OprID, id);
@@ -669,7 +668,7 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			// An empty or null list returns an empty result without querying, so the tree gets no
 			// operations rather than every operation.
-			if ((string.IsNullOrEmpty(oprIDs) == false))
+			if (!string.IsNullOrEmpty(oprIDs))
 			{
 				dtBaseOpr dataOpr = new dtBaseOpr(new dtSECSysOperation(this._CurUserInfo), this._CurDataProvider);
 				clsQuery spInfo = dataOpr.mCurDataInfo.GetQuerySet();
@@ -753,13 +752,13 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			ArrayList refValList = new ArrayList();
 			dtBaseOpr dataOpr = new dtBaseOpr(new dtSECSysFunction(this._CurUserInfo), this._CurDataProvider);
-			if ((dataOpr.FulfillUserOperate(htItem, refValList) == false))
+			if (!dataOpr.FulfillUserOperate(htItem, refValList))
 			{
 				return null;
 			}
-			if (((refValList != null) && (refValList.Count > 0)))
+			if (refValList != null && refValList.Count > 0)
 			{
-				string funID = clsArrayOpr.GetHashTableString((refValList[0] as Hashtable), dtSECSysFunction.FLD_NAME_FunID);
+				string funID = clsArrayOpr.GetHashTableString(refValList[0] as Hashtable, dtSECSysFunction.FLD_NAME_FunID);
 				// The path is rebuilt after the save so that it reflects a parent that may have
 				// just changed.
 				Set_SysFunction_StructurePath(funID);
@@ -798,7 +797,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			// Deletion is refused while any selected function still has children that are not
 			// deleted. The check covers the whole batch, so one parent with children blocks every
 			// item in it.
-			if ((this.hasSubSysFunction(arrList)))
+			if (this.hasSubSysFunction(arrList))
 			{
 				errMsg = "子目录不为空.";
 				return result;
@@ -815,7 +814,7 @@ namespace PrilaNor.BISuit.Portal.Data
 				{
 					string id = clsArrayOpr.GetHashTableString(item, dtSECSysFunction.FLD_NAME_FunID);
 					string skey = clsArrayOpr.GetHashTableString(item, dtSECSysFunction.FLD_NAME_SYS_UpdatedKey);
-					if ((string.IsNullOrEmpty(id) == false))
+					if (!string.IsNullOrEmpty(id))
 					{
 						clsWhereSet idSet = new clsWhereSet(true);
 						idSet.AddItem(dtSECSysFunction.FLD_NAME_FunID, id);
@@ -851,7 +850,7 @@ namespace PrilaNor.BISuit.Portal.Data
 			}
 			spInfo.mWhereSet.AddItem(condSet);
 			spInfo.mWhereSet.AddItem(dtSECSysFunction.FLD_NAME_IsDeleted, 0);
-			return (dataOpr.mDataAccessProvider.ExecuteCount(spInfo) > 0);
+			return dataOpr.mDataAccessProvider.ExecuteCount(spInfo) > 0;
 		}
 
 		/// <summary>
@@ -880,14 +879,14 @@ namespace PrilaNor.BISuit.Portal.Data
 			spInfo.mWhereSet.AddItem(dtSECSysFunctionVw.FLD_NAME_FunID, funID);
 			ArrayList refRetVal = dataOpr.SearchIntoArrayList(spInfo);
 			// A function not found in the view leaves all paths unchanged.
-			if (((refRetVal != null) && (refRetVal.Count > 0)))
+			if (refRetVal != null && refRetVal.Count > 0)
 			{
-				string path = clsArrayOpr.GetHashTableString((refRetVal[0] as Hashtable), dtSECSysFunctionVw.FLD_NAME_ParentFunStrucutrePath);
-				string parentFunID = clsArrayOpr.GetHashTableString((refRetVal[0] as Hashtable), dtSECSysFunctionVw.FLD_NAME_ParentFunID);
+				string path = clsArrayOpr.GetHashTableString(refRetVal[0] as Hashtable, dtSECSysFunctionVw.FLD_NAME_ParentFunStrucutrePath);
+				string parentFunID = clsArrayOpr.GetHashTableString(refRetVal[0] as Hashtable, dtSECSysFunctionVw.FLD_NAME_ParentFunID);
 				// A top-level parent has an empty path, so its path becomes just the parent ID;
 				// otherwise the parent ID is appended with no separator. Example: a parent path of
 				// "A1" and a parent ID of "B2" give "A1B2".
-				if ((string.IsNullOrEmpty(path) == true))
+				if (string.IsNullOrEmpty(path))
 				{
 					path = parentFunID;
 				}
@@ -952,7 +951,7 @@ namespace PrilaNor.BISuit.Portal.Data
 		{
 			bool result = false;
 			// An empty key is always denied without calling the procedure.
-			if ((string.IsNullOrEmpty(funKey) == false))
+			if (!string.IsNullOrEmpty(funKey))
 			{
 				procSECValidateUserFeatureAccess proc = new procSECValidateUserFeatureAccess(this._CurDataProvider);
 				proc.mAccountID = this._CurUserInfo.mAccountID;
