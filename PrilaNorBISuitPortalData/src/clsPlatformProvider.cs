@@ -309,7 +309,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Platform_ServiceSlave_Update(Hashtable htItem)
         {
-            ArrayList errorpkList = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
 
 
             // A host not flagged as failed has any stored error message cleared, so an old failure
@@ -321,16 +321,16 @@ namespace PrilaNor.BISuit.Portal.Data
 
             dtBaseOpr opr = new dtBaseOpr(new dtPLTServiceSlave(_CurUserInfo), _CurDataProvider);
 
-            // Null means the whole operation failed; an empty list means success; a non-empty list
-            // holds the rows that could not be saved.
-            bool isSuccess = opr.FulfillUserOperate(htItem, errorpkList);
+            // Null means the whole operation failed; otherwise the list holds the key of the row
+            // it wrote.
+            bool isSuccess = opr.FulfillUserOperate(htItem, arrImpactedIDs);
             if (!isSuccess)
             {
                 return null;
             }
             else
             {
-                return errorpkList;
+                return arrImpactedIDs;
             }
 
         }
@@ -417,18 +417,18 @@ namespace PrilaNor.BISuit.Portal.Data
         /// <returns></returns>
         public ArrayList Set_PlatformConfigure_Update(Hashtable htItem)
         {
-            ArrayList errorpkList = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
 
             dtBaseOpr opr = new dtBaseOpr(new dtPLTPlatformConfigure(_CurUserInfo), _CurDataProvider);
 
-            bool isSuccess = opr.FulfillUserOperate(htItem, errorpkList);
+            bool isSuccess = opr.FulfillUserOperate(htItem, arrImpactedIDs);
             if (!isSuccess)
             {
                 return null;
             }
             else
             {
-                return errorpkList;
+                return arrImpactedIDs;
             }
         }
         #endregion

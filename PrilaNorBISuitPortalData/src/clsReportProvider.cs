@@ -87,19 +87,19 @@ namespace PrilaNor.BISuit.Portal.Data
         /// <returns></returns>
         public ArrayList Set_Report_Update(Hashtable htItem)
         {
-            ArrayList errorpkList = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
 
             dtBaseOpr opr = new dtBaseOpr(new dtRPTReport(_CurUserInfo), _CurDataProvider);
 
-            // Null means failure; otherwise the list holds the rows that could not be saved.
-            bool isSuccess = opr.FulfillUserOperate(htItem, errorpkList);
+            // Null means failure; otherwise the list holds the key of the row it wrote.
+            bool isSuccess = opr.FulfillUserOperate(htItem, arrImpactedIDs);
             if (!isSuccess)
             {
                 return null;
             }
             else
             {
-                return errorpkList;
+                return arrImpactedIDs;
             }
         }
 
