@@ -49,18 +49,18 @@ namespace PrilaNor.BISuit.Portal.Data
         }
 
         /// <summary>
-        /// Returns the generated SQL list, or null when the save fails. The other Set_..._Update
+        /// Returns the keys of the rows written, or null when the save fails. The other Set_..._Update
         /// methods follow the same rule.
         /// </summary>
         public ArrayList Set_Package_Basic_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrPkg = new dtBaseOpr(new dtPKGPackage(_CurUserInfo), _CurDataProvider);
-            if (!optrPkg.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrPkg.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -152,13 +152,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_TaskGroup_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrTaskGroup = new dtBaseOpr(new dtPKGTaskGroup(_CurUserInfo), _CurDataProvider);
-            if (!optrTaskGroup.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrTaskGroup.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -249,13 +249,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_DBScript_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrDBScript = new dtBaseOpr(new dtPKGDBScript(_CurUserInfo), _CurDataProvider);
-            if (!optrDBScript.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrDBScript.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -328,13 +328,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_WorkingTable_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrDBTable = new dtBaseOpr(new dtPKGWorkingTable(_CurUserInfo), _CurDataProvider);
-            if (!optrDBTable.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrDBTable.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -413,13 +413,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_LinkedServer_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrSvr = new dtBaseOpr(new dtPKGLinkedServer(_CurUserInfo), _CurDataProvider);
-            if (!optrSvr.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrSvr.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -535,13 +535,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_ParameterSet_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrParameter = new dtBaseOpr(new dtPKGParameterSet(_CurUserInfo), _CurDataProvider);
-            if (!optrParameter.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrParameter.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -733,7 +733,7 @@ namespace PrilaNor.BISuit.Portal.Data
         public ArrayList Set_Package_Task_Update(Hashtable htItem, Hashtable htPreCondition, ArrayList dbMapping, 
             Hashtable fileInfo, Hashtable generateExcelInfo, Hashtable EmailInfo, Hashtable wxMsg, Hashtable fileCopyInfo, Hashtable taskConfigure)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             bool flag = false;
             // Everything the task editor saves runs in one transaction: the task, its
             // precondition, field mapping, file, generator, e-mail, message, file-copy and
@@ -743,13 +743,13 @@ namespace PrilaNor.BISuit.Portal.Data
             try
             {
                 dtBaseOpr optrTask = new dtBaseOpr(new dtPKGTask(_CurUserInfo), _CurDataProvider);
-                flag = optrTask.FulfillUserOperate(htItem, arrSQLs);
+                flag = optrTask.FulfillUserOperate(htItem, arrImpactedIDs);
                 if (flag)
                 {
-                    // The task ID is read back from the SQL results of the task save. This covers a
+                    // The task ID is read back from the keys the task save returned. This covers a
                     // new task whose ID is only assigned there, so every child row below is keyed to
                     // the same task.
-                    string taskID = clsArrayOpr.GetValue(arrSQLs, "TaskID");
+                    string taskID = clsArrayOpr.GetValue(arrImpactedIDs, "TaskID");
                     // The hasPreCondition flag is recomputed from the condition items already stored.
                     // It runs before the precondition row below is saved.
                     Update_Package_Task_HasPreConditionFlag(taskID);
@@ -758,7 +758,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     {
                         clsArrayOpr.UpdateKeyValue(htPreCondition, "TaskID", taskID);
                         optrTask = new dtBaseOpr(new dtPKGTaskPreCondition(_CurUserInfo), _CurDataProvider);
-                        flag = optrTask.FulfillUserOperate(htPreCondition, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(htPreCondition, arrImpactedIDs);
                     }
                     // The field mapping is replaced, not merged. All existing mapping rows for the
                     // task are deleted first, then the supplied ones are inserted. A null dbMapping
@@ -767,7 +767,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     clsQuery query = optrTask.mCurDataInfo.GetQuerySet();
                     query.mWhereSet.AddItem("TaskID", taskID);
                     optrTask.Delete(query.ToString(enuQueryOperate.enuDelete));
-                    // Mapping results go to a separate list, so the returned SQL list holds only the
+                    // Mapping results go to a separate list, so the returned key list holds only the
                     // task and the other child saves.
                     ArrayList arrTmp = new ArrayList();
                     if (flag && dbMapping != null)
@@ -782,40 +782,40 @@ namespace PrilaNor.BISuit.Portal.Data
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskFile(_CurUserInfo), _CurDataProvider);
                         clsArrayOpr.UpdateKeyValue(fileInfo, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(fileInfo, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(fileInfo, arrImpactedIDs);
                     }
 
                     if (flag && generateExcelInfo != null)
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskGenerator(_CurUserInfo), _CurDataProvider);
                         clsArrayOpr.UpdateKeyValue(generateExcelInfo, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(generateExcelInfo, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(generateExcelInfo, arrImpactedIDs);
                     }
 
                     if (flag && EmailInfo != null)
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskEMail(_CurUserInfo), _CurDataProvider);
                         clsArrayOpr.UpdateKeyValue(EmailInfo, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(EmailInfo, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(EmailInfo, arrImpactedIDs);
                     }
 
                     if (flag && wxMsg != null)
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskWXMsg(_CurUserInfo), _CurDataProvider);
                         clsArrayOpr.UpdateKeyValue(wxMsg, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(wxMsg, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(wxMsg, arrImpactedIDs);
                     }
                     if (flag && fileCopyInfo != null)
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskFileCopy(_CurUserInfo), _CurDataProvider);
                         clsArrayOpr.UpdateKeyValue(fileCopyInfo, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(fileCopyInfo, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(fileCopyInfo, arrImpactedIDs);
                     }
                     if (flag && taskConfigure != null)
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskConfigure(_CurUserInfo), _CurDataProvider);
                         clsArrayOpr.UpdateKeyValue(taskConfigure, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(taskConfigure, arrSQLs);
+                        flag = optrTask.FulfillUserOperate(taskConfigure, arrImpactedIDs);
                     }
                 }
             }
@@ -830,13 +830,13 @@ namespace PrilaNor.BISuit.Portal.Data
             if (!flag)
             {
                 _CurDataProvider.TransactionRollBack();
-                arrSQLs = null;
+                arrImpactedIDs = null;
             }
             else
             {
                 _CurDataProvider.TransactionCommit();
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
         /// <summary>
         /// Soft-deletes tasks through the task view, by TaskID and SYS_UpdatedKey.
@@ -1023,23 +1023,23 @@ namespace PrilaNor.BISuit.Portal.Data
         }
         public ArrayList Set_Package_Task_Email_Update(Hashtable ht)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrAttachment = new dtBaseOpr(new dtPKGTaskEMailAttachments(_CurUserInfo), _CurDataProvider);
-            if (!optrAttachment.FulfillUserOperate(ht, arrSQLs))
+            if (!optrAttachment.FulfillUserOperate(ht, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
         public ArrayList Set_Package_GenSheet_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr sheetOpt = new dtBaseOpr(new dtPKGTaskGeneratorSheets(_CurUserInfo), _CurDataProvider);
-            if (!sheetOpt.FulfillUserOperate(htItem, arrSQLs))
+            if (!sheetOpt.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
         /// <summary>
         /// Physically deletes generator sheets. Their column formats are deleted first, matched by
@@ -1139,13 +1139,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_Task_FileCopySrcItem_Update(Hashtable ht)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrSrcItem = new dtBaseOpr(new dtPKGTaskFileCopySrcItems(_CurUserInfo), _CurDataProvider);
-            if (!optrSrcItem.FulfillUserOperate(ht, arrSQLs))
+            if (!optrSrcItem.FulfillUserOperate(ht, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -1197,13 +1197,13 @@ namespace PrilaNor.BISuit.Portal.Data
         }
         public ArrayList Get_Package_Task_SheetColumnFormat_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr formatOpt = new dtBaseOpr(new dtPKGTaskGeneratorSheetFormat(_CurUserInfo), _CurDataProvider);
-            if (!formatOpt.FulfillUserOperate(htItem, arrSQLs))
+            if (!formatOpt.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
         /// <summary>
         /// Physically deletes column formats by ColumnFormatID. Despite the Get_ prefix, this
@@ -1429,20 +1429,20 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_Task_ConditionItem_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrConditionItem = new dtBaseOpr(new dtPKGTaskConditionItems(_CurUserInfo), _CurDataProvider);
-            if (!optrConditionItem.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrConditionItem.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
             // After the item is saved, its structure path is rebuilt from its parent's path. The
-            // ID comes from the first returned SQL result.
-            if (arrSQLs != null && arrSQLs.Count > 0)
+            // ID comes from the first returned key.
+            if (arrImpactedIDs != null && arrImpactedIDs.Count > 0)
             {
-                string conditionItemID = clsArrayOpr.GetHashTableString(arrSQLs[0] as Hashtable, "ConditionItemID");
+                string conditionItemID = clsArrayOpr.GetHashTableString(arrImpactedIDs[0] as Hashtable, "ConditionItemID");
                 Set_ConditionItems_StructurePath(conditionItemID);
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -1599,13 +1599,13 @@ namespace PrilaNor.BISuit.Portal.Data
 
         public ArrayList Set_Package_Task_ConditionSwitch_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrSwitch = new dtBaseOpr(new dtPKGTaskConditionSwitch(_CurUserInfo), _CurDataProvider);
-            if (!optrSwitch.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrSwitch.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
 
         /// <summary>
@@ -1708,13 +1708,13 @@ namespace PrilaNor.BISuit.Portal.Data
         }
         public ArrayList Set_Package_Task_ApproversItem_Update(Hashtable ht)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrApprover = new dtBaseOpr(new dtPKGWorkFlowNodeApprovers(_CurUserInfo), _CurDataProvider);
-            if (!optrApprover.FulfillUserOperate(ht, arrSQLs))
+            if (!optrApprover.FulfillUserOperate(ht, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
         #endregion
 
@@ -1764,13 +1764,13 @@ namespace PrilaNor.BISuit.Portal.Data
         }
         public ArrayList Set_Package_User_Update(Hashtable htItem)
         {
-            ArrayList arrSQLs = new ArrayList();
+            ArrayList arrImpactedIDs = new ArrayList();
             dtBaseOpr optrUser = new dtBaseOpr(new dtPKGUser(_CurUserInfo), _CurDataProvider);
-            if (!optrUser.FulfillUserOperate(htItem, arrSQLs))
+            if (!optrUser.FulfillUserOperate(htItem, arrImpactedIDs))
             {
                 return null;
             }
-            return arrSQLs;
+            return arrImpactedIDs;
         }
         /// <summary>
         /// Soft-deletes package users by PackageUserID and SYS_UpdatedKey.
