@@ -35,11 +35,11 @@ namespace PrilaNor.BISuit.Portal.Data
         {
             dtBaseOpr objOpr = new dtBaseOpr(new dtPKGTaskWXMediaFilesVw(_CurUserInfo), _CurDataProvider);
 
-            clsQuery moveSet = objOpr.mCurDataInfo.GetQuerySet();
-            moveSet.mWhereSet.AddItem("WX_MsgID", wxMsgID);
-            moveSet.mOrderBySet.AddOrderBy("MediaFileName");
+            clsQuery querySet = objOpr.mCurDataInfo.GetQuerySet();
+            querySet.mWhereSet.AddItem("WX_MsgID", wxMsgID);
+            querySet.mOrderBySet.AddOrderBy("MediaFileName");
 
-            return objOpr.SearchIntoArrayList(moveSet);
+            return objOpr.SearchIntoArrayList(querySet);
         }
 
         public bool Set_Package_Task_Wx_UploadMeidaFile(string wxMsgID, string fileName, string extFileName,
