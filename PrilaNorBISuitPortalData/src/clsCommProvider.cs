@@ -604,9 +604,9 @@ namespace PrilaNor.BISuit.Portal.Data
             Hashtable htTalbe = new dtBaseOpr(new dtCOMMDataTableVw(_CurUserInfo), _CurDataProvider)
                 .SearchByIDIntoHashTable(dataTableID);
 
-            dtBaseOpr pi = new dtBaseOpr(new dtCOMMDataTableField(_CurUserInfo), _CurDataProvider);
+            dtBaseOpr objField = new dtBaseOpr(new dtCOMMDataTableField(_CurUserInfo), _CurDataProvider);
 
-            clsQuery cq = pi.mCurDataInfo.GetQuerySet();
+            clsQuery cq = objField.mCurDataInfo.GetQuerySet();
             cq.mWhereSet.AddItem(dtCOMMDataTableField.mstrDataTableID, dataTableID);
             cq.mWhereSet.AddItem(dtCOMMDataTableField.mstrIsDeleted, 0);
 
@@ -616,7 +616,7 @@ namespace PrilaNor.BISuit.Portal.Data
             cq.mOrderBySet.AddOrderBy(dtCOMMDataTableField.mstrIsEnabled, true);
             cq.mOrderBySet.AddOrderBy(dtCOMMDataTableField.mstrFieldName);
 
-            ArrayList arrFieldList = pi.SearchIntoArrayList(cq);
+            ArrayList arrFieldList = objField.SearchIntoArrayList(cq);
 
             Hashtable htData = new Hashtable();
             htData.Add("table", htTalbe);
@@ -2077,12 +2077,12 @@ namespace PrilaNor.BISuit.Portal.Data
         /// <returns></returns>
         public ArrayList Get_AnnouncementMessageList(bool onlyCheck)
         {
-            procBIZGetMessageList wsproc = new procBIZGetMessageList(_CurDataProvider);
-            wsproc.mUserID = _CurUserInfo.mUserID;
+            procBIZGetMessageList proc = new procBIZGetMessageList(_CurDataProvider);
+            proc.mUserID = _CurUserInfo.mUserID;
             // The flag is passed to the procedure as 1 or 0.
-            wsproc.mOnlyCheck = onlyCheck ? 1 : 0;
+            proc.mOnlyCheck = onlyCheck ? 1 : 0;
 
-            return wsproc.ProcExecuteReturnArrayList();
+            return proc.ProcExecuteReturnArrayList();
         }
 
         /// <summary>
