@@ -731,7 +731,7 @@ namespace PrilaNor.BISuit.Portal.Data
         }
 
         public ArrayList Set_Package_Task_Update(Hashtable htItem, Hashtable htPreCondition, ArrayList dbMapping, 
-            Hashtable fileInfo, Hashtable generateExcelInfo, Hashtable EmailInfo, Hashtable wxMsg, Hashtable fileCopyInfo, Hashtable taskConfigure)
+            Hashtable fileInfo, Hashtable generateExcelInfo, Hashtable emailInfo, Hashtable wxMsg, Hashtable fileCopyInfo, Hashtable taskConfigure)
         {
             ArrayList arrImpactedIDs = new ArrayList();
             bool flag = false;
@@ -792,11 +792,11 @@ namespace PrilaNor.BISuit.Portal.Data
                         flag = optrTask.FulfillUserOperate(generateExcelInfo, arrImpactedIDs);
                     }
 
-                    if (flag && EmailInfo != null)
+                    if (flag && emailInfo != null)
                     {
                         optrTask = new dtBaseOpr(new dtPKGTaskEMail(_CurUserInfo), _CurDataProvider);
-                        clsArrayOpr.UpdateKeyValue(EmailInfo, "TaskID", taskID);
-                        flag = optrTask.FulfillUserOperate(EmailInfo, arrImpactedIDs);
+                        clsArrayOpr.UpdateKeyValue(emailInfo, "TaskID", taskID);
+                        flag = optrTask.FulfillUserOperate(emailInfo, arrImpactedIDs);
                     }
 
                     if (flag && wxMsg != null)
@@ -2039,8 +2039,8 @@ namespace PrilaNor.BISuit.Portal.Data
         /// </summary>
         public ArrayList Get_ExecServiceOperationLog(string execCaseID, string execTaskID, int startPage, int pageSize, out int iCount)
         {
-            dtBaseOpr OprLog = new dtBaseOpr(new dtLOGServiceOperation(new typLoginUserInfo()), _CurLogProvider);
-            clsQuery query = OprLog.mCurDataInfo.GetQuerySet();
+            dtBaseOpr optrLog = new dtBaseOpr(new dtLOGServiceOperation(new typLoginUserInfo()), _CurLogProvider);
+            clsQuery query = optrLog.mCurDataInfo.GetQuerySet();
             query.mStartPage = startPage;
             query.mPageSize = pageSize;
             if (!string.IsNullOrEmpty(execCaseID))
@@ -2052,8 +2052,8 @@ namespace PrilaNor.BISuit.Portal.Data
                 query.mWhereSet.AddItem("ExecTaskID", execTaskID);
             }
             query.mOrderBySet.AddOrderBy("OpearationDateTime", true);
-            iCount = OprLog.mDataAccessProvider.ExecuteCount(query);
-            return OprLog.SearchIntoArrayList(query);
+            iCount = optrLog.mDataAccessProvider.ExecuteCount(query);
+            return optrLog.SearchIntoArrayList(query);
         }
 
         /// <summary>
