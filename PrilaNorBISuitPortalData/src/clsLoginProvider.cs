@@ -76,7 +76,7 @@ namespace PrilaNor.BISuit.Portal.Data
 				{
 					System.Collections.Hashtable accountHash = arr[0] as System.Collections.Hashtable;
 					_CurUserInfo.mUserID = clsArrayOpr.GetHashTableString(accountHash, "UserID");
-					_CurUserInfo.mUserName = String.Format("{0}", clsArrayOpr.GetHashTableString(accountHash, "EmployeeName"));
+					_CurUserInfo.mUserName = clsArrayOpr.GetHashTableString(accountHash, "EmployeeName");
 					_CurUserInfo.mGender = clsArrayOpr.GetHashTableString(accountHash, "EmployeeSex");
 					_CurUserInfo.mAccountID = clsArrayOpr.GetHashTableString(accountHash, "AccountID");
 					_CurUserInfo.mNTAccount = clsArrayOpr.GetHashTableString(accountHash, "EmployeeNTAccount");

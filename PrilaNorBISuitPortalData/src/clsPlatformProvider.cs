@@ -178,7 +178,7 @@ namespace PrilaNor.BISuit.Portal.Data
                             }
                             else
                             {
-                                builder.AppendLine(string.Format("<a>"));
+                                builder.AppendLine("<a>");
                                 if (!string.IsNullOrEmpty(icon))
                                 {
                                     builder.AppendLine(string.Format("<i class='fa {0}' style='font-size:16px; width:20px;margin-left:15px;'></i>", icon));

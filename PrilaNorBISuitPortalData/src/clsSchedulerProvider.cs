@@ -66,7 +66,7 @@ namespace PrilaNor.BISuit.Portal.Data
                                 set.AddItem(set2);
 
                             }
-                            query .mWhereSet .AddItem (set);
+                            query.mWhereSet.AddItem(set);
 
                             ArrayList arrList = opr.SearchIntoArrayList(query);
                             foreach (Hashtable item in arrList)
@@ -79,7 +79,7 @@ namespace PrilaNor.BISuit.Portal.Data
 
                                 // A new channel factory is made per schedule and disposed after
                                 // the call.
-                                using (ChannelFactory<IScheduleCenterServiceContract> channelFactory = new ChannelFactory<IScheduleCenterServiceContract>(new BasicHttpBinding(), (masterEndPointURL)))
+                                using (ChannelFactory<IScheduleCenterServiceContract> channelFactory = new ChannelFactory<IScheduleCenterServiceContract>(new BasicHttpBinding(), masterEndPointURL))
                                 {
                                     IScheduleCenterServiceContract masterSchedulerClient = channelFactory.CreateChannel();
 
@@ -175,7 +175,7 @@ namespace PrilaNor.BISuit.Portal.Data
                     {
                         if (!string.IsNullOrWhiteSpace(masterEndPointURL))
                         {
-                            using (ChannelFactory<IScheduleCenterServiceContract> channelFactory = new ChannelFactory<IScheduleCenterServiceContract>(new BasicHttpBinding(), (masterEndPointURL)))
+                            using (ChannelFactory<IScheduleCenterServiceContract> channelFactory = new ChannelFactory<IScheduleCenterServiceContract>(new BasicHttpBinding(), masterEndPointURL))
                             {
 
                                 IScheduleCenterServiceContract masterSchedulerClient = channelFactory.CreateChannel();
