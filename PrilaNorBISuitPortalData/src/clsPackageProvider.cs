@@ -1756,11 +1756,11 @@ namespace PrilaNor.BISuit.Portal.Data
             iCount = userOperate.mDataAccessProvider.ExecuteCount(query);
             return userOperate.SearchIntoArrayList(query);
         }
-        public Hashtable Get_Package_UserItem(string userID)
+        public Hashtable Get_Package_UserItem(string packageUserID)
         {
-            userID = clsString.GetSafeString(userID);
+            packageUserID = clsString.GetSafeString(packageUserID);
             dtBaseOpr userOpt = new dtBaseOpr(new dtPKGUserVw(_CurUserInfo), _CurDataProvider);
-            return userOpt.SearchByIDIntoHashTable(userID);
+            return userOpt.SearchByIDIntoHashTable(packageUserID);
         }
         public ArrayList Set_Package_User_Update(Hashtable htItem)
         {
