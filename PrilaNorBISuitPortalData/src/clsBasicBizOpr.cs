@@ -86,12 +86,12 @@ namespace PrilaNor.BISuit.Portal.Data
         /// Returns false for null and clears the user. A non-null object of the wrong type also
         /// clears the user but still returns true.
         /// </summary>
-        public bool ResetUserInfo(object _curInfo)
+        public bool ResetUserInfo(object curInfo)
         {
             bool retVal = true;
-            if (_curInfo != null)
+            if (curInfo != null)
             {
-                this._CurUserInfo = _curInfo as typLoginUserInfo;
+                this._CurUserInfo = curInfo as typLoginUserInfo;
             }
             else
             {
