@@ -9,7 +9,6 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string CronOrSimpleIntervalVal = "CronOrSimpleIntervalVal";
 		public const string CronStartDate = "CronStartDate";
 		public const string CronTimePoint = "CronTimePoint";
-		public const string FunDesc = "FunDesc";
 		public const string FunID = "FunID";
 		public const string FunKey = "FunKey";
 		public const string FunTitle = "FunTitle";
@@ -23,7 +22,6 @@ namespace PrilaNor.BISuit.BizLogic.BizData
 		public const string IsSplit = "IsSplit";
 		public const string MenuType = "MenuType";
 		public const string Name = "Name";
-		public const string ParentFunID = "ParentFunID";
 		public const string ReportID = "ReportID";
 		public const string ReportNo = "ReportNo";
 		public const string ReportType = "ReportType";
