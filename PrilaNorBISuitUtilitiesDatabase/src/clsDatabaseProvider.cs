@@ -310,7 +310,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             string strOLEDBProvider = objLinkedServerVw.mvOLEDBProvider; ;
 
                             //  Gen linked server Name by mark new name
-                            strLinkedServerName = strLinkedServerName.Replace("ɯ", "");
+                            strLinkedServerName = strLinkedServerName.Replace(CONST_DBLinkedServer_Mark, "");
                             strLinkedServerName = strLinkedServerName + "_" + strDBGUID;
 
                             clsDatabaseHelper dbHelper = new clsDatabaseHelper(_CurDataProvider);
