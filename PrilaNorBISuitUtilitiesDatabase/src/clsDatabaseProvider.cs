@@ -307,7 +307,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             // account, not with an account stored on the linked server record.
                             string strUserID = newConnCred.AccountName;
                             string strPassword = newConnCred.AccountPwd;
-                            string strOLEDBProvider = objLinkedServerVw.mvOLEDBProvider; ;
+                            string strOLEDBProvider = objLinkedServerVw.mvOLEDBProvider;
 
                             //  Gen linked server Name by mark new name
                             strLinkedServerName = strLinkedServerName.Replace(CONST_DBLinkedServer_Mark, "");
