@@ -193,7 +193,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             string strDBInstanceID = string.Empty;
             string strActionData = string.Empty;
 
-            string strError = string.Empty;
+            string strCreateScript = string.Empty;
 
             try
             {
@@ -215,10 +215,10 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                     //  Apply a new working database
                     clsConnectionCredential newConnCred = _ObjResProvider.ApplyNewWorkingDB(execCaseID);
-                    strDBInstanceID = new clsDatabaseHelper(_CurDataProvider).CreateNewDBInstance(execCaseID, strPackageNo, newConnCred, out strActionData, out strError);
+                    strDBInstanceID = new clsDatabaseHelper(_CurDataProvider).CreateNewDBInstance(execCaseID, strPackageNo, newConnCred, out strActionData, out strCreateScript);
 
-                    // An empty instance ID counts as failure. The helper's error text is not used
-                    // here, but its action data is logged by the general handler.
+                    // An empty instance ID counts as failure. The helper's creation script is not
+                    // used here, but its action data is logged by the general handler.
                     if (!string.IsNullOrEmpty(strDBInstanceID))
                     {
                         // The new instance is bound to the case only after creation returns an ID,
@@ -314,10 +314,10 @@ namespace PrilaNor.BISuit.Utilities.Database
                             strLinkedServerName = strLinkedServerName + "_" + strDBGUID;
 
                             clsDatabaseHelper dbHelper = new clsDatabaseHelper(_CurDataProvider);
-                            string strError;
-                            // The error text from the helper is not checked here. Only an
+                            string strCreateScript;
+                            // The creation script from the helper is not used here. Only an
                             // exception from the helper stops the name from being recorded below.
-                            dbHelper.CreateLinkedService(newConnCred, strLinkedServerName, strOLEDBProvider, strSrcDS, strCatalog, strProviderName, strUserID, strPassword, out strError);
+                            dbHelper.CreateLinkedService(newConnCred, strLinkedServerName, strOLEDBProvider, strSrcDS, strCatalog, strProviderName, strUserID, strPassword, out strCreateScript);
 
                             // Stores the generated name in the task's TaskReturnData.
                             // GetLinkedServerNameList reads it back, so later script tasks in the
