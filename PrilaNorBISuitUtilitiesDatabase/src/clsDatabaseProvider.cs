@@ -282,13 +282,13 @@ namespace PrilaNor.BISuit.Utilities.Database
             String strLinkedServerName = string.Empty;
             String strWorkingDBID = string.Empty;
             String strLinkedServerID = string.Empty;
-            String strTaskCategory = string.Empty;
+            String strTaskName = string.Empty;
 
             try
             {
                 // The second output of this lookup is the linked server ID for this task type, and
-                // the third is the task category used in the logs.
-                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strLinkedServerID, out strTaskCategory);
+                // the third is the task name used in the logs.
+                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strLinkedServerID, out strTaskName);
                 if (!string.IsNullOrEmpty(strWorkingDBID) && !string.IsNullOrEmpty(strLinkedServerID))
                 {
                     //  Check db connection
@@ -345,7 +345,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskName,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -353,7 +353,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskName,
                         "CreateLinkedServer", strLinkedServerName, -1, false, strReturnNote);
             }
             finally
@@ -362,7 +362,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateDBLinkServer.ToString(), execCaseID, execTaskID, strLinkedServerID, strTaskName,
                         "CreateLinkedServer", strLinkedServerName, -1, true, "Created LinkServer:" + strLinkedServerName);
                 }
             }
@@ -383,13 +383,13 @@ namespace PrilaNor.BISuit.Utilities.Database
             String strScriptName = string.Empty;
             String strScriptCategory = string.Empty;
             String strScriptContent = string.Empty;
-            String strTaskCategory = string.Empty;
+            String strTaskName = string.Empty;
             String strComputedScript = string.Empty;
 
             try
             {
                 // For script tasks the second output is the script ID to deploy.
-                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strScriptID, out strTaskCategory);
+                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strScriptID, out strTaskName);
                 if (!string.IsNullOrEmpty(strWorkingDBID) && !string.IsNullOrEmpty(strScriptID))
                 {
                     //  Check db connection
@@ -501,7 +501,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskName,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -509,7 +509,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskName,
                                 "CreateSQLScript", strComputedScript, -1, false, strReturnNote);
             }
             finally
@@ -518,7 +518,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskName,
                         "CreateSQLScript", string.Empty, -1, true, "SQL Script Created");
                 }
             }
@@ -539,7 +539,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             String strScriptName = string.Empty;
             String strScriptCategory = string.Empty;
             String strScriptContent = string.Empty;
-            String strTaskCategory = string.Empty;
+            String strTaskName = string.Empty;
 
             String strComputedScript = string.Empty;
             String strOrgDBName = string.Empty;
@@ -547,7 +547,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             try
             {
                 //  Get ExecTask Related WorkingDBID
-                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strScriptID, out strTaskCategory);
+                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strScriptID, out strTaskName);
                 if (!string.IsNullOrEmpty(strWorkingDBID) && !string.IsNullOrEmpty(strScriptID))
                 {
                     clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
@@ -662,7 +662,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskName,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -670,7 +670,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskName,
                                 "CreateSQLScript", strComputedScript, -1, false, strReturnNote);
             }
             finally
@@ -679,7 +679,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.CreateSysPreSQLScript.ToString(), execCaseID, execTaskID, strScriptID, strTaskName,
                         "CreateSQLScript", string.Empty, -1, true, "Pre SQL Script Created");
                 }
             }
@@ -696,14 +696,14 @@ namespace PrilaNor.BISuit.Utilities.Database
             String strReturnNote = string.Empty;
 
             String strSvcCatetory = string.Empty;
-            String strTaskCategory = string.Empty;
+            String strTaskName = string.Empty;
             String strWorkingDBID = string.Empty;
 
             try
             {
                 // For this task the second output is stored as strSvcCatetory and is only used in
                 // log records.
-                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strSvcCatetory, out strTaskCategory);
+                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strSvcCatetory, out strTaskName);
                 if (!string.IsNullOrEmpty(strWorkingDBID))
                 {
                     // Maps each account to its owner flag. The package owner is added first with
@@ -791,7 +791,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskName,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -799,7 +799,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskName,
                         "GrantAccess", string.Empty, -1, false, strReturnNote);
             }
             finally
@@ -808,7 +808,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskCategory,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskName,
                         "GrantAccess", string.Empty, -1, true, "Access Granted");
                 }
             }
