@@ -695,15 +695,15 @@ namespace PrilaNor.BISuit.Utilities.Database
             Boolean isSucess = true;
             String strReturnNote = string.Empty;
 
-            String strSvcCatetory = string.Empty;
+            String strTaskID = string.Empty;
             String strTaskName = string.Empty;
             String strWorkingDBID = string.Empty;
 
             try
             {
-                // For this task the second output is stored as strSvcCatetory and is only used in
+                // For this task the second output is stored as strTaskID and is only used in
                 // log records.
-                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strSvcCatetory, out strTaskName);
+                strWorkingDBID = _ObjExecProvider.GetExecTaskWorkingDBID(execTaskID, out strTaskID, out strTaskName);
                 if (!string.IsNullOrEmpty(strWorkingDBID))
                 {
                     // Maps each account to its owner flag. The package owner is added first with
@@ -791,7 +791,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskName,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strTaskID, strTaskName,
                                 ex.mActionName, ex.mActionData, -1, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
@@ -799,7 +799,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 isSucess = false;
                 strReturnNote = ex.Message;
 
-                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskName,
+                Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strTaskID, strTaskName,
                         "GrantAccess", string.Empty, -1, false, strReturnNote);
             }
             finally
@@ -808,7 +808,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 if (isSucess)
                 {
-                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strSvcCatetory, strTaskName,
+                    Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), enuTaskCategory_DataFlow.GrantAccess.ToString(), execCaseID, execTaskID, strTaskID, strTaskName,
                         "GrantAccess", string.Empty, -1, true, "Access Granted");
                 }
             }
