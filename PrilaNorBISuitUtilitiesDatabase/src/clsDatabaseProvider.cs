@@ -300,7 +300,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         if (objLinkedServerVw != null)
                         {
                             strLinkedServerName = objLinkedServerVw.mDBLinkedServerName;
-                            string strProviderName = objLinkedServerVw.mvDataSourceCategory;
+                            string strDataSourceCategory = objLinkedServerVw.mvDataSourceCategory;
                             string strSrcDS = objLinkedServerVw.mvDSName;
                             string strCatalog = objLinkedServerVw.mvDatabaseName;
                             // The linked server logs in to the source with the working-DB worker
@@ -317,7 +317,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             string strCreateScript;
                             // The creation script from the helper is not used here. Only an
                             // exception from the helper stops the name from being recorded below.
-                            dbHelper.CreateLinkedService(newConnCred, strLinkedServerName, strOLEDBProvider, strSrcDS, strCatalog, strProviderName, strUserID, strPassword, out strCreateScript);
+                            dbHelper.CreateLinkedService(newConnCred, strLinkedServerName, strOLEDBProvider, strSrcDS, strCatalog, strDataSourceCategory, strUserID, strPassword, out strCreateScript);
 
                             // Stores the generated name in the task's TaskReturnData.
                             // GetLinkedServerNameList reads it back, so later script tasks in the
