@@ -544,8 +544,8 @@ namespace PrilaNor.BISuit.Utilities.Database
             int tmpAreaColumn = 1;
             int tmpAcceptBasicEmptyFolder = 0;
                         
-            clsConnectionCredential srcDBConnCred = null;
             clsConnectionCredential dstDBConnCred = null;
+            clsConnectionCredential srcDBConnCred = null;
             clsDBMappingStructureSet dictDBPreWriteMapping = new clsDBMappingStructureSet();
 
             List<FileInfo> listFileInfo = new List<FileInfo>();
@@ -606,12 +606,12 @@ namespace PrilaNor.BISuit.Utilities.Database
                     throw new clsException(sFetchFileServiceName, "", "Invalid ExecTaskID");
 
                 //Back to fetch file process
-                dstDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
-                if (dstDBConnCred.IsEmpty)
+                srcDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
+                if (srcDBConnCred.IsEmpty)
                     throw new clsException(sFetchFileServiceName, "", "Invalid src database connection credential infor.");
 
-                srcDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);   
-                if (srcDBConnCred.IsEmpty)
+                dstDBConnCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);   
+                if (dstDBConnCred.IsEmpty)
                     throw new clsException(sFetchFileServiceName, "", "Invalid dest database connection credential infor.");
 
                 if (!string.IsNullOrEmpty(sPreScriptOnDst))
@@ -619,7 +619,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     this._ObjExecProvider.CheckExecTaskDataVersionIsAligned(execTaskID, iOriginalDataVersion);
                     try
                     {
-                        using (SqlConnection conn = new SqlConnection(srcDBConnCred.GetConnectionString()))
+                        using (SqlConnection conn = new SqlConnection(dstDBConnCred.GetConnectionString()))
                         {
                             conn.Open();
                             SqlCommand cmd = new SqlCommand(sPreScriptOnDst, conn);
@@ -636,10 +636,10 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 //step 04: Fetch File on folder extract data and Write data into buffer table
                 
-                using (clsSecurityManagerExt secConnCred = new clsSecurityManagerExt(dstDBConnCred))    
+                using (clsSecurityManagerExt secConnCred = new clsSecurityManagerExt(srcDBConnCred))    
                 {
                     secConnCred.BeginImpersonate();
-                    string sFetchFilePath = dstDBConnCred.GetShareFolderFullPath();
+                    string sFetchFilePath = srcDBConnCred.GetShareFolderFullPath();
                     // Path.Combine drops the share root when tmpFolderName is an absolute path.
                     sFetchFilePath = Path.Combine(sFetchFilePath, tmpFolderName);
                      
@@ -680,7 +680,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 //Step05: Write data into 
 
                 //Cleanup the old data from working DB before synchronize data;
-                if (_ObjExecProvider.CleanExistingDataBeforeSynchronize(srcDBConnCred, execTaskID))
+                if (_ObjExecProvider.CleanExistingDataBeforeSynchronize(dstDBConnCred, execTaskID))
                     base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "CleanTargetTable", string.Empty, iOriginalDataVersion, true, "Target working table has been cleaned.");
 
                 foreach (System.IO.FileInfo curFile in listFileInfo)
@@ -696,10 +696,10 @@ namespace PrilaNor.BISuit.Utilities.Database
                         sWriteToTableName = string.Format("[{0}].[{1}]", string.IsNullOrWhiteSpace(sDstDataTableSchema) ? "dbo" : sDstDataTableSchema, sDstDataTableName);
                         // Files of other extensions return an empty table and are logged as
                         // fetched with 0 rows.
-                        DataTable data = this.RetrieveDataFromFile(dstDBConnCred, tmpSheetName, tmpAreaColumn, tmpAreaRow, tmpCSVSeparator, curFile, dictDBPreWriteMapping);
+                        DataTable data = this.RetrieveDataFromFile(srcDBConnCred, tmpSheetName, tmpAreaColumn, tmpAreaRow, tmpCSVSeparator, curFile, dictDBPreWriteMapping);
                         if (data != null && data.Rows.Count > 0)
                         {
-                            this.WriteDataIntoWorkingDB(srcDBConnCred.GetConnectionString(), sWriteToTableName, dictDBPreWriteMapping, null, data, execCaseID, execTaskID, sTaskID, sTaskName, taskCategory, iOriginalDataVersion, ref ipreWriteDataCount);
+                            this.WriteDataIntoWorkingDB(dstDBConnCred.GetConnectionString(), sWriteToTableName, dictDBPreWriteMapping, null, data, execCaseID, execTaskID, sTaskID, sTaskName, taskCategory, iOriginalDataVersion, ref ipreWriteDataCount);
                         }
                         base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "FetchFileContent", curFile.Name, iOriginalDataVersion, enuTaskStatusCategory.Completed.ToString(), "File content fetch completed",data.Rows.Count);
                     }
@@ -717,7 +717,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     this._ObjExecProvider.CheckExecTaskDataVersionIsAligned(execTaskID, iOriginalDataVersion);
                     try
                     {
-                        using (SqlConnection conn = new SqlConnection(srcDBConnCred.GetConnectionString()))
+                        using (SqlConnection conn = new SqlConnection(dstDBConnCred.GetConnectionString()))
                         {
                             conn.Open();
                             SqlCommand cmd = new SqlCommand(sFinScriptOnDst, conn);
