@@ -51,7 +51,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             string sSubScript = string.Empty;
             int iSubScriptBatchCount = 0;
             bool bIsNeedApostrophe = false;
-            string sSubAliasName = string.Empty;
+            string sBizDate = string.Empty;
                         
             try
             {
@@ -102,7 +102,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     throw new clsException("CreateConnCred", "", "Invalid data source connection credential infor");
 
                 //--------------------------------------------------------------
-                _ObjExecProvider.ParseSQLScriptByCustomizedParameters(execCaseID, sScriptOnSrc, out sScriptOnSrc, out sSubAliasName);
+                _ObjExecProvider.ParseSQLScriptByCustomizedParameters(execCaseID, sScriptOnSrc, out sScriptOnSrc, out sBizDate);
                 _ObjExecProvider.ParseSQLScriptForSubQuery(sScriptOnSrc, out sScriptOnSrc, out iSubScriptBatchCount, out bIsNeedApostrophe, out sSubScript);
                 _ObjExecProvider.ParseSQLScriptByCustomizedParameters(execCaseID, sPreScriptOnDst, out sPreScriptOnDst);
                 _ObjExecProvider.ParseSQLScriptByCustomizedParameters(execCaseID, sFinScriptOnDst, out sFinScriptOnDst);
