@@ -34,7 +34,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             clsDBMappingStructureSet dictDBPreWriteMapping = new clsDBMappingStructureSet();
             //External DataSource infor
             string sSrcDBInfor_DBID = string.Empty;
-            string sSrcDBInfor_DBName = string.Empty;
+            string sSrcDBInfor_TableSchema = string.Empty;
             //Target DataSource Infor
             string sDstDBInfor_DBID = string.Empty;
             string sDstDBInfor_DBName = string.Empty;
@@ -69,7 +69,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                 //External data source infor
                 sSrcDBInfor_DBID = objEXECTaskInfor.mSrcDatabaseID;
-                sSrcDBInfor_DBName = objEXECTaskInfor.mvSrcDataTableSchema;
+                sSrcDBInfor_TableSchema = objEXECTaskInfor.mvSrcDataTableSchema;
                 string sSrcDBInfor_TableName = objEXECTaskInfor.mvSrcDataTableName;
 
                 //Working data source infor
