@@ -92,9 +92,8 @@ namespace PrilaNor.BISuit.Utilities.Database
                 if (!_ObjExecProvider.CheckTaskStatusIsReadyForProduce(sStatusOfExecTask))
                     throw new clsException("ValidateStatus", sStatusOfExecTask, "Current task is not ready for producing.");
 
-                // The source credential asks for ReadWrite access while the destination asks for
-                // Execute access; both must be non-empty or the task fails before any data is
-                // touched.
+                // Both the source and the destination credential ask for ReadAndWrite access; both
+                // must be non-empty or the task fails before any data is touched.
                 objSrcDBCred = _ObjResProvider.GetConnectionCredForDatabase(sSrcDBInfor_DBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                 objDstDBCred = _ObjResProvider.GetConnectionCredForDatabase(sDstDBInfor_DBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.C_ReadAndWrite);
                 
