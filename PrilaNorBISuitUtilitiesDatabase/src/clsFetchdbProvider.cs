@@ -276,7 +276,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
         private void GetExternalDataAndWriteIntoWorkingDB(clsConnectionCredential _srcConnCred, clsConnectionCredential _dstConnCred, string execCaseID, string execTaskID, string taskID, string taskName, string taskCategory, string targetTableName, string scriptSQL, clsDBMappingStructureSet dicDBMapping, clsDataAccessOpr objSrcDBOpr, int originalDataVersion, ref int extracRawCount)
         {
-            // Impersonates the source account unless it is a default account, in which case the
+            // Impersonates the source account unless it is a database account, in which case the
             // destination credential is used instead.
             using (clsSecurityManagerExt secMgrSrcDBReadAccess = new clsSecurityManagerExt(_srcConnCred.AccountCategory != enuAccountCategory.DatabaseAccount ? _srcConnCred : _dstConnCred))
             {
