@@ -44,7 +44,7 @@ namespace PrilaNor.BISuit.Utilities.Database
         /// <summary>
         /// Every numeric field starts at 0 and DefaultValue at empty, so a missing or empty schema
         /// column leaves that default. When keepAllFailedDataIn is false, a missing name or an
-        /// unknown type throws; when true, the field is kept with a null name or an UNKNOWN type.
+        /// unknown type throws; when true, the field is kept with a null name or an UN_SUPPORTED type.
         /// </summary>
         public clsDataFiled(DataRow dr, bool keepAllFailedDataIn) 
         {
@@ -113,7 +113,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                     // Lookup is by upper-cased name, e.g. "nvarchar" becomes NVARCHAR. Any name
                     // with a size suffix not handled above, such as "datetime2(3)", is not defined
-                    // and so is rejected or marked UNKNOWN.
+                    // and so is rejected or marked UN_SUPPORTED.
                     if (Enum.IsDefined(typeof(enuFieldDataType), dataTypeName.ToUpper()))
                     {
                         _dataType = (enuFieldDataType)Enum.Parse(typeof(enuFieldDataType), dataTypeName.ToUpper());
