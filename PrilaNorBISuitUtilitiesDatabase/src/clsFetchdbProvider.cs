@@ -155,7 +155,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     //Get data from work table as main or sub script
 
                     //Define the position
-                    string sSubScriptFlag ="(##SubQuery##)";                    
+                    string sSubScriptFlag =ConstServiceMarkDefinition.CONST_Script_SubSetReplace;                    
                     clsMSSqlAccessOpr objSubAccess = new clsMSSqlAccessOpr(objDstDBCred.GetConnectionString()); 
                     // The sub query runs against the destination (working) database, not the
                     // source, and only its first column is read.
