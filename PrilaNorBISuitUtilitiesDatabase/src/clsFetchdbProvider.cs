@@ -769,7 +769,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         List<string> arrFirstLine = new List<string>();
                         List<string> arrDataLine = new List<string>();
 
-                        #region xxxx
+                        #region Read csv file
 
                         using (StreamReader sr = new StreamReader(fi.FullName))
                         {
