@@ -149,7 +149,6 @@ namespace PrilaNor.BISuit.Utilities.Database
                     base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, sTaskID, sTaskName, "CleanTargetTable", string.Empty, iOriginalDataVersion, true, "Target working table has been cleaned.");
 
                 //Main Step: Fetch dat;
-                DataTable dtTemp = new DataTable();
                 if(!string.IsNullOrEmpty(sSubScript))
                 {
                     //Get data from work table as main or sub script
