@@ -937,7 +937,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                             }
                                         }
                                     }
-                                    tmpTable.Rows.Add((DataRow)targetRow);
+                                    tmpTable.Rows.Add(targetRow);
                                 }
                             }
                             else
