@@ -282,7 +282,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 secMgrSrcDBReadAccess.BeginImpersonate();
                 base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", scriptSQL, originalDataVersion, true, "Start to sync data...");
                 bool bIsCrossSync = false;
-                bool bIsOracleCharacterSetValid = false;
+                bool bIsOracleCharacterSetNotUTF8 = false;
 
                 // SQL Server sources with a collation different from the destination and Oracle
                 // sources whose charset is not UTF-8 go through the row-by-row copy path;
@@ -296,9 +296,8 @@ namespace PrilaNor.BISuit.Utilities.Database
                 {
                     if (!clsDatabaseHelper.CheckOracleCharacterSetIsUTF8(_srcConnCred))
                     {
-                        // Despite its name, this flag is true when the Oracle charset is not
-                        // UTF-8; it selects which string columns are re-encoded below.
-                        bIsOracleCharacterSetValid = true;
+                        // This flag selects which string columns are re-encoded below.
+                        bIsOracleCharacterSetNotUTF8 = true;
                         bIsCrossSync = true;
                     }
                 }
@@ -332,7 +331,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             alSrcFieldNameCollection.Add(rowSchema["ColumnName"].ToString());
 
                             //Use this setting for all oracle charset !=UTF-8 ,because in default we use the "UTF-8" charset for clsMSSqlDataProvider
-                            if (bIsOracleCharacterSetValid && string.Equals(rowSchema["DataType"].ToString(), "System.String", StringComparison.CurrentCultureIgnoreCase))
+                            if (bIsOracleCharacterSetNotUTF8 && string.Equals(rowSchema["DataType"].ToString(), "System.String", StringComparison.CurrentCultureIgnoreCase))
                                 alOracleUnNvarchar2Field.Add(rowSchema["ColumnName"].ToString());
                         }
 
