@@ -273,11 +273,11 @@ namespace PrilaNor.BISuit.Utilities.Database
             }
         }
 
-        private void GetExternalDataAndWriteIntoWorkingDB(clsConnectionCredential _srcConnCred, clsConnectionCredential _dstConnCred, string execCaseID, string execTaskID, string taskID, string taskName, string taskCategory, string targetTableName, string scriptSQL, clsDBMappingStructureSet dicDBMapping, clsDataAccessOpr objSrcDBOpr, int originalDataVersion, ref int extracRawCount)
+        private void GetExternalDataAndWriteIntoWorkingDB(clsConnectionCredential srcConnCred, clsConnectionCredential dstConnCred, string execCaseID, string execTaskID, string taskID, string taskName, string taskCategory, string targetTableName, string scriptSQL, clsDBMappingStructureSet dicDBMapping, clsDataAccessOpr objSrcDBOpr, int originalDataVersion, ref int extracRawCount)
         {
             // Impersonates the source account unless it is a database account, in which case the
             // destination credential is used instead.
-            using (clsSecurityManagerExt secMgrSrcDBReadAccess = new clsSecurityManagerExt(_srcConnCred.AccountCategory != enuAccountCategory.DatabaseAccount ? _srcConnCred : _dstConnCred))
+            using (clsSecurityManagerExt secMgrSrcDBReadAccess = new clsSecurityManagerExt(srcConnCred.AccountCategory != enuAccountCategory.DatabaseAccount ? srcConnCred : dstConnCred))
             {
                 secMgrSrcDBReadAccess.BeginImpersonate();
                 base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", scriptSQL, originalDataVersion, true, "Start to sync data...");
@@ -287,14 +287,14 @@ namespace PrilaNor.BISuit.Utilities.Database
                 // SQL Server sources with a collation different from the destination and Oracle
                 // sources whose charset is not UTF-8 go through the row-by-row copy path;
                 // everything else streams the reader straight into SqlBulkCopy.
-                if (_srcConnCred.DataSourceCategory == enuDataSourceCategory.MSSqlServer && !clsDatabaseHelper.CheckSameCollation(_dstConnCred, _srcConnCred))
+                if (srcConnCred.DataSourceCategory == enuDataSourceCategory.MSSqlServer && !clsDatabaseHelper.CheckSameCollation(dstConnCred, srcConnCred))
                 {
                     bIsCrossSync = true;
                 }
 
-                if (_srcConnCred.DataSourceCategory == enuDataSourceCategory.Oracle)
+                if (srcConnCred.DataSourceCategory == enuDataSourceCategory.Oracle)
                 {
-                    if (!clsDatabaseHelper.CheckOracleCharacterSetIsUTF8(_srcConnCred))
+                    if (!clsDatabaseHelper.CheckOracleCharacterSetIsUTF8(srcConnCred))
                     {
                         // This flag selects which string columns are re-encoded below.
                         bIsOracleCharacterSetNotUTF8 = true;
@@ -306,7 +306,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 {
                     int dataWorkingCountBeforeSync = 0;
                     int dataWorkingCountAfterSync = 0;
-                    using (SqlConnection conn = new SqlConnection(_dstConnCred.GetConnectionString()))
+                    using (SqlConnection conn = new SqlConnection(dstConnCred.GetConnectionString()))
                     {
                         conn.Open();
 
@@ -362,7 +362,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                 // final count below comes from the table row counts instead.
                                 iIncreRowSize = iIncreRowSize + e.RowsCopied;
 
-                                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("{0} records has been syncronized to working table {1}", iIncreRowSize.ToString(), _dstConnCred.GetSafeTableName()), (int)iIncreRowSize);
+                                base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("{0} records has been syncronized to working table {1}", iIncreRowSize.ToString(), dstConnCred.GetSafeTableName()), (int)iIncreRowSize);
                             
                                 try
                                 {
@@ -434,7 +434,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         // Adds to the caller's count by ref, so successive sub query batches
                         // accumulate into one task total.
                         extracRawCount += (dataWorkingCountAfterSync - dataWorkingCountBeforeSync);
-                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), _dstConnCred.GetSafeTableName()), extracRawCount);
+                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), dstConnCred.GetSafeTableName()), extracRawCount);
                     }
                 }
                 else
@@ -442,10 +442,10 @@ namespace PrilaNor.BISuit.Utilities.Database
                     IDataReader objSrcDBReader = objSrcDBOpr.ExecuteReader(scriptSQL);
                     // Passes the reader and a null table, so WriteDataIntoWorkingDB takes its
                     // reader branch.
-                    this.WriteDataIntoWorkingDB(_dstConnCred.GetConnectionString(), targetTableName, dicDBMapping, objSrcDBReader, null, execCaseID, execTaskID, taskID, taskName, taskCategory, originalDataVersion, ref extracRawCount);
+                    this.WriteDataIntoWorkingDB(dstConnCred.GetConnectionString(), targetTableName, dicDBMapping, objSrcDBReader, null, execCaseID, execTaskID, taskID, taskName, taskCategory, originalDataVersion, ref extracRawCount);
                     objSrcDBReader.Close();
 
-                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), _dstConnCred.GetSafeTableName()), extracRawCount);
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), dstConnCred.GetSafeTableName()), extracRawCount);
                 }           
             }
         }
