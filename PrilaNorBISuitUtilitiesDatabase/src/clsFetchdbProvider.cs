@@ -273,7 +273,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             }
         }
 
-        private void GetExternalDataAndWriteIntoWorkingDB(clsConnectionCredential srcConnCred, clsConnectionCredential dstConnCred, string execCaseID, string execTaskID, string taskID, string taskName, string taskCategory, string targetTableName, string scriptSQL, clsDBMappingStructureSet dicDBMapping, clsDataAccessOpr objSrcDBOpr, int originalDataVersion, ref int extracRawCount)
+        private void GetExternalDataAndWriteIntoWorkingDB(clsConnectionCredential srcConnCred, clsConnectionCredential dstConnCred, string execCaseID, string execTaskID, string taskID, string taskName, string taskCategory, string targetTableName, string scriptSQL, clsDBMappingStructureSet dicDBMapping, clsDataAccessOpr objSrcDBOpr, int originalDataVersion, ref int preWriteDataCount)
         {
             // Impersonates the source account unless it is a database account, in which case the
             // destination credential is used instead.
@@ -433,8 +433,8 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                         // Adds to the caller's count by ref, so successive sub query batches
                         // accumulate into one task total.
-                        extracRawCount += (dataWorkingCountAfterSync - dataWorkingCountBeforeSync);
-                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), dstConnCred.GetSafeTableName()), extracRawCount);
+                        preWriteDataCount += (dataWorkingCountAfterSync - dataWorkingCountBeforeSync);
+                        base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", preWriteDataCount.ToString(), dstConnCred.GetSafeTableName()), preWriteDataCount);
                     }
                 }
                 else
@@ -442,10 +442,10 @@ namespace PrilaNor.BISuit.Utilities.Database
                     IDataReader objSrcDBReader = objSrcDBOpr.ExecuteReader(scriptSQL);
                     // Passes the reader and a null table, so WriteDataIntoWorkingDB takes its
                     // reader branch.
-                    this.WriteDataIntoWorkingDB(dstConnCred.GetConnectionString(), targetTableName, dicDBMapping, objSrcDBReader, null, execCaseID, execTaskID, taskID, taskName, taskCategory, originalDataVersion, ref extracRawCount);
+                    this.WriteDataIntoWorkingDB(dstConnCred.GetConnectionString(), targetTableName, dicDBMapping, objSrcDBReader, null, execCaseID, execTaskID, taskID, taskName, taskCategory, originalDataVersion, ref preWriteDataCount);
                     objSrcDBReader.Close();
 
-                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", extracRawCount.ToString(), dstConnCred.GetSafeTableName()), extracRawCount);
+                    base.Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID, taskID, taskName, "SyncData", "", originalDataVersion, true, string.Format("Total {0} records has been syncronized to target working table {1}", preWriteDataCount.ToString(), dstConnCred.GetSafeTableName()), preWriteDataCount);
                 }           
             }
         }
