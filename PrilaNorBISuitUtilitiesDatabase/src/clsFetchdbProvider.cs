@@ -379,7 +379,6 @@ namespace PrilaNor.BISuit.Utilities.Database
                             
                             rsdAccessor = objSrcDBOpr.ExecuteReader(scriptSQL);
 
-                            int _inotifyRow = iNumberNotify;
                             int _iBulkRow = 0;
                             int _iLargeRow = 0;
                             
@@ -403,7 +402,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                 // Every 200000 rows the buffer is flushed to the server and
                                 // cleared so memory stays bounded; GC.Collect reclaims the
                                 // released rows.
-                                if (_iBulkRow >= _inotifyRow)
+                                if (_iBulkRow >= iNumberNotify)
                                 {
                                     dtTemp.AcceptChanges();
                                     sbc.WriteToServer(dtTemp);
