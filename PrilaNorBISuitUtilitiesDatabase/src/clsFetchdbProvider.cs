@@ -571,11 +571,11 @@ namespace PrilaNor.BISuit.Utilities.Database
                     clsQuery _Curquery = _DaObjectAccessor.mCurDataInfo.GetQuerySet();
                     _Curquery.mWhereSet.AddItem("TaskID", sTaskID);
 
-                    ArrayList dtFileResult = _DaObjectAccessor.SearchIntoArrayList(_Curquery);
+                    ArrayList arrFileResult = _DaObjectAccessor.SearchIntoArrayList(_Curquery);
                     // Only the first file configuration row for the task is used.
-                    if (dtFileResult != null && dtFileResult.Count > 0)
+                    if (arrFileResult != null && arrFileResult.Count > 0)
                     {
-                        Hashtable row = dtFileResult[0] as Hashtable;
+                        Hashtable row = arrFileResult[0] as Hashtable;
                         tmpFolderName = clsArrayOpr.GetHashTableString(row, "FolderNameTemplate");
                         tmpFileName = clsArrayOpr.GetHashTableString(row, "FileNameTemplate");
                         tmpSheetName = clsArrayOpr.GetHashTableString(row, "SheetName");
