@@ -883,10 +883,10 @@ namespace PrilaNor.BISuit.Utilities.Database
                                         // Only header cells that match a mapped source field
                                         // become columns, typed by the destination field's
                                         // database type; unmapped columns are ignored.
-                                        clsDBMappingStructure dictDBSourceMapping = dicDBMapping.GetSrcField(colHeader);
-                                        if (dictDBSourceMapping != null)
+                                        clsDBMappingStructure srcFieldMapping = dicDBMapping.GetSrcField(colHeader);
+                                        if (srcFieldMapping != null)
                                         {
-                                            tmpTable.Columns.Add(colHeader, clsDataTypeConvert.SQLDBTypeConvertToNet(dictDBSourceMapping.mDstDBFieldType));
+                                            tmpTable.Columns.Add(colHeader, clsDataTypeConvert.SQLDBTypeConvertToNet(srcFieldMapping.mDstDBFieldType));
                                             tempSrcFieldName.Add(colHeader);
 
                                             // Maps the sheet column number to the buffer table's
@@ -895,7 +895,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                                             dicFormerAndLatterColPosition.Add(col, iNewColumnCount);
                                             iNewColumnCount = iNewColumnCount + 1;
 
-                                            hsSrcPosition.Add(col, dictDBSourceMapping.mSrcFieldName);
+                                            hsSrcPosition.Add(col, srcFieldMapping.mSrcFieldName);
                                         }
                                     }
                                 }
@@ -923,15 +923,15 @@ namespace PrilaNor.BISuit.Utilities.Database
                                             // format.
                                             string sValue = workSheet.Cells[row, col].Text;
 
-                                            clsDBMappingStructure tmpTableScheam = dicDBMapping.GetSrcField(hsSrcPosition[col].ToString());
+                                            clsDBMappingStructure srcFieldMapping = dicDBMapping.GetSrcField(hsSrcPosition[col].ToString());
                                           
                                             try
                                             {
-                                                targetRow[dicFormerAndLatterColPosition[col]] = clsDataTypeConvert.ConvertByDbType(sValue, tmpTableScheam.mDstDBFieldType, tmpTableScheam.mSrcDataFormat);
+                                                targetRow[dicFormerAndLatterColPosition[col]] = clsDataTypeConvert.ConvertByDbType(sValue, srcFieldMapping.mDstDBFieldType, srcFieldMapping.mSrcDataFormat);
                                             }
                                             catch (Exception ex)
                                             {
-                                                throw new clsException("ConvertData", string.Format("Row:{0}-Col:{1},DataType:{2},Value:{3}", row, tmpTableScheam.mSrcFieldName, tmpTableScheam.mDstDBFieldType, sValue), ex.Message);
+                                                throw new clsException("ConvertData", string.Format("Row:{0}-Col:{1},DataType:{2},Value:{3}", row, srcFieldMapping.mSrcFieldName, srcFieldMapping.mDstDBFieldType, sValue), ex.Message);
                                             }
                                         }
                                     }
