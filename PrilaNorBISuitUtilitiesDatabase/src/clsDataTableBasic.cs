@@ -75,7 +75,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             ArrayList ret = new ArrayList();
             foreach (clsDataFiled df in mFieldList) 
             {
-                ret.Add((object)df);
+                ret.Add(df);
             }
             return ret;
         }
