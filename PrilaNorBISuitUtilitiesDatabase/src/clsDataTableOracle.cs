@@ -7,7 +7,7 @@ namespace PrilaNor.BISuit.Utilities.Database
     /// </summary>
     public class clsDataTableOracle : clsDataTableBasic
     {
-        public clsDataTableOracle(string schemanName, string tableName) : base(schemanName, tableName, enuDataSourceCategory.Oracle) { }
+        public clsDataTableOracle(string schemaName, string tableName) : base(schemaName, tableName, enuDataSourceCategory.Oracle) { }
 
     }
 }
