@@ -313,7 +313,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             IsMaxContent = 1;
                         }
 
-                        return GenerateMsSQLScripte(dstType);
+                        return GenerateMsSQLScript(dstType);
                     }
                 default: throw new Exception("Unsupported Data Source Category");
             }
@@ -333,7 +333,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 && (dr[fldName] != DBNull.Value)
                 && (!string.IsNullOrEmpty(dr[fldName].ToString()));
         }
-        private string GenerateMsSQLScripte(enuFieldDataType fldType) 
+        private string GenerateMsSQLScript(enuFieldDataType fldType) 
         {
             String ret = string.Empty;
             // Doubling "]" keeps a name like a]b inside one bracketed identifier: [a]]b].
