@@ -10,11 +10,11 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
 {
     public class clsDatabaseHelper
     {
-        private clsMSSqlAccessOpr _objDataProvier;
+        private clsMSSqlAccessOpr _objDataProvider;
 
         public clsDatabaseHelper(clsMSSqlAccessOpr dataProvider)
         {
-            _objDataProvier = dataProvider;
+            _objDataProvider = dataProvider;
         }
 
 
@@ -84,10 +84,10 @@ namespace PrilaNor.BISuit.BizLogic.DatabaseHelper
                 dataDBProvider.ExecuteNonQuery(strBuilder.ToString());
             }
 
-            // The registration row goes to the support database through _objDataProvier, not to
+            // The registration row goes to the support database through _objDataProvider, not to
             // the working server. If the insert fails, the physical database already exists and
             // stays in place.
-            dtBaseOpr dbOpr = new dtBaseOpr(new BizData.dtCOMMDatabase(new typLoginUserInfo()), _objDataProvier);
+            dtBaseOpr dbOpr = new dtBaseOpr(new BizData.dtCOMMDatabase(new typLoginUserInfo()), _objDataProvider);
             dbOpr.mCurDataInfo.New();
             newDtCOMMDB = dbOpr.mCurDataInfo as dtCOMMDatabase;
 
