@@ -827,7 +827,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
             //  log description string
             String strActionName = "ReviseParameter";
-            String strExecTaskID = string.Empty;
+            String strTaskID = string.Empty;
             String strTaskName = string.Empty;
             String strScript = string.Empty;
             String strTaskStatus = string.Empty;
@@ -847,7 +847,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 dtEXECTaskListVw objTaskList = dobTaskList.SearchByID(execTaskID) as dtEXECTaskListVw;
                 if (objTaskList != null)
                 {
-                    strExecTaskID = objTaskList.mTaskID;
+                    strTaskID = objTaskList.mTaskID;
                     strTaskName = objTaskList.mTaskName;
                     strScript = objTaskList.mScriptOnSrc;
                     strTaskStatus = objTaskList.mTaskStatus;
@@ -944,7 +944,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                         // An intermediate log is written inside the impersonation scope. The
                         // finally writes the completion log with the summary note.
                         Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
-                            strExecTaskID, strTaskName, strActionName, strScript, intExecTaskVersion, true, "Params Revised", revisedParams);
+                            strTaskID, strTaskName, strActionName, strScript, intExecTaskVersion, true, "Params Revised", revisedParams);
                     }
                     else
                     {
@@ -958,7 +958,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 strReturnNote = ex.Message;
 
                 Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
-                                strExecTaskID, strTaskName, ex.mActionName, ex.mActionData, intExecTaskVersion, enuTaskStatusCategory.Failed.ToString(), ex.Message);
+                                strTaskID, strTaskName, ex.mActionName, ex.mActionData, intExecTaskVersion, enuTaskStatusCategory.Failed.ToString(), ex.Message);
             }
             catch (Exception ex)
             {
@@ -966,7 +966,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 strReturnNote = ex.Message;
 
                 Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
-                                strExecTaskID, strTaskName, strActionName, string.Empty, intExecTaskVersion, false, strReturnNote);
+                                strTaskID, strTaskName, strActionName, string.Empty, intExecTaskVersion, false, strReturnNote);
             }
             finally
             {
@@ -983,7 +983,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 if (isSucess)
                 {
                     Record_SvcOpsLog(enuServiceCategory.DataFlowService.ToString(), taskCategory, execCaseID, execTaskID,
-                        strExecTaskID, strTaskName, strActionName, strReturnNote, intExecTaskVersion, true, "Resive completed", revisedParams);
+                        strTaskID, strTaskName, strActionName, strReturnNote, intExecTaskVersion, true, "Resive completed", revisedParams);
                 }
             }
         }
