@@ -832,7 +832,7 @@ namespace PrilaNor.BISuit.Utilities.Database
             String strScript = string.Empty;
             String strTaskStatus = string.Empty;
             int intExecTaskVersion = 0;
-            String strWorkingDBID = string.Empty;
+            String strSrcDatabaseID = string.Empty;
 
             //  Revise Parameter
             String strDatabaseName = string.Empty;
@@ -852,7 +852,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                     strScript = objTaskList.mScriptOnSrc;
                     strTaskStatus = objTaskList.mTaskStatus;
                     intExecTaskVersion = objTaskList.mTaskDataVersion;
-                    strWorkingDBID = objTaskList.mSrcDatabaseID;
+                    strSrcDatabaseID = objTaskList.mSrcDatabaseID;
                     strDatabaseName = objTaskList.mvSrcDatabaseName;
                 }
                 else
@@ -861,7 +861,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                 }
 
                 //  Check db connection
-                newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strWorkingDBID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
+                newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strSrcDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
                 if (newConnCred.IsEmpty)
                 {
                     throw new clsException(strActionName, string.Empty, "Invalid connection credential-" + strDatabaseName);
