@@ -379,8 +379,8 @@ namespace PrilaNor.BISuit.Utilities.Database
                             
                             rsdAccessor = objSrcDBOpr.ExecuteReader(scriptSQL);
 
-                            int _iBulkRow = 0;
-                            int _iLargeRow = 0;
+                            int iBulkRow = 0;
+                            int iLargeRow = 0;
                             
                             // bIsCancelCopy is never set true here, so the loop ends only when the
                             // reader is exhausted or an exception is thrown.
@@ -396,18 +396,18 @@ namespace PrilaNor.BISuit.Utilities.Database
                                 }
                                 
                                 dtTemp.Rows.Add(dr);
-                                _iBulkRow++;
-                                _iLargeRow++;
+                                iBulkRow++;
+                                iLargeRow++;
 
                                 // Every 200000 rows the buffer is flushed to the server and
                                 // cleared so memory stays bounded; GC.Collect reclaims the
                                 // released rows.
-                                if (_iBulkRow >= iNumberNotify)
+                                if (iBulkRow >= iNumberNotify)
                                 {
                                     dtTemp.AcceptChanges();
                                     sbc.WriteToServer(dtTemp);
 
-                                    _iBulkRow = 0;
+                                    iBulkRow = 0;
                                     dtTemp.Rows.Clear();
                                     GC.Collect();
                                 }
@@ -415,12 +415,12 @@ namespace PrilaNor.BISuit.Utilities.Database
                             
                             // Flushes the last partial buffer; with 450000 rows this writes the
                             // final 50000.
-                            if (_iBulkRow > 0 && !bIsCancelCopy)
+                            if (iBulkRow > 0 && !bIsCancelCopy)
                             {
                                 dtTemp.AcceptChanges();
                                 sbc.WriteToServer(dtTemp);
 
-                                _iBulkRow = 0;
+                                iBulkRow = 0;
                                 dtTemp.Rows.Clear();
                                 GC.Collect();
                             }
