@@ -567,11 +567,11 @@ namespace PrilaNor.BISuit.Utilities.Database
                     sTaskStatus = objEXECTaskInfor.mTaskStatus;
                     iOriginalDataVersion = objEXECTaskInfor.mTaskDataVersion;
 
-                    dtBaseOpr _DaObjectAccessor = new dtBaseOpr(new dtPKGTaskFile(new typLoginUserInfo()), _CurDataProvider);
-                    clsQuery _Curquery = _DaObjectAccessor.mCurDataInfo.GetQuerySet();
-                    _Curquery.mWhereSet.AddItem("TaskID", sTaskID);
+                    dtBaseOpr daObjectAccessor = new dtBaseOpr(new dtPKGTaskFile(new typLoginUserInfo()), _CurDataProvider);
+                    clsQuery curQuery = daObjectAccessor.mCurDataInfo.GetQuerySet();
+                    curQuery.mWhereSet.AddItem("TaskID", sTaskID);
 
-                    ArrayList arrFileResult = _DaObjectAccessor.SearchIntoArrayList(_Curquery);
+                    ArrayList arrFileResult = daObjectAccessor.SearchIntoArrayList(curQuery);
                     // Only the first file configuration row for the task is used.
                     if (arrFileResult != null && arrFileResult.Count > 0)
                     {
