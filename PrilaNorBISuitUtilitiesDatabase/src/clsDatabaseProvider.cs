@@ -92,7 +92,7 @@ namespace PrilaNor.BISuit.Utilities.Database
 
                         DataTable objFieldsList = dobFields.SearchIntoDataTable(theQuery);
 
-                        // The table is created with the reader-level worker credential of the
+                        // The table is created with the read-only database account credential of the
                         // destination database.
                         clsConnectionCredential newConnCred = _ObjResProvider.GetConnectionCredForDatabase(strDstDatabaseID, enuAccountCategory.DatabaseAccount, enuDataAccessLevel.B_ReadOnly);
                         clsDataAccessOpr theDataAccess = null;
@@ -303,7 +303,7 @@ namespace PrilaNor.BISuit.Utilities.Database
                             string strDataSourceCategory = objLinkedServerVw.mvDataSourceCategory;
                             string strSrcDS = objLinkedServerVw.mvDSName;
                             string strCatalog = objLinkedServerVw.mvDatabaseName;
-                            // The linked server logs in to the source with the working-DB worker
+                            // The linked server logs in to the source with the working-DB database
                             // account, not with an account stored on the linked server record.
                             string strUserID = newConnCred.AccountName;
                             string strPassword = newConnCred.AccountPwd;
