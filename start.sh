@@ -62,7 +62,7 @@ http {
     server {
         listen 127.0.0.1:$PORT;
         root $ROOT/web;
-        index Default.aspx;
+        index default.aspx;
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;

@@ -86,7 +86,7 @@ namespace BISuit.Tests
             Assert.Contains("\"mUserName\":\"User " + name + "\"", Call("Data/svcLoginProvider.aspx?method=Get_CurrentUserInfo", null));
 
             // The entry page ends the sign-in.
-            Call("Default.aspx", null);
+            Call("default.aspx", null);
             Assert.Equal("False", Call("Data/svcLoginProvider.aspx?method=CheckCurUserIsLogin", null));
         }
 
